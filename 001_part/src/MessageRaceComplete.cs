@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MessageRaceComplete : Message
+{
+	public MessageRaceComplete() : base("race") {
+	}
+}

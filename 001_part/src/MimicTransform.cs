@@ -1,0 +1,78 @@
+using UnityEngine;
+
+[System.Serializable]
+[AddComponentMenu("Library/3D/Mimic Transform")]
+public class MimicTransform : MonoBehaviour
+{
+    public Transform mimicTransform;
+    public bool mimicPosition;
+    public bool mimicPositionX;
+    public bool mimicPositionY;
+    public bool mimicPositionZ;
+    public bool mimicRotation;
+    public bool mimicRotationX;
+    public bool mimicRotationY;
+    public bool mimicRotationZ;
+    public Vector3 localPositionOffset;
+    public Vector3 worldPositionOffset;
+    public Vector3 rotationOffset;
+    private Transform transformC;
+
+    public MimicTransform()
+    {
+        mimicPosition = true;
+        mimicRotation = true;
+        localPositionOffset = Vector3.zero;
+        worldPositionOffset = Vector3.zero;
+        rotationOffset = Vector3.zero;
+    }
+
+    public virtual void Awake()
+    {
+        transformC = transform;
+    }
+
+    public virtual void Update()
+    {
+        if (mimicRotation)
+        {
+            Vector3 rotation = mimicTransform.rotation.eulerAngles + rotationOffset;
+            Quaternion newRotation = transform.rotation;
+            newRotation.eulerAngles = rotation;
+            transform.rotation = newRotation;
+        }
+        else
+        {
+            transform.eulerAngles = new Vector3((((bool) mimicRotationX) ? mimicTransform.eulerAngles.x : 0), (((bool) mimicRotationY) ? mimicTransform.eulerAngles.y : 0), (((bool) mimicRotationZ) ? mimicTransform.eulerAngles.z : 0)) + rotationOffset;
+        }
+        if (mimicPosition)
+        {
+            transform.position = mimicTransform.position;
+        }
+        else
+        {
+            if (mimicPositionX)
+            {
+                float targetX = mimicTransform.position.x;
+                Vector3 positionX = transform.position;
+                positionX.x = targetX;
+                transform.position = positionX;
+            }
+            if (mimicPositionY)
+            {
+                float targetY = mimicTransform.position.y;
+                Vector3 positionY = transform.position;
+                positionY.y = targetY;
+                transform.position = positionY;
+            }
+            if (mimicPositionZ)
+            {
+                float targetZ = mimicTransform.position.z;
+                Vector3 positionZ = transform.position;
+                positionZ.z = targetZ;
+                transform.position = positionZ;
+            }
+        }
+        transform.position += mimicTransform.rotation * localPositionOffset + worldPositionOffset;
+    }
+}

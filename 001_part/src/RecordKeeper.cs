@@ -1,0 +1,249 @@
+using System;
+using System.Collections;
+using System.Text;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[AddComponentMenu("Library/Scoring/Record Keeper")]
+[Serializable]
+public class RecordKeeper : MonoBehaviour
+{
+	public DataRecord[] records;
+
+	public Hashtable lookup;
+
+	[NonSerialized]
+	public static RecordKeeper instance;
+
+	[NonSerialized]
+	public static RecordKeeper use;
+
+	public RecordKeeper()
+	{
+		this.lookup = new Hashtable();
+	}
+
+	public virtual void Awake()
+	{
+		if (RecordKeeper.instance)
+		{
+			UnityEngine.Object.Destroy(this.gameObject);
+			return;
+		}
+		RecordKeeper.instance = this;
+		RecordKeeper.use = this;
+		UnityEngine.Object.DontDestroyOnLoad(this);
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			this.lookup[dataRecord.name] = dataRecord;
+			dataRecord.values = new float[3];
+		}
+	}
+
+	public virtual void Start()
+	{
+		if (RecordKeeper.instance != this)
+		{
+			return;
+		}
+		Messenger.instance.Listen("evvivan", this);
+		Messenger.instance.Listen("game", this);
+	}
+
+	public virtual void NewGame()
+	{
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			dataRecord.SetValue(EnumRecordScope.Game, 0);
+		}
+		this.NewLevel();
+	}
+
+	public virtual void NewLevel()
+	{
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			dataRecord.SetValue(EnumRecordScope.Level, 0f);
+		}
+	}
+
+	public virtual DataRecord Get(string name)
+	{
+		RecordKeeper recordKeeper = this;
+		return recordKeeper.GetRecord(name);
+	}
+
+	public virtual float GetValue(string name, EnumRecordScope scope)
+	{
+		RecordKeeper recordKeeper = this;
+		DataRecord record = recordKeeper.GetRecord(name);
+		if (record != null)
+		{
+			return record.GetValue(scope);
+		}
+		return 0f;
+	}
+
+	public virtual float GetValue(string name)
+	{
+		return this.GetValue(name, EnumRecordScope.Level);
+	}
+
+	public virtual DataRecord AddTo(string name, float value)
+	{
+		RecordKeeper recordKeeper = this;
+		DataRecord record = recordKeeper.GetRecord(name);
+		if (record == null)
+		{
+			Debug.LogWarning(new StringBuilder().Append("Unknown record: ").Append(name).ToString());
+			return null;
+		}
+		for (int i = 0; i < ((Array)record.values).Length; i++)
+		{
+			record.values[i] += value;
+		}
+		return record;
+	}
+
+	public virtual DataRecord AddTo(string name)
+	{
+		return this.AddTo(name, 1f);
+	}
+
+	public virtual int Save(string name, float value)
+	{
+		RecordKeeper recordKeeper = this;
+		DataRecord record = recordKeeper.GetRecord(name);
+		if (record == null)
+		{
+			return 0;
+		}
+		int result = 0;
+		if (record.lowIsBetter)
+		{
+			for (int i = 0; i < ((Array)record.values).Length; i++)
+			{
+				if (value < record.values[i])
+				{
+					record.values[i] = value;
+					result = i + 1;
+				}
+			}
+		}
+		else
+		{
+			for (int j = 0; j < ((Array)record.values).Length; j++)
+			{
+				if (value > record.values[j])
+				{
+					record.values[j] = value;
+					result = j + 1;
+				}
+			}
+		}
+		return result;
+	}
+
+	public virtual string SerializeRecords(EnumRecordScope scope)
+	{
+		string text = string.Empty;
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			text = new StringBuilder().Append(text).Append(dataRecord.name).Append("{*}").Append(dataRecord.GetString(scope))
+				.Append("{*}")
+				.Append(Helpers.GenericToString(dataRecord.GetValue(scope)))
+				.Append("{|}")
+				.ToString();
+		}
+		return text;
+	}
+
+	public virtual string SerializeRecords()
+	{
+		return this.SerializeRecords(EnumRecordScope.Game);
+	}
+
+	public virtual void _NewGame(MessageNewGame msg)
+	{
+		this.NewGame();
+	}
+
+	public virtual void _NewLevel(MessageNewLevel msg)
+	{
+		this.NewLevel();
+	}
+
+	public virtual void _EvvivanLogin(MessageEvvivanLogin msg)
+	{
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			if (dataRecord.type == EnumRecordType.Int)
+			{
+				dataRecord.SetValue(EnumRecordScope.Global, msg.profile.GetInt(dataRecord.name, 0));
+			}
+			else
+			{
+				dataRecord.SetValue(EnumRecordScope.Global, msg.profile.GetFloat(dataRecord.name, 0f));
+			}
+		}
+	}
+
+	public virtual void _EvvivanSaveProfile(MessageEvvivanSaveProfile msg)
+	{
+		DataRecord[] array = this.records;
+		DataRecord[] array2;
+		int num;
+		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		{
+			DataRecord dataRecord = array2[((Array)array2).Length - num];
+			if (dataRecord.type == EnumRecordType.Int)
+			{
+				msg.profile.SetInt(dataRecord.name, (int)dataRecord.GetValue(EnumRecordScope.Global));
+			}
+			else
+			{
+				msg.profile.SetFloat(dataRecord.name, dataRecord.GetValue(EnumRecordScope.Global));
+			}
+		}
+	}
+
+	private DataRecord GetRecord(string name)
+	{
+		object obj = this.lookup[name];
+		if (!(obj is DataRecord))
+		{
+			obj = RuntimeServices.Coerce(obj, typeof(DataRecord));
+		}
+		DataRecord dataRecord = (DataRecord)obj;
+		if (dataRecord != null)
+		{
+			return dataRecord;
+		}
+		Debug.LogWarning(new StringBuilder().Append("StatKeeper unknown name in Get(): ").Append(name).ToString(), this);
+		return null;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class SensorStayComponent : MonoBehaviour
+{
+public string componentName;
+private Type componentType;
+
+public GameObject sendTo;
+public string sendMessage = "SensorComponent";
+public bool ignoreDefaultLayer = true;
+
+public virtual void Start ()
+{
+    componentType = Type.GetType( componentName );
+}
+
+public virtual void OnTriggerStay( Collider col )
+{
+    if (ignoreDefaultLayer && col.gameObject.layer == Layers.IgnoreRaycast)
+    {
+        return;
+    }
+    // Only compatiable with rigidbodies, but that is something we can actually check!
+    if( componentType != null && col.attachedRigidbody && col.attachedRigidbody.GetComponent(componentType) )
+        sendTo.SendMessage(sendMessage, col);
+}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+[AddComponentMenu("Library/3D/Simple Movement")]
+public class SimpleMovement : MonoBehaviour
+{
+    public float speed;
+
+    public SimpleMovement()
+    {
+    }
+
+    public virtual void Update()
+    {
+        transform.Translate(Input.GetAxis("Horizontal") * Time.deltaTime * speed, 0, Input.GetAxis("Vertical") * Time.deltaTime * speed);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+[System.Serializable]
+[RequireComponent(typeof(Camera))]
+public class SkyboxCamera : MonoBehaviour
+{
+    public Transform mimicCamera;
+    private Transform transformC;
+
+    public SkyboxCamera()
+    {
+    }
+
+    public virtual void Awake()
+    {
+        transformC = transform;
+    }
+
+    public virtual void OnPreCull()
+    {
+        transformC.rotation = mimicCamera.rotation;
+    }
+}

@@ -1,0 +1,1 @@
+	public delegate void EZInputDelegate( ref POINTER_INFO ptr );

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface ISpritePackable {
+	GameObject gameObject{ get; }
+	TextureAnim[] States{ get; set; }
+	SpriteRoot.ANCHOR_METHOD Anchor{ get; }
+	Color Color{ get; set; }
+	bool SupportsArbitraryAnimations { get; }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public interface IUseCamera
+{
+	// Methods
+	void SetCamera();
+	void SetCamera( Camera c );
+
+	// Properties
+	Camera RenderCamera { get; set; }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+	public enum LanguageCode
+	{
+		N,
+		CS,
+		DE,
+		EN,
+		ES,
+		FR,
+		IT,
+		PL,
+		PT,
+		SK
+	}
