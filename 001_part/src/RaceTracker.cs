@@ -3,5 +3,5 @@ using UnityEngine;
 [System.Serializable]
 public class RaceTracker : MonoBehaviour
 {
-    
+    public float position;
 }

@@ -1,0 +1,1 @@
+public enum BoundsType { Center, CenterRight, CenterLeft, TopRight, TopCenter, TopLeft, BottomRight, BottomCenter, BottomLeft }

@@ -1,0 +1,1 @@
+public enum DeviceType { None, IPhone, iPad, Android, AndroidWide }

@@ -1,0 +1,1 @@
+public enum EnumOrbiterUpdate { Update, LateUpdate, FixedUpdate }

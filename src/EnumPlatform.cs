@@ -1,0 +1,1 @@
+public enum EnumPlatform { OSX, Windows }

@@ -1,0 +1,1 @@
+public enum EnumRecordScope { Level, Game, Global }

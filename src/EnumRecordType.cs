@@ -1,0 +1,1 @@
+public enum EnumRecordType { Int, Float, Time, Distance }

@@ -1,0 +1,6 @@
+// Heard on the "game" channel (ScoreKeeper, RecordKeeper).
+[System.Serializable]
+public class MessageNewGame : Message
+{
+	public MessageNewGame() : base("game") {	}
+}

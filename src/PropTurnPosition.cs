@@ -1,0 +1,1 @@
+public enum PropTurnPosition { Any, Inside, Outside }

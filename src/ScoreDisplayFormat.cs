@@ -1,0 +1,1 @@
+public enum ScoreDisplayFormat { Default, Commas, Money, Time, Percent }

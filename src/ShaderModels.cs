@@ -1,0 +1,1 @@
+public enum ShaderModels { Dinosaur, ShaderModel1, ShaderModel2, ShaderModel3 }
