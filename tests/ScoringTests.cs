@@ -20,5 +20,6 @@ public class ScoringTests
 		Assert.Equal(150, keeper.scoresGame.total);
 		Assert.Equal(150, keeper.scoresGame.GetTotalSafe());
 		Assert.Equal(2, keeper.combos[0].currentCombo);
+		Assert.Equal(4f, keeper.combos[0].currentTime);	// 2 s a hit while the combo is under its degrade range
 	}
 }
