@@ -39,8 +39,8 @@ namespace UnityEngine
 			clone.Awaken();
 			return clone;
 		}
-		// Copies a component's fields as Unity's serializer would: references into the copied hierarchy point into the copy.
 		static readonly object skip = new object();
+		// Copies a component's fields as Unity's serializer would: references into the copied hierarchy point into the copy.
 		static void RemapFields(object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -274,10 +274,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour m && !m.destroyed) received |= m.Send(methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!Receive(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -291,10 +288,16 @@ namespace UnityEngine
 		bool Broadcast(string methodName, object parameter)
 		{
 			if (!activeInHierarchy) return false;
+			bool received = Receive(methodName, parameter);
+			foreach (Transform child in transform.children.ToArray()) received |= child.gameObject.Broadcast(methodName, parameter);
+			return received;
+		}
+		// The method on every script of this object.
+		bool Receive(string methodName, object value)
+		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour m && !m.destroyed) received |= m.Send(methodName, parameter);
-			foreach (Transform child in transform.children.ToArray()) received |= child.gameObject.Broadcast(methodName, parameter);
+				if (c is MonoBehaviour m && !m.destroyed) received |= m.Send(methodName, value);
 			return received;
 		}
 
@@ -370,8 +373,8 @@ namespace UnityEngine
 		}
 		internal bool Call(string method) { return Send(method, null); }
 		static Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
-		// Calls a script's method by name, public or not, as Unity's messages do; a coroutine method is started.
-		internal bool Send(string method, object arg)
+		// A script's method by name, public or not, declared on its class or the nearest base; the one taking the argument if given.
+		internal MethodInfo Method(string method, object arg)
 		{
 			string key = GetType().FullName + ":" + method;
 			if (!methods.TryGetValue(key, out MethodInfo[] found))
@@ -382,12 +385,17 @@ namespace UnityEngine
 						if (mi.Name == method && mi.GetParameters().Length <= 1) list.Add(mi);
 				methods[key] = found = list.ToArray();
 			}
-			if (found.Length == 0) return false;
-			MethodInfo m = Array.Find(found, x => x.GetParameters().Length == (arg == null ? 0 : 1)) ?? found[0];
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
+			return found.Length == 0 ? null : Array.Find(found, x => x.GetParameters().Length == (arg == null ? 0 : 1)) ?? found[0];
+		}
+		internal static object[] Args(MethodInfo m, object arg) { return m.GetParameters().Length == 0 ? null : new[] { arg }; }
+		// Calls a script's method by name as Unity's messages do; a coroutine method is started.
+		internal bool Send(string method, object arg)
+		{
+			MethodInfo m = Method(method, arg);
+			if (m == null) return false;
 			try
 			{
-				object result = m.Invoke(this, args);
+				object result = m.Invoke(this, Args(m, arg));
 				if (result is IEnumerator e && this is MonoBehaviour mb) mb.StartCoroutine(e);
 			}
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
@@ -410,12 +418,10 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			MethodInfo m = null;
-			for (Type t = GetType(); m == null && t != null; t = t.BaseType)
-				m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
-					x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return PlayerLoop.Start(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
+			MethodInfo m = Method(methodName, value);
+			if (m == null || m.GetParameters().Length != (value == null ? 0 : 1))
+			{ Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			return PlayerLoop.Start(this, (IEnumerator)m.Invoke(this, Args(m, value)), methodName);
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this) c.done = true; }
