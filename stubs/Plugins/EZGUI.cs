@@ -46,10 +46,17 @@ public class UIButton : SpriteRoot
 	public string Text { get { return text; } set { text = value ?? ""; SetLabel(this, text); } }
 	public bool controlIsEnabled { get { return controlState != CONTROL_STATE.DISABLED; } set { controlState = value ? CONTROL_STATE.NORMAL : CONTROL_STATE.DISABLED; } }
 	// A tap on the button: EZ GUI invokes the method on the script after the delay.
-	public void Press() { if (controlIsEnabled && scriptWithMethodToInvoke && !string.IsNullOrEmpty(methodToInvoke)) scriptWithMethodToInvoke.Invoke(methodToInvoke, delay); }
+	public virtual void Press() { if (controlIsEnabled && scriptWithMethodToInvoke && !string.IsNullOrEmpty(methodToInvoke)) scriptWithMethodToInvoke.Invoke(methodToInvoke, delay); }
 }
-public class UIBtnWWW : UIButton { public string URL; }
-public class UIBtnLoadScene : UIButton { public string scene; }
+// A button that brings in a panel of its manager, then invokes its method as any button does.
+public class UIBtnChangePanel : UIButton
+{
+	public UIPanelManager panelManager;
+	public string panel = "";
+	public override void Press() { if (controlIsEnabled && panelManager) panelManager.BringIn(panel); base.Press(); }
+}
+public class UIBtnWWW : UIButton { public string URL; public override void Press() { if (controlIsEnabled) Application.OpenURL(URL); base.Press(); } }
+public class UIBtnLoadScene : UIButton { public string scene; public override void Press() { if (controlIsEnabled) Application.LoadLevel(scene); base.Press(); } }
 
 public class UIListItemContainer : MonoBehaviour, IUIListObject
 {
@@ -92,7 +99,15 @@ public class UIPanelManager : MonoBehaviour
 	}
 }
 
-public class UISlider : MonoBehaviour { float val; public float Value { get { return val; } set { val = Mathf.Clamp01(value); } } }
+public class UISlider : MonoBehaviour
+{
+	float val;
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
+	public float Value { get { return val; } set { val = Mathf.Clamp01(value); } }
+	// The player moves the thumb: the value changes, then the method is invoked.
+	public void Slide(float value) { Value = value; if (scriptWithMethodToInvoke && methodToInvoke != "") scriptWithMethodToInvoke.Invoke(methodToInvoke, 0); }
+}
 public class UIProgressBar : MonoBehaviour
 {
 	float val; public string text = "";
@@ -104,7 +119,11 @@ public class UIStateToggleBtn : MonoBehaviour
 {
 	public string[] stateLabels = new string[0];
 	public int StateNum;
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
 	public void SetToggleState(int s) { StateNum = s; }
+	// A tap: the next state (of two, or of the labels), then the method is invoked.
+	public void ToggleState() { SetToggleState((StateNum + 1) % System.Math.Max(2, stateLabels.Length)); if (scriptWithMethodToInvoke && methodToInvoke != "") scriptWithMethodToInvoke.Invoke(methodToInvoke, 0); }
 	public void SetStateLabel(int i, string label) { if (i >= stateLabels.Length) System.Array.Resize(ref stateLabels, i + 1); stateLabels[i] = label; }
 }
 

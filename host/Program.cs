@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+// The engine host's part: sets the player's settings, registers the level builders, loads UI_MainMenu, then reads what the
+// player does as lines from standard input, runs frames between them and prints the screen after each line.
+public static class Program
+{
+	const string help = @"lines:
+  press <button> [argument]   tap an EZ GUI button (by its name or its method); with an argument, its method gets it
+  type <field> <text>         type into a text field
+  slide <slider> <value>      move a slider to a value from 0 to 1
+  toggle <button>             tap a state toggle button
+  tap <x> <y>                 tap the screen at a point (pixels from the lower left)
+  down <x> <y> | move <x> <y> | up <x> <y>    drag on the screen
+  hold <key> | release <key>  a key (a KeyCode name) or a button
+  axis <name> <value>         set an input axis
+  tilt <x> <y> <z>            tilt the device (its acceleration)
+  frames <n> | seconds <s>    run frames
+  show                        print the screen";
+
+	// The time each line takes before the screen is printed, as a player waits for the screen to settle.
+	const float settle = 1;
+	static TextWriter screen = Console.Out;
+	static StringWriter log = new StringWriter();
+
+	public static void Main(string[] args)
+	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		string data = args.Length > 1 && args[0] == "--data" ? args[1]
+			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "racing-game");
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		iPhoneSettings.generation = iPhoneGeneration.iPad3Gen;
+		Screen.width = 1024;
+		Screen.height = 768;
+		Application.persistentDataPath = Path.Combine(data, "Documents");
+		Application.dataPath = Path.Combine(data, "Data");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		Directory.CreateDirectory(Application.dataPath);
+		RegisterLevels();
+		Console.SetOut(log);
+
+		PlayerLoop.LoadNow("UI_MainMenu");
+		PlayerLoop.Seconds(2);
+		Show();
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			if (line.Trim().Length == 0) continue;
+			screen.WriteLine("> " + line);
+			try { Do(line.Trim()); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { screen.WriteLine(help); }
+		}
+	}
+
+	public static void RegisterLevels()
+	{
+		Application.RegisterLevel("UI_MainMenu", MainMenuLevel.Make);
+		Application.RegisterLevel("UI_Loading", LoadingLevel.Make);
+	}
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	static void Do(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string rest = w.Length > 2 ? line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim() : null;
+		switch (w[0])
+		{
+			case "press": Press(w[1], rest); break;
+			case "type": Find<UITextField>(w[1], f => f.Text = rest ?? ""); break;
+			case "slide": Find<UISlider>(w[1], s => s.Slide(Number(w[2]))); break;
+			case "toggle": Find<UIStateToggleBtn>(w[1], t => t.ToggleState()); break;
+			case "tap": Mouse(w, true); PlayerLoop.Frame(); Input.SetMouseButton(0, false); break;
+			case "down": Mouse(w, true); break;
+			case "move": Mouse(w, Input.GetMouseButton(0)); PlayerLoop.Frame(); Show(); return;
+			case "up": Mouse(w, false); break;
+			case "hold": case "release": Key(w[1], w[0] == "hold"); break;
+			case "axis": Input.SetAxis(w[1], Number(w[2])); break;
+			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
+			case "frames": PlayerLoop.Frames(int.Parse(w[1])); Show(); return;
+			case "seconds": PlayerLoop.Seconds(Number(w[1])); Show(); return;
+			case "show": Show(); return;
+			default: screen.WriteLine(help); return;
+		}
+		PlayerLoop.Seconds(settle);
+		Show();
+	}
+
+	static void Press(string name, string argument)
+	{
+		UIButton found = null;
+		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton))) if (!found && b.name == name) found = b;
+		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton))) if (!found && b.methodToInvoke == name) found = b;
+		if (!found) { screen.WriteLine("no button " + name + " on the screen"); return; }
+		if (argument == null) { found.Press(); return; }
+		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);
+		if (found.controlIsEnabled && found.scriptWithMethodToInvoke) found.scriptWithMethodToInvoke.SendMessage(found.methodToInvoke, argument);
+	}
+
+	static void Find<T>(string name, Action<T> act) where T : Component
+	{
+		foreach (T c in UnityEngine.Object.FindObjectsOfType(typeof(T))) if (c.name == name) { act(c); return; }
+		screen.WriteLine("no " + typeof(T).Name + " " + name + " on the screen");
+	}
+
+	static void Mouse(string[] w, bool hold)
+	{
+		Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
+		Input.touchCount = hold ? 1 : 0;
+		Input.SetMouseButton(0, hold);
+	}
+
+	static void Key(string name, bool hold)
+	{
+		if (Enum.TryParse(name, true, out KeyCode k)) Input.SetKey(k, hold); else Input.SetButton(name, hold);
+	}
+
+	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles and fields shown, then the log.
+	static void Show()
+	{
+		screen.WriteLine("[" + Application.loadedLevelName + "] " + Time.time.ToString("0.00") + " s");
+		foreach (UIPanelManager m in UnityEngine.Object.FindObjectsOfType(typeof(UIPanelManager)))
+			screen.WriteLine("  panel   " + m.name + ": " + (m.CurrentPanel ? m.CurrentPanel.name : "-"));
+		foreach (SpriteText t in UnityEngine.Object.FindObjectsOfType(typeof(SpriteText)))
+			if (!t.transform.parent || !t.transform.parent.GetComponent(typeof(UIButton)))
+				screen.WriteLine("  text    " + t.name + ": " + t.Text + (t.Color.a == 0 ? " (faded)" : ""));
+		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))) screen.WriteLine("  text    " + t.name + ": " + t.text);
+		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
+		{
+			SpriteText label = (SpriteText)b.GetComponentInChildren(typeof(SpriteText));
+			screen.WriteLine("  button  " + b.name + " [" + (label ? label.Text : b.text) + "] -> " + (b is UIBtnChangePanel c ? c.panel + " " : "") + b.methodToInvoke + (b.controlIsEnabled ? "" : " (disabled)"));
+		}
+		foreach (UISlider s in UnityEngine.Object.FindObjectsOfType(typeof(UISlider))) screen.WriteLine("  slider  " + s.name + ": " + s.Value.ToString("0.00"));
+		foreach (UIProgressBar s in UnityEngine.Object.FindObjectsOfType(typeof(UIProgressBar))) screen.WriteLine("  bar     " + s.name + ": " + s.Value.ToString("0.00"));
+		foreach (UIStateToggleBtn t in UnityEngine.Object.FindObjectsOfType(typeof(UIStateToggleBtn))) screen.WriteLine("  toggle  " + t.name + ": state " + t.StateNum);
+		foreach (UITextField f in UnityEngine.Object.FindObjectsOfType(typeof(UITextField))) screen.WriteLine("  field   " + f.name + ": " + f.Text);
+		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));
+		log.GetStringBuilder().Clear();
+		screen.Flush();
+	}
+}
