@@ -43,11 +43,11 @@ public static class Build
 		return b;
 	}
 
-	public static T Control<T>(string name, Transform parent, MonoBehaviour script, string method) where T : MonoBehaviour
+	public static T Control<T>(string name, Transform parent, MonoBehaviour script, string method) where T : AutoSpriteControlBase
 	{
 		T c = Add<T>(name, parent);
-		typeof(T).GetField("scriptWithMethodToInvoke").SetValue(c, script);
-		typeof(T).GetField("methodToInvoke").SetValue(c, method);
+		c.scriptWithMethodToInvoke = script;
+		c.methodToInvoke = method;
 		return c;
 	}
 

@@ -91,9 +91,8 @@ public static class Program
 
 	static void Press(string name, string argument)
 	{
-		UIButton found = null;
-		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton))) if (!found && b.name == name) found = b;
-		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton))) if (!found && b.methodToInvoke == name) found = b;
+		UIButton[] shown = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(UIButton)), b => (UIButton)b);
+		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name);
 		if (!found) { screen.WriteLine("no button " + name + " on the screen"); return; }
 		if (argument == null) { found.Press(); return; }
 		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);

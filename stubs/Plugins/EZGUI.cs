@@ -34,19 +34,25 @@ public class SpriteText : MonoBehaviour
 	public void Hide(bool tf) { if (renderer) renderer.enabled = !tf; }
 }
 
-public class UIButton : SpriteRoot
+// A control that invokes a method on a script when the player uses it.
+public class AutoSpriteControlBase : SpriteRoot
+{
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
+	protected void InvokeMethod(float delay) { if (scriptWithMethodToInvoke && !string.IsNullOrEmpty(methodToInvoke)) scriptWithMethodToInvoke.Invoke(methodToInvoke, delay); }
+}
+
+public class UIButton : AutoSpriteControlBase
 {
 	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
 	public CONTROL_STATE controlState;
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public float delay;
 	public string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; SetLabel(this, text); } }
 	public bool controlIsEnabled { get { return controlState != CONTROL_STATE.DISABLED; } set { controlState = value ? CONTROL_STATE.NORMAL : CONTROL_STATE.DISABLED; } }
 	// A tap on the button: EZ GUI invokes the method on the script after the delay.
-	public virtual void Press() { if (controlIsEnabled && scriptWithMethodToInvoke && !string.IsNullOrEmpty(methodToInvoke)) scriptWithMethodToInvoke.Invoke(methodToInvoke, delay); }
+	public virtual void Press() { if (controlIsEnabled) InvokeMethod(delay); }
 }
 // A button that brings in a panel of its manager, then invokes its method as any button does.
 public class UIBtnChangePanel : UIButton
@@ -99,14 +105,12 @@ public class UIPanelManager : MonoBehaviour
 	}
 }
 
-public class UISlider : MonoBehaviour
+public class UISlider : AutoSpriteControlBase
 {
 	float val;
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
 	public float Value { get { return val; } set { val = Mathf.Clamp01(value); } }
 	// The player moves the thumb: the value changes, then the method is invoked.
-	public void Slide(float value) { Value = value; if (scriptWithMethodToInvoke && methodToInvoke != "") scriptWithMethodToInvoke.Invoke(methodToInvoke, 0); }
+	public void Slide(float value) { Value = value; InvokeMethod(0); }
 }
 public class UIProgressBar : MonoBehaviour
 {
@@ -115,15 +119,13 @@ public class UIProgressBar : MonoBehaviour
 	public string Text { get { return text; } set { text = value ?? ""; SpriteRoot.SetLabel(this, text); } }
 }
 public class UITextField : MonoBehaviour, IKeyFocusable { public string text = ""; public string Text { get { return text; } set { text = value ?? ""; } } }
-public class UIStateToggleBtn : MonoBehaviour
+public class UIStateToggleBtn : AutoSpriteControlBase
 {
 	public string[] stateLabels = new string[0];
 	public int StateNum;
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
 	public void SetToggleState(int s) { StateNum = s; }
 	// A tap: the next state (of two, or of the labels), then the method is invoked.
-	public void ToggleState() { SetToggleState((StateNum + 1) % System.Math.Max(2, stateLabels.Length)); if (scriptWithMethodToInvoke && methodToInvoke != "") scriptWithMethodToInvoke.Invoke(methodToInvoke, 0); }
+	public void ToggleState() { SetToggleState((StateNum + 1) % System.Math.Max(2, stateLabels.Length)); InvokeMethod(0); }
 	public void SetStateLabel(int i, string label) { if (i >= stateLabels.Length) System.Array.Resize(ref stateLabels, i + 1); stateLabels[i] = label; }
 }
 
