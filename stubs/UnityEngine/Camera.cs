@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Camera: a plain perspective or orthographic projection from the camera's transform (looking along +z) and the screen size; written from the game's calls, not Unity's code.
+// Stand-in for the Unity engine's Camera: a plain perspective or orthographic projection from the camera's transform (looking along +z) and the screen size, and what each camera sees (OnPreCull, OnBecameVisible/Invisible); written from the game's calls, not Unity's code.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -34,5 +35,25 @@ namespace UnityEngine
 			return new Ray(o, orthographic ? transform.forward : (o - transform.position).normalized);
 		}
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, 0)); }
+
+		// Once a frame after LateUpdate: each enabled camera's object gets OnPreCull; then a renderer that some camera starts or stops
+		// seeing (its bounds' centre in view, on a layer the camera draws, nearer than the far plane or the layer's cull distance)
+		// gets OnBecameVisible or OnBecameInvisible.
+		static HashSet<Renderer> shown = new HashSet<Renderer>();
+		internal static void Cull()
+		{
+			var cams = Array.FindAll(FindObjectsOfType(typeof(Camera)), c => ((Camera)c).enabled);
+			foreach (Camera c in cams) c.gameObject.SendMessage("OnPreCull", SendMessageOptions.DontRequireReceiver);
+			shown.RemoveWhere(r => !r);
+			foreach (Renderer r in FindObjectsOfType(typeof(Renderer)))
+				if (r.enabled && Array.Exists(cams, c => ((Camera)c).Sees(r)) ? shown.Add(r) : shown.Remove(r))
+					r.gameObject.SendMessage(shown.Contains(r) ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+		}
+		bool Sees(Renderer r)
+		{
+			int layer = r.gameObject.layer; float cull = layerCullDistances[layer];
+			Vector3 v = WorldToViewportPoint(r.bounds.center);
+			return (cullingMask & 1 << layer) != 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1 && v.z >= nearClipPlane && v.z <= (cull > 0 ? Math.Min(cull, farClipPlane) : farClipPlane);
+		}
 	}
 }

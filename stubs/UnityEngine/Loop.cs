@@ -78,6 +78,7 @@ namespace UnityEngine
 				: c.waitFor is Coroutine o ? o.done : c.waitFor is AsyncOperation a ? a.isDone
 				: !(c.waitFor is WaitForEndOfFrame || c.waitFor is WaitForFixedUpdate));
 			Call("LateUpdate");
+			Camera.Cull();
 			Call("OnGUI");
 			Resume(c => c.waitFor is WaitForEndOfFrame);
 			foreach (var d in destroys.ToArray())
@@ -86,12 +87,13 @@ namespace UnityEngine
 			Input.EndFrame();
 			Time.frameCount++;
 		}
+		// A UnityScript file's top-level code (its Main) runs just before its Start.
 		static void Starts()
 		{
 			foreach (GameObject go in GameObject.all.ToArray())
 				foreach (Component c in go.components.ToArray())
 					if (c is Behaviour b && b.awoken && !b.started && b.enabled && !b.destroyed && go.activeInHierarchy)
-					{ b.started = true; b.Call("Start"); }
+					{ b.started = true; b.Call("Main"); b.Call("Start"); }
 		}
 		internal static void Call(string method)
 		{

@@ -30,7 +30,14 @@ namespace UnityEngine
 	}
 
 	public class Joint : Component { }
-	public class ConfigurableJoint : Joint { public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion; public bool configuredInWorldSpace; }
+	// Its axes are the world's (configuredInWorldSpace, the default axes): a locked axis holds the body still along or about it.
+	public class ConfigurableJoint : Joint
+	{
+		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
+		public bool configuredInWorldSpace;
+		internal static Vector3 Hold(Vector3 v, ConfigurableJointMotion x, ConfigurableJointMotion y, ConfigurableJointMotion z)
+		{ return new Vector3(x == ConfigurableJointMotion.Locked ? 0 : v.x, y == ConfigurableJointMotion.Locked ? 0 : v.y, z == ConfigurableJointMotion.Locked ? 0 : v.z); }
+	}
 
 	public class Collider : Component
 	{
@@ -104,6 +111,8 @@ namespace UnityEngine
 			{
 				velocity = (velocity + (useGravity ? Physics.gravity : Vector3.zero) * dt + acc * dt + dv) * Math.Clamp(1 - drag * dt, 0, 1);
 				angularVelocity = freezeRotation ? Vector3.zero : (angularVelocity + tacc * dt + tdv) * Math.Clamp(1 - angularDrag * dt, 0, 1);
+				var j = (ConfigurableJoint)GetComponent(typeof(ConfigurableJoint));
+				if (j) { velocity = ConfigurableJoint.Hold(velocity, j.xMotion, j.yMotion, j.zMotion); angularVelocity = ConfigurableJoint.Hold(angularVelocity, j.angularXMotion, j.angularYMotion, j.angularZMotion); }
 				transform.position = transform.position + velocity * dt;
 				float a = angularVelocity.magnitude * dt;
 				if (a > 0) { Vector3 ax = angularVelocity.normalized * MathF.Sin(a / 2); transform.rotation = new Quaternion(ax.x, ax.y, ax.z, MathF.Cos(a / 2)) * transform.rotation; }
