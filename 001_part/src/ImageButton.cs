@@ -75,11 +75,11 @@ public class ImageButton : MonoBehaviour
 
 	private int ButtonControlsOn;
 
-	private GameObject MusicManager;
+	public GameObject MusicManager;
 
-	private GameObject ThumbstickButtonManager;
+	public GameObject ThumbstickButtonManager;
 
-	private GameObject WeaponIndicator;
+	public GameObject WeaponIndicator;
 
 	private int LeaderBoardID;
 

@@ -23,7 +23,8 @@ public class SoundPlayer : MonoBehaviour
 
 	//PlaySound wrapper calls
 	public virtual void Awake()
-	{	foreach (SoundEvent se in sounds)		lookup[se.name]	=	se;		}
+	{	foreach (SoundEvent se in sounds)		lookup[se.name]	=	se;	Messenger.use.Listen("race", this);	}
+	public virtual void _StopAllSounds(MessageStopAllSounds msg)	{	StopAll();	}
 	public virtual void Play(string name)
 	{	StartCoroutine(PlayInternal(name,((!defaultAudioSource) ? transform : defaultAudioSource.transform),Vector3.zero,defaultVolume));	}
 	public virtual void Play(string name, float volume)
