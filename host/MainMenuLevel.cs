@@ -18,6 +18,7 @@ public static class MainMenuLevel
 		MainMenu menu = scripts.AddComponent<MainMenu>();
 		MainMenuHelper helper = scripts.AddComponent<MainMenuHelper>();
 		menu.mainMenuHelper = helper;
+		scripts.AddComponent<FlurryController>();
 		menu.CarName = Build.Lines("CarName.txt");
 		Transform prefabs = Build.Obj("Prefabs", null).transform;
 		prefabs.gameObject.SetActive(false);
@@ -48,6 +49,7 @@ public static class MainMenuLevel
 		// The title bar.
 		menu.titleBar = Build.Add<UIPanelManager>("TitleBar", gui);
 		Transform title = Build.Panel("Panel_Title", menu.titleBar);
+		Build.OnIn(title, scripts, "SetUpUserTrackList");	// the title comes in once, at the start: the tracks made on the device are listed then
 		Build.Text("Text_Title", title, "GARAGE", "GARAGE");
 		menu.UsernameText = Build.Text("UsernameText", title, "");
 		menu.UserProfilePicture = Build.Obj("UserProfilePicture", title, typeof(MeshRenderer));
@@ -80,10 +82,21 @@ public static class MainMenuLevel
 		Build.Button("Button_Back", race, "BACK", menu, "RaceOut", pm, "Panel_Main");
 
 		Transform world = Build.Panel("Panel_World", pm);
-		for (int i = 0; i < tracks.Length; i++) Build.Button("Button_" + tracks[i], world, trackNames[i].ToUpper(), menu, "Select" + tracks[i], pm, "Panel_Mode");
+		for (int i = 0; i < tracks.Length; i++)
+		{
+			Transform track = Build.Button("Button_" + tracks[i], world, trackNames[i].ToUpper(), menu, "Select" + tracks[i], pm, "Panel_Mode").transform;
+			CompetitionMode mark = Build.Obj("CompetitionMark", track, typeof(MeshRenderer), typeof(CompetitionMode)).GetComponent<CompetitionMode>();
+			mark.TrackSelect = true;
+			mark.TrackNumber = i + 1;
+		}
+		// A track made on the device: a tap chooses it, its delete button deletes it (the host's press gives them its name).
 		menu.TrackScrollList = helper.TrackScrollList = Build.Add<UIScrollList>("TrackScrollList", world);
-		menu.TrackListItem = helper.TrackListItem = Build.Obj("TrackListItem", prefabs, typeof(UIListItemContainer));
-		Build.Obj("Preview", menu.TrackListItem.transform, typeof(MeshRenderer));
+		UIButton userTrack = Build.Control<UIButton>("TrackListItem", prefabs, helper, "SetUserTrack");
+		userTrack.gameObject.AddComponent<UIListItemContainer>();
+		Build.Text("Label", userTrack.transform, "");
+		Build.Obj("Preview", userTrack.transform, typeof(MeshRenderer));
+		Build.Button("Button_Delete", userTrack.transform, "DELETE", menu, "DeleteUserTrack");
+		menu.TrackListItem = helper.TrackListItem = userTrack.gameObject;
 		Build.Button("Button_Back", world, "BACK", null, null, pm, "Panel_Race");
 
 		Transform mode = Build.Panel("Panel_Mode", pm);
@@ -187,7 +200,7 @@ public static class MainMenuLevel
 		Transform logIn = Build.Panel("Panel_LogIn", pm);
 		Build.Text("Text_LogIn", logIn, "LOG IN WITH FACEBOOK", "LOG IN WITH FACEBOOK");
 		Build.Button("Button_LogIn", logIn, "LOG IN", menu, "FacebookOn");
-		Build.Button("Button_Back", logIn, "BACK", null, null, pm, "Panel_Main");
+		Build.Button("Button_Back", logIn, "BACK", menu, "BringInPreviousPanel");
 
 		menu.ButtonSound = Sound("ButtonSound", 0.2f);
 		menu.AmbientSound = Sound("AmbientSound", 60);

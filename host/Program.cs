@@ -18,6 +18,7 @@ public static class Program
   hold <key> | release <key>  a key (a KeyCode name) or a button
   axis <name> <value>         set an input axis
   tilt <x> <y> <z>            tilt the device (its acceleration)
+  send <method> [argument]    a message to RunTimeScripts, as the online scripts send one (e.g. WinningCode)
   frames <n> | seconds <s>    run frames
   show                        print the screen";
 
@@ -53,6 +54,7 @@ public static class Program
 			try { Do(line.Trim()); }
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { screen.WriteLine(help); }
 		}
+		Application.Quit();
 	}
 
 	public static void RegisterLevels()
@@ -80,6 +82,7 @@ public static class Program
 			case "hold": case "release": Key(w[1], w[0] == "hold"); break;
 			case "axis": Input.SetAxis(w[1], Number(w[2])); break;
 			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
+			case "send": Find<MainMenu>("RunTimeScripts", m => m.SendMessage(w[1], rest == null ? null : int.TryParse(rest, out int n) ? n : rest)); break;
 			case "frames": PlayerLoop.Frames(int.Parse(w[1])); Show(); return;
 			case "seconds": PlayerLoop.Seconds(Number(w[1])); Show(); return;
 			case "show": Show(); return;
@@ -117,7 +120,7 @@ public static class Program
 		if (Enum.TryParse(name, true, out KeyCode k)) Input.SetKey(k, hold); else Input.SetButton(name, hold);
 	}
 
-	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles and fields shown, then the log.
+	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles, fields, lists, images and sounds shown, then the log.
 	static void Show()
 	{
 		screen.WriteLine("[" + Application.loadedLevelName + "] " + Time.time.ToString("0.00") + " s");
@@ -136,6 +139,16 @@ public static class Program
 		foreach (UIProgressBar s in UnityEngine.Object.FindObjectsOfType(typeof(UIProgressBar))) screen.WriteLine("  bar     " + s.name + ": " + s.Value.ToString("0.00"));
 		foreach (UIStateToggleBtn t in UnityEngine.Object.FindObjectsOfType(typeof(UIStateToggleBtn))) screen.WriteLine("  toggle  " + t.name + ": state " + t.StateNum);
 		foreach (UITextField f in UnityEngine.Object.FindObjectsOfType(typeof(UITextField))) screen.WriteLine("  field   " + f.name + ": " + f.Text);
+		foreach (UIScrollList l in UnityEngine.Object.FindObjectsOfType(typeof(UIScrollList)))
+		{
+			string[] items = new string[l.Count];
+			for (int i = 0; i < items.Length; i++) items[i] = ((UIListItemContainer)l.GetItem(i)).Text;
+			screen.WriteLine("  list    " + l.name + " at " + l.ScrollPosition.ToString("0.00") + ": " + string.Join(", ", items));
+		}
+		foreach (Renderer r in UnityEngine.Object.FindObjectsOfType(typeof(Renderer)))
+			if (r.enabled && r.sharedMaterial && r.sharedMaterial.mainTexture is Texture t)
+				screen.WriteLine("  image   " + r.name + ": " + (t.name != "" ? t.name : t.width + "x" + t.height));
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))) screen.WriteLine("  sound   " + a.name + ": volume " + a.volume.ToString("0.00"));
 		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));
 		log.GetStringBuilder().Clear();
 		screen.Flush();

@@ -662,7 +662,7 @@ public class MainMenu : MonoBehaviour
 		for (Car = 0; Car < 4; Car++) {
 			string HasCar = "HasCar" + Car;
 			PlayerCars[Car] = PlayerPrefs.GetInt(HasCar);
-				if(Car > 1){
+				if(Car > 0){
 					if(object.Equals(PlayerCars[Car], 1)){
 						HasMoreThanOneCar = true;
 					}

@@ -103,7 +103,7 @@ public class MainMenuHelper : MonoBehaviour {
         PlayerPrefs.SetString("InTrackData",inline);
         PlayerPrefs.SetString("InMode","mode_preview");
         PlayerPrefs.SetString("InTrackName",trackName);
-        PlayerPrefs.SetString("InScenery", "Monaco");
+        PlayerPrefs.SetString("InScenery", location);
         if (PlayerPrefs.GetString("InScenery") == "Monoco")
         {
             //Version Condition

@@ -20,8 +20,8 @@ public class SpriteRoot : MonoBehaviour
 	public virtual void SetColor(Color c) { color = c; }
 	public virtual void Hide(bool tf) { hidden = tf; if (renderer) renderer.enabled = !tf; }
 	public bool IsHidden() { return hidden; }
-	// Sets the text of the first SpriteText on the object or under it (a control's label).
-	internal static void SetLabel(Component c, string s) { SpriteText st = (SpriteText)c.GetComponentInChildren(typeof(SpriteText)); if (st) st.Text = s; }
+	// Sets the text of the first SpriteText on the object or under it (a control's label), shown or not.
+	internal static void SetLabel(Component c, string s) { Component[] st = c.GetComponentsInChildren(typeof(SpriteText), true); if (st.Length > 0) ((SpriteText)st[0]).Text = s; }
 }
 
 public class SpriteText : MonoBehaviour

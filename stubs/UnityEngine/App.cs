@@ -39,14 +39,14 @@ namespace UnityEngine
 		public static void Quit() { Debug.Log("Application.Quit()"); PlayerLoop.Call("OnApplicationQuit"); }
 	}
 
-	// Kept in PlayerPrefs.txt under persistentDataPath, one "key<TAB>type<TAB>value" line a key, so they last from one start to the next.
+	// Kept in the file PlayerPrefs (no .txt: the menu lists those as tracks) under persistentDataPath, one "key<TAB>type<TAB>value" line a key, so they last.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs;
 		static string file;
 		static Dictionary<string, object> Prefs()
 		{
-			string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+			string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs");
 			if (prefs != null && path == file) return prefs;
 			file = path;
 			prefs = new Dictionary<string, object>();
