@@ -36,6 +36,7 @@ public static class Build
 		UIButton b;
 		if (manager) { UIBtnChangePanel c = go.AddComponent<UIBtnChangePanel>(); c.panelManager = manager; c.panel = panel; b = c; }
 		else b = go.AddComponent<UIButton>();
+		go.AddComponent<GUI_VertexColor>();	// the menu's buttons take their state's colour
 		b.scriptWithMethodToInvoke = script;
 		b.methodToInvoke = method ?? "";
 		if (key != null) Text("Label", go.transform, key, key);

@@ -160,7 +160,7 @@ public static class MainMenuLevel
 		Build.Button("Button_Back", language, "BACK", null, null, pm, "Panel_Options");
 
 		Transform locale = Build.Panel("Panel_Locale", pm);
-		foreach (string name in countries) Build.Button("Button_" + name, locale, name, menu, name);
+		foreach (string name in countries) Build.Button("Button_" + name, locale, System.Text.RegularExpressions.Regex.Replace(name, "(?<=[a-z])(?=[A-Z])", " "), menu, name);
 		Build.Button("Button_Back", locale, "BACK", menu, "SelectLocaleOut", pm, "Panel_Options");
 
 		Transform credits = Build.Panel("Panel_Credits", pm);
@@ -186,6 +186,7 @@ public static class MainMenuLevel
 		}
 		menu.LeaderScrollList = helper.LeaderScrollList = Build.Add<UIScrollList>("LeaderScrollList", leaderboards);
 		menu.ScoreScrollList = Build.Add<UIScrollList>("ScoreScrollList", leaderboards);
+		foreach (UIScrollList list in new[] { menu.TrackScrollList, menu.LeaderScrollList, menu.ScoreScrollList }) list.gameObject.AddComponent<ScrollPosition>();	// back to the top when shown
 		Build.Button("Button_Back", leaderboards, "BACK", menu, "LeaderBoardsOut", pm, "Panel_Main");
 
 		Transform competition = Build.Panel("Panel_Competition", pm);
