@@ -13,34 +13,11 @@ public class MainMenuTests
 	// A fresh player at the main menu, with the log kept; prefs given as name, value pairs go over the first start's, then the menu loads again.
 	static void Start(params object[] prefs)
 	{
-		PlayerLoop.Reset();
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		Program.RegisterLevels();
 		System.Console.SetOut(log = new StringWriter());
-		Load();
+		menu = Menu.Open();
 		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		if (prefs.Length > 0) Load();
-	}
-
-	static void Load()
-	{
-		PlayerLoop.LoadNow("UI_MainMenu");
-		PlayerLoop.Seconds(2);
-		menu = (MainMenu)Object.FindObjectOfType(typeof(MainMenu));
-	}
-
-	// Taps the shown button of that name or method as EZ GUI does (with an argument, sends it as the host's press does); then a second passes.
-	static void Press(string name, string argument = null)
-	{
-		foreach (UIButton b in Object.FindObjectsOfType(typeof(UIButton)))
-			if (b.name == name || b.methodToInvoke == name)
-			{
-				if (argument == null) b.Press(); else b.scriptWithMethodToInvoke.SendMessage(b.methodToInvoke, argument);
-				PlayerLoop.Seconds(1);
-				return;
-			}
-		Assert.Fail("no button " + name);
+		if (prefs.Length > 0) menu = Menu.Load();
 	}
 
 	[Fact]
@@ -71,16 +48,16 @@ public class MainMenuTests
 	public void TheGarageCyclesThroughTheOwnedCarsOnly()
 	{
 		Start("HasCar1", 0, "HasCar3", 0);
-		Press("NextCar");
+		Menu.Press("NextCar");
 		Assert.Equal("Car 3", menu.PlayerCarTitle.Text);
 		Assert.Equal("297 kph", menu.PlayerTopSpeed.Text);
 		Assert.Equal("596 kg", menu.PlayerWeight.Text);
 		Assert.Equal("CarPaint2", menu.CarMaterial.mainTexture.name);
 		Assert.Equal(2, PlayerPrefs.GetInt("CarSelected"));
 		Assert.Equal("Car 3", PlayerPrefs.GetString("CarName"));
-		Press("NextCar");
+		Menu.Press("NextCar");
 		Assert.Equal("Car 1", menu.PlayerCarTitle.Text);
-		Press("PreviousCar");
+		Menu.Press("PreviousCar");
 		Assert.Equal("Car 3", menu.PlayerCarTitle.Text);
 	}
 
@@ -91,8 +68,8 @@ public class MainMenuTests
 		Assert.False(menu.NextCar.active);
 		Assert.False(menu.PreviousCar.active);
 		PlayerPrefs.SetInt("HasCar1", 1);
-		Load();
-		Press("NextCar");
+		menu = Menu.Load();
+		Menu.Press("NextCar");
 		Assert.Equal("Car 2", menu.PlayerCarTitle.Text);
 	}
 
@@ -100,18 +77,18 @@ public class MainMenuTests
 	public void AnUpgradeSpendsPointsMovesItsSliderAndImprovesTheCar()
 	{
 		Start("Points", 3500, "Engine0", 40);
-		Press("Button_Upgrade");
+		Menu.Press("Button_Upgrade");
 		Assert.Equal(0.4f, menu.EngineSlider.Value, 3);
-		Press("EngineButton");
+		Menu.Press("EngineButton");
 		Assert.Equal(0.6f, menu.EngineSlider.Value, 3);
 		Assert.Equal("1,500", menu.PlayerPoints.Text);
 		Assert.Equal(316, PlayerPrefs.GetInt("TopSpeed0"));
 		Assert.Equal(3.85f, PlayerPrefs.GetFloat("Accel0"), 3);
 		Assert.False(menu.EngineButton.controlIsEnabled);
-		Press("ChassisButton");
+		Menu.Press("ChassisButton");
 		Assert.Equal(0.2f, menu.ChassisSlider.Value, 3);
 		Assert.Equal(562, PlayerPrefs.GetInt("Weight0"));
-		Press("Button_Back");
+		Menu.Press("Button_Back");
 		Assert.Equal("316 kph", menu.PlayerTopSpeed.Text);
 		Assert.Equal(0.6f, menu.EngineSlider1.Value, 3);
 	}
@@ -120,16 +97,16 @@ public class MainMenuTests
 	public void AnUpgradeChangesNothingPastTheTopLevelOrWithTooFewPoints()
 	{
 		Start("Points", 3500, "Engine0", 100);
-		Press("Button_Upgrade");
-		Press("EngineButton");
+		Menu.Press("Button_Upgrade");
+		Menu.Press("EngineButton");
 		Assert.Equal("3,500", menu.PlayerPoints.Text);
 		Assert.Equal(310, PlayerPrefs.GetInt("TopSpeed0"));
-		Press("ChassisButton");
-		Press("ChassisButton");
+		Menu.Press("ChassisButton");
+		Menu.Press("ChassisButton");
 		Assert.Equal("500", menu.PlayerPoints.Text);
 		Assert.False(menu.EngineButton.controlIsEnabled);
 		Assert.False(menu.ChassisButton.controlIsEnabled);
-		Press("ChassisButton");
+		Menu.Press("ChassisButton");
 		menu.UpgradeChassis();
 		Assert.Equal(0.4f, menu.ChassisSlider.Value, 3);
 		Assert.Equal("500", menu.PlayerPoints.Text);
@@ -155,7 +132,7 @@ public class MainMenuTests
 		menu.WinningCode();
 		Assert.Equal(Language.Get("YOU WON") + " " + Language.Get("THE") + " Car 2!", menu.PrizeText.Text);
 		Assert.Equal(1, PlayerPrefs.GetInt("HasCar1"));
-		Press("Button_OK");
+		Menu.Press("Button_OK");
 		Assert.Equal("Panel_Main", menu.mainMenu.CurrentPanel.name);
 	}
 
@@ -163,7 +140,7 @@ public class MainMenuTests
 	public void AChosenCountryIsStoredAndShownOnTheLocaleButton()
 	{
 		Start("Facebook", 1);
-		foreach (string button in new[] { "Button_Options", "Button_Locale", "Button_Japan", "Button_Back" }) Press(button);
+		foreach (string button in new[] { "Button_Options", "Button_Locale", "Button_Japan", "Button_Back" }) Menu.Press(button);
 		Assert.Equal("JP", PlayerPrefs.GetString("User_locale"));
 		Assert.Equal("Japan", PlayerPrefs.GetString("User_country"));
 		Assert.Equal("Panel_Options", menu.mainMenu.CurrentPanel.name);
@@ -174,7 +151,7 @@ public class MainMenuTests
 	public void OptionsStoreTiltSoundAndPushNotesAndShowThemAgain()
 	{
 		Start();
-		Press("Button_Options");
+		Menu.Press("Button_Options");
 		Assert.Equal(0.7f, menu.SoundSlider.Value, 3);
 		menu.SoundSlider.Slide(0.3f);
 		menu.TiltSlider.Slide(0.8f);
@@ -185,13 +162,13 @@ public class MainMenuTests
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("Tilt"), 3);
 		Assert.Equal(0, PlayerPrefs.GetInt("PushNotes"));
 		Assert.Contains("NotificationServices.UnregisterForRemoteNotifications()", log.ToString());
-		Press("Button_Back");
-		Press("Button_Options");
+		Menu.Press("Button_Back");
+		Menu.Press("Button_Options");
 		Assert.Equal(1, menu.PushNotesButton.StateNum);
 		Assert.Equal(0.8f, menu.TiltSlider.Value, 3);
 
 		log.GetStringBuilder().Clear();
-		Load();
+		menu = Menu.Load();
 		Assert.Equal(0.3f, menu.AmbientSound.audio.volume, 3);
 		Assert.DoesNotContain("REGISTERED FOR URBAN AIRSHIP PUSH", log.ToString());
 	}
@@ -202,11 +179,11 @@ public class MainMenuTests
 		Start();
 		MainMenu.CompetitionActive = true;
 		MainMenu.CompetitionTrackID = 5;
-		foreach (string button in new[] { "Button_Race", "Button_World" }) Press(button);
+		foreach (string button in new[] { "Button_Race", "Button_World" }) Menu.Press(button);
 		Assert.True(GameObject.Find("Button_CircuitOfTheAmericas/CompetitionMark").renderer.enabled);
 		Assert.False(GameObject.Find("Button_Monaco/CompetitionMark").renderer.enabled);
-		Press("Button_CircuitOfTheAmericas");
-		Press("Button_Single");
+		Menu.Press("Button_CircuitOfTheAmericas");
+		Menu.Press("Button_Single");
 		Assert.Equal(Language.Get("PRO CIRCUIT") + " " + Language.Get("WORLD"), menu.LoadOutCircuit.Text);
 		Assert.Equal(Language.Get("CIRCUIT OF THE AMERICAS"), menu.LoadOutTrack.Text);
 		Assert.Equal(Language.Get("SINGLE RACE"), menu.LoadOutMode.Text);
@@ -215,7 +192,7 @@ public class MainMenuTests
 		Assert.True(MainMenu.CompetitionSelected);
 		Assert.True(menu.CompetitionIconLoadOut.enabled);
 
-		foreach (string button in new[] { "Button_Back", "Button_Back", "Button_Monaco", "Button_Pass" }) Press(button);
+		foreach (string button in new[] { "Button_Back", "Button_Back", "Button_Monaco", "Button_Pass" }) Menu.Press(button);
 		Assert.False(MainMenu.CompetitionSelected);
 		Assert.False(menu.CompetitionIconLoadOut.enabled);
 		Assert.Equal(Language.Get("PASS AND PLAY"), menu.LoadOutMode.Text);
@@ -249,19 +226,19 @@ public class MainMenuTests
 		File.WriteAllText(dir + "ring.txt", "0\t0\n10\t0\n10\t10\n");
 		File.WriteAllBytes(dir + "ring.png", new Texture2D(64, 48).EncodeToPNG());
 		File.WriteAllText(dir + "ring.nfo", "Italy\n");
-		Load();
-		Press("Button_Race");
-		Press("Button_World");
+		menu = Menu.Load();
+		Menu.Press("Button_Race");
+		Menu.Press("Button_World");
 		UIListItemContainer item = (UIListItemContainer)menu.TrackScrollList.GetItem(0);
 		Assert.Equal("ring", item.Text);
 		Assert.Equal(1, menu.LeaderScrollList.Count);
 		Assert.Equal(48, item.transform.Find("Preview").renderer.material.mainTexture.height);
 
-		Press("SetUserTrack", "ring");
+		Menu.Press("SetUserTrack", "ring");
 		Assert.Equal("0\t0\n10\t0\n10\t10\n", PlayerPrefs.GetString("InTrackData"));
 		Assert.Equal("ring", PlayerPrefs.GetString("InTrackName"));
 		Assert.Equal("Italy", PlayerPrefs.GetString("InScenery"));
-		Press("DeleteUserTrack", "ring");
+		Menu.Press("DeleteUserTrack", "ring");
 		Assert.False(File.Exists(dir + "ring.txt"));
 		Assert.False(File.Exists(dir + "ring.png"));
 		Assert.Contains("Track Deleted", log.ToString());
@@ -289,9 +266,9 @@ public class MainMenuTests
 	{
 		Start();
 		Assert.Equal("Panel_Main", MainMenu.Panel);
-		Press("Button_Upgrade");
-		Press("Button_Points");
-		Press("Button_Back");
+		Menu.Press("Button_Upgrade");
+		Menu.Press("Button_Points");
+		Menu.Press("Button_Back");
 		Assert.Equal("Panel_Upgrade", menu.mainMenu.CurrentPanel.name);
 
 		menu.MoveGarageIn();
@@ -303,17 +280,17 @@ public class MainMenuTests
 		Assert.Equal(new Vector3(0, -0.5f, 0), menu.GarageObject.transform.localPosition);
 		Assert.Equal(0, menu.PlayerPoints.Color.a);
 
-		Press("Button_Back");
-		Press("Button_Leaderboards");
-		Press("Button_Back");
+		Menu.Press("Button_Back");
+		Menu.Press("Button_Leaderboards");
+		Menu.Press("Button_Back");
 		Assert.Contains("AdMob_iOS.createBanner(-10, -10)", log.ToString());
 		Assert.Contains("HIDE AD MOB", log.ToString());
 
-		Press("Button_Options");
-		Press("Button_Credits");
+		Menu.Press("Button_Options");
+		Menu.Press("Button_Credits");
 		PlayerLoop.Seconds(35);
 		Assert.InRange(menu.CreditsScroll.ScrollPosition, -0.2f, 0);
-		Press("Button_Back");
+		Menu.Press("Button_Back");
 		float stopped = menu.CreditsScroll.ScrollPosition;
 		PlayerLoop.Seconds(1);
 		Assert.Equal(stopped, menu.CreditsScroll.ScrollPosition);
@@ -326,16 +303,16 @@ public class MainMenuTests
 		Assert.Contains("reportAchievement(10001, 100)", log.ToString());
 		Assert.DoesNotContain("reportAchievement(10002", log.ToString());
 		Assert.Equal(1, PlayerPrefs.GetInt("TracksMade5"));
-		Press("Button_MoreGames");
+		Menu.Press("Button_MoreGames");
 		Assert.Contains("Application.OpenURL(http://microsite.example/redirect/itunes.php)", log.ToString());
 		menu.QuitGame();
 		Assert.False(PlayerPrefs.HasKey("Flurry"));
 
 		log.GetStringBuilder().Clear();
-		Load();
+		menu = Menu.Load();
 		Assert.DoesNotContain("reportAchievement", log.ToString());
 		Assert.Contains("FlurryBinding.startSession", log.ToString());
-		Load();
+		menu = Menu.Load();
 		Assert.Equal(2, log.ToString().Split("startSession").Length);
 	}
 }

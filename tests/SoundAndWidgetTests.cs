@@ -43,9 +43,7 @@ public class SoundAndWidgetTests
 
 		// SoundVolume on the menu's sounds: the saved volume at the start, the Options slider's after a move.
 		Program.RegisterLevels();
-		PlayerLoop.LoadNow("UI_MainMenu");
-		PlayerLoop.Frame();
-		MainMenu menu = (MainMenu)Object.FindObjectOfType(typeof(MainMenu));
+		MainMenu menu = Menu.Load();
 		Assert.Equal(0.7f, menu.AmbientSound.audio.volume);
 		menu.SoundSlider.Slide(0.3f);
 		PlayerLoop.Frame();
