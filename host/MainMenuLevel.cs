@@ -19,6 +19,7 @@ public static class MainMenuLevel
 		MainMenuHelper helper = scripts.AddComponent<MainMenuHelper>();
 		menu.mainMenuHelper = helper;
 		scripts.AddComponent<FlurryController>();
+		scripts.AddComponent<FacebookCalls>();
 		menu.CarName = Build.Lines("CarName.txt");
 		Transform prefabs = Build.Obj("Prefabs", null).transform;
 		prefabs.gameObject.SetActive(false);
