@@ -20,6 +20,7 @@ public static class MainMenuLevel
 		menu.mainMenuHelper = helper;
 		scripts.AddComponent<FlurryController>();
 		scripts.AddComponent<FacebookCalls>();
+		WebCalls web = scripts.AddComponent<WebCalls>();
 		menu.CarName = Build.Lines("CarName.txt");
 		Transform prefabs = Build.Obj("Prefabs", null).transform;
 		prefabs.gameObject.SetActive(false);
@@ -42,9 +43,9 @@ public static class MainMenuLevel
 		menu.PlayerTopSpeed = Build.Text("PlayerTopSpeed", gui, "");
 		menu.Player0to60 = Build.Text("Player0to60", gui, "");
 		menu.PlayerWeight = Build.Text("PlayerWeight", gui, "");
-		menu.CompetitionAnnounce = Build.Text("CompetitionAnnounce", gui, "");
-		menu.CompetitionIcon = Build.Obj("CompetitionIcon", gui, typeof(MeshRenderer)).renderer;
+		menu.CompetitionAnnounce = CompetitionText("CompetitionAnnounce", gui, "Competition_GarageScreenHeadline_IOS");
 		menu.CompetitionGarage = Build.Obj("CompetitionGarage", gui);
+		menu.CompetitionIcon = Build.Obj("CompetitionIcon", menu.CompetitionGarage.transform, typeof(MeshRenderer), typeof(CompetitionInfo)).renderer;
 		menu.CompetitionButton = Build.Button("CompetitionButton", menu.CompetitionGarage.transform, "COMPETITION", menu, "CompetitionIn").gameObject;
 
 		// The title bar.
@@ -77,9 +78,9 @@ public static class MainMenuLevel
 		// Race: the pro circuit or the user circuits, a track, a mode, then the load-out.
 		Transform race = Build.Panel("Panel_Race", pm);
 		Build.Button("Button_World", race, "PRO CIRCUIT", menu, "ModeWorld", pm, "Panel_World");
-		menu.CircuitScrollList = Build.Add<UIScrollList>("CircuitScrollList", race);
-		menu.UserCircuitButton = Build.Add<UIListItemContainer>("UserCircuitButton", menu.CircuitScrollList.transform);
-		Build.Button("Button", menu.UserCircuitButton.transform, "USER CIRCUIT", null, null).gameObject.AddComponent<WebUserCircuitInfo>();
+		menu.UserCircuitButton = Build.Add<UIListItemContainer>("UserCircuitButton", race);
+		UIButton userCircuit = Build.Button("Button", menu.UserCircuitButton.transform, "USER CIRCUIT", null, "ModeUser");
+		userCircuit.scriptWithMethodToInvoke = userCircuit.gameObject.AddComponent<WebUserCircuitInfo>();
 		Build.Button("Button_Back", race, "BACK", menu, "RaceOut", pm, "Panel_Main");
 
 		Transform world = Build.Panel("Panel_World", pm);
@@ -112,7 +113,7 @@ public static class MainMenuLevel
 		menu.LoadOutTrack = Build.Text("LoadOutTrack", loadOut, "");
 		menu.LoadOutMode = Build.Text("LoadOutMode", loadOut, "");
 		menu.LoadOutLaps = Build.Text("LoadOutLaps", loadOut, "");
-		menu.CompetitionIconLoadOut = Build.Obj("CompetitionIconLoadOut", loadOut, typeof(MeshRenderer)).renderer;
+		menu.CompetitionIconLoadOut = Build.Obj("CompetitionIconLoadOut", loadOut, typeof(MeshRenderer), typeof(CompetitionInfo)).renderer;
 		menu.CompetitionIconLoadOut.gameObject.AddComponent<CompetitionMode>().ModeSelect = true;
 		Build.Button("Button_Go", loadOut, "GO", menu, "GoToRace");
 		Build.Button("Button_Back", loadOut, "BACK", menu, "LoadOutOut", pm, "Panel_Mode");
@@ -191,14 +192,19 @@ public static class MainMenuLevel
 		Build.Button("Button_Back", leaderboards, "BACK", menu, "LeaderBoardsOut", pm, "Panel_Main");
 
 		Transform competition = Build.Panel("Panel_Competition", pm);
-		menu.CompetitionDetailsHeadline = Build.Text("CompetitionDetailsHeadline", competition, "");
-		menu.CompetitionDetailsBody = Build.Text("CompetitionDetailsBody", competition, "");
+		menu.CompetitionDetailsHeadline = CompetitionText("CompetitionDetailsHeadline", competition, "Competition_CompetitionDetailsHeadline_IOS");
+		menu.CompetitionDetailsBody = CompetitionText("CompetitionDetailsBody", competition, "Competition_CompetitionDetailsBody_IOS");
 		menu.CompetitionRules = Build.Add<UIBtnWWW>("CompetitionRules", competition);
 		Build.Button("Button_GoToCompetition", competition, "RACE", menu, "GoToCompetition");
 		Build.Button("Button_Back", competition, "BACK", menu, "CompetitionOut", pm, "Panel_Main");
 
-		Transform userCircuit = Build.Panel("Panel_UserCircuit", pm);
-		Build.Button("Button_Back", userCircuit, "BACK", null, null, pm, "Panel_Race");
+		// A user's uploaded tracks: a tap chooses one (the host's press gives it the track's name).
+		Transform userTracks = Build.Panel("Panel_UserCircuit", pm);
+		menu.CircuitScrollList = Build.Add<UIScrollList>("CircuitScrollList", userTracks);
+		web.CircuitListItem = Build.Button("CircuitListItem", prefabs, null, menu, "SelectUser", pm, "Panel_Mode").gameObject;
+		web.CircuitListItem.AddComponent<UIListItemContainer>();
+		Build.Text("Label", web.CircuitListItem.transform, "");
+		Build.Button("Button_Back", userTracks, "BACK", null, null, pm, "Panel_Race");
 		Transform logIn = Build.Panel("Panel_LogIn", pm);
 		Build.Text("Text_LogIn", logIn, "LOG IN WITH FACEBOOK", "LOG IN WITH FACEBOOK");
 		Build.Button("Button_LogIn", logIn, "LOG IN", menu, "FacebookOn");
@@ -206,8 +212,21 @@ public static class MainMenuLevel
 
 		menu.ButtonSound = Sound("ButtonSound", 0.2f);
 		menu.AmbientSound = Sound("AmbientSound", 60);
-		helper.LeaderListItem = menu.LeaderListItem = Build.Obj("LeaderListItem", prefabs, typeof(UIListItemContainer));
+		// A track in the leaderboard list (made on the device, or the user's uploaded one): a tap shows its scores.
+		helper.LeaderListItem = menu.LeaderListItem = Build.Obj("LeaderListItem", prefabs, typeof(UIListItemContainer), typeof(UIButton));
+		UIButton board = (UIButton)menu.LeaderListItem.GetComponent(typeof(UIButton));
+		board.scriptWithMethodToInvoke = Build.Add<LeaderboardHelper>("LeaderboardHelper", board.transform);
+		board.methodToInvoke = "GetScoresReady";
+		menu.ScoreListItem = Build.Obj("ScoreListItem", prefabs, typeof(UIListItemContainer));
 		Build.Fill(menu, prefabs);
+	}
+
+	// A competition text: LoadText shows the MainMenu field it names.
+	static SpriteText CompetitionText(string name, Transform parent, string field)
+	{
+		SpriteText t = Build.Text(name, parent, "");
+		t.gameObject.AddComponent<CompetitionInfo>().Field = field;
+		return t;
 	}
 
 	// The built-in tracks' names, as MainMenu's Select methods set them.

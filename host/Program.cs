@@ -44,7 +44,7 @@ public static class Program
 		Console.SetOut(log);
 
 		PlayerLoop.LoadNow("UI_MainMenu");
-		PlayerLoop.Seconds(2);
+		Seconds(2);
 		Show();
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
@@ -83,14 +83,18 @@ public static class Program
 			case "axis": Input.SetAxis(w[1], Number(w[2])); break;
 			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
 			case "send": Find<MainMenu>("RunTimeScripts", m => m.SendMessage(w[1], rest == null ? null : int.TryParse(rest, out int n) ? n : rest)); break;
-			case "frames": PlayerLoop.Frames(int.Parse(w[1])); Show(); return;
-			case "seconds": PlayerLoop.Seconds(Number(w[1])); Show(); return;
+			case "frames": Frames(int.Parse(w[1])); Show(); return;
+			case "seconds": Seconds(Number(w[1])); Show(); return;
 			case "show": Show(); return;
 			default: screen.WriteLine(help); return;
 		}
-		PlayerLoop.Seconds(settle);
+		Seconds(settle);
 		Show();
 	}
+
+	// Frames as the player sees them, each taking its time, so that what the game waits for outside it (a web answer) comes as it would.
+	static void Frames(int n) { for (int i = 0; i < n; i++) { PlayerLoop.Frame(); System.Threading.Thread.Sleep((int)(PlayerLoop.frameTime * 1000)); } }
+	static void Seconds(float s) { Frames(Mathf.CeilToInt(s / PlayerLoop.frameTime)); }
 
 	static void Press(string name, string argument)
 	{

@@ -9,4 +9,9 @@ public class PlayerPrefsX
 		string s = PlayerPrefs.GetString(key, string.Empty);
 		return s.Length == 0 ? new string[0] : s.Split('\n');
 	}
+
+	public static void SetStringArray(string key, string[] value)
+	{
+		PlayerPrefs.SetString(key, string.Join("\n", value));
+	}
 }

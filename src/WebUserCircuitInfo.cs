@@ -1,8 +1,13 @@
 using UnityEngine;
 
-// Declared for the build; the online issue completes the user's circuit list.
+// The user-circuit button's user: a tap lists that user's uploaded tracks (MainMenu.ModeUser).
 [System.Serializable]
 public class WebUserCircuitInfo : MonoBehaviour
 {
 	public string facebookID;
+
+	public virtual void ModeUser()
+	{
+		GameObject.Find("RunTimeScripts").SendMessage("ModeUser", facebookID);
+	}
 }

@@ -87,6 +87,9 @@ public class UIScrollList : MonoBehaviour
 		items.Add(item);
 		return item;
 	}
+	// Takes the item out of the list (destroying it if asked); ClearList takes them all.
+	public void RemoveItem(IUIListObject item, bool destroy) { items.Remove((UIListItemContainer)item); if (destroy) Object.Destroy(item.gameObject); else item.transform.parent = null; }
+	public void ClearList(bool destroy) { foreach (UIListItemContainer item in items.ToArray()) RemoveItem(item, destroy); }
 }
 
 public class UIPanel : MonoBehaviour { }

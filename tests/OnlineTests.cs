@@ -1,0 +1,182 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The online jobs against the server stand-in, started once on its own port; each test gives it a fresh folder.
+public class OnlineTests
+{
+	const int port = 18089;
+	static Server server;
+	static string folder;
+
+	// The game's fixed addresses reach the server through the proxy, set before the first WWW.
+	[ModuleInitializer]
+	internal static void Proxy() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port); }
+
+	static void UseServer()
+	{
+		folder = Directory.CreateTempSubdirectory().FullName;
+		if (server == null) server = Server.Start(port, folder); else server.Use(folder);
+	}
+
+	// The menu on fresh data, logged in as user 1001.
+	static MainMenu Start()
+	{
+		UseServer();
+		MainMenu menu = Menu.Open();
+		PlayerPrefs.SetInt("Facebook", 1);
+		PlayerPrefs.SetString("fb_id", "1001");
+		return menu;
+	}
+
+	// Frames run until the answer has come.
+	static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++) { Thread.Sleep(10); PlayerLoop.Seconds(0.02f); }
+		Assert.True(done());
+	}
+
+	static string Ask(string url, WWWForm form = null)
+	{
+		WWW www = form == null ? new WWW(url) : new WWW(url, form);
+		Until(() => www.isDone);
+		return www.text;
+	}
+
+	// A track placed on the server as the editor uploads it: its data and thumbnail, then its row.
+	static void Upload(string name, string data)
+	{
+		string url = "http://tracks.example/transfer/";
+		foreach (string ext in new[] { ".txt", ".png" })
+		{
+			WWWForm form = new WWWForm();
+			form.AddBinaryData("theFile", ext == ".txt" ? System.Text.Encoding.UTF8.GetBytes(data) : new Texture2D(4, 3).EncodeToPNG(), name + ext);
+			Ask(url + "Tracks_UploadTrackData.php?fbid=1001", form);
+		}
+		Ask(url + "Tracks_PostNewTrack.php?creatorfacebookid=1001&creatorfacebookusername=racer&locationtype=Italy&featured=0&RatingCount=0&RatingTotal=0&trackname=" + name);
+	}
+
+	[Fact]
+	public void TheUsersTrackListsItsPostedScoresBestFirstAndClearLeaderboardEmptiesThem()
+	{
+		MainMenu menu = Start();
+		Upload("Loop", "0\t0\n");
+		foreach (string score in new[] { "ann&totaltimems=95.5&countrycode=US", "bob&totaltimems=81.25&countrycode=DE" })
+			Assert.Equal("OK", Ask(MainMenu.DatabaseURL + "BrireRoF1_PostLB.php?facebookid=1&facebookemail=e&bestlapms=40&trackid=6&mode=1&facebookusername=" + score));
+		Menu.Press("Button_Leaderboards");
+		menu.SetUpLeaderboards();
+		Until(() => menu.LeaderScrollList.Count == 1);
+		Menu.Press("LeaderListItem(Clone)");
+		Until(() => menu.ScoreScrollList.Count == 2);
+		Assert.Equal("Loop", menu.LeaderboardTitle.Text);
+		Assert.Equal("1. bob  1:21.2  DE", ((UIListItemContainer)menu.ScoreScrollList.GetItem(0)).Text);
+		Assert.Equal("2. ann  1:35.5  US", ((UIListItemContainer)menu.ScoreScrollList.GetItem(1)).Text);
+		menu.BroadcastMessage("ClearLeaderboard");
+		Assert.Equal(0, menu.ScoreScrollList.Count + menu.LeaderScrollList.Count);
+	}
+
+	[Fact]
+	public void AValidCodeWinsOnceThenIsUsedAndAWrongOneTriesAgain()
+	{
+		MainMenu menu = Start();
+		foreach (string[] c in new[] { new[] { "FASTLAP", "Panel_Prize" }, new[] { "FASTLAP", "Panel_PreviouslyWon" }, new[] { "NOPE", "Panel_TryAgain" } })
+		{
+			menu.mainMenu.BringIn("Panel_Points");
+			menu.CodeTextField.Text = c[0];
+			Menu.Press("Button_TryCode");
+			Until(() => menu.mainMenu.CurrentPanel.name != "Panel_Points");
+			Assert.Equal(c[1], menu.mainMenu.CurrentPanel.name);
+		}
+		Assert.Equal(new[] { "FASTLAP" }, PlayerPrefsX.GetStringArray("UsedCodes"));
+	}
+
+	[Fact]
+	public void AUsersTrackIsListedDownloadedWhileLoadingAndThenTakenFromTheDevice()
+	{
+		MainMenu menu = Start();
+		Upload("Loop", "0\t0\n10\t0\n");
+		Menu.Press("Button_Race");
+		Menu.Press("ModeUser");
+		Until(() => menu.CircuitScrollList.Count == 1);
+		Assert.Equal("Loop", ((UIListItemContainer)menu.CircuitScrollList.GetItem(0)).Text);
+		menu.SelectUser("Loop");
+		menu.GoToRace();
+		PlayerLoop.Frame();
+		Until(() => MainMenu.UserTrackDownloaded);
+		Assert.Equal("UI_Loading", Application.loadedLevelName);
+		string path = Path.Combine(Application.persistentDataPath, "Loop");
+		Assert.Equal("Italy", File.ReadAllText(path + ".nfo"));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "Tracks", "1001", "Loop.png")), File.ReadAllBytes(path + ".png"));
+		Assert.Equal("0\t0\n10\t0\n", PlayerPrefs.GetString("InTrackData"));
+		Assert.Equal("Loop", PlayerPrefs.GetString("InTrackName"));
+		Assert.Equal("Italy", PlayerPrefs.GetString("InScenery"));
+		Assert.Equal(6, MainMenu.DataBaseTrackID);
+		Assert.Equal("racer", MainMenu.Creator);
+
+		File.WriteAllText(path + ".txt", "5\t5\n");
+		menu = Menu.Load();
+		menu.ModeUser("1001");
+		Until(() => menu.CircuitScrollList.Count == 1);
+		menu.SelectUser("Loop");
+		Assert.True(MainMenu.UserTrackDownloaded);
+		Assert.Equal("5\t5\n", PlayerPrefs.GetString("InTrackData"));
+	}
+
+	[Fact]
+	public void TheRunningCompetitionIsShownAndNoneTurnsItOff()
+	{
+		MainMenu menu = Start();
+		menu.BroadcastMessage("GetCompetition");
+		Until(() => menu.CompetitionIcon.material.mainTexture);
+		Assert.True(MainMenu.CompetitionActive);
+		Assert.Equal(3, MainMenu.CompetitionTrackID);
+		Assert.Equal(95, MainMenu.Competition_TargetTime);
+		Assert.Equal("RACE GERMANY UNDER 1:35 TO ENTER", menu.CompetitionAnnounce.Text);
+		Assert.Equal("GERMANY GRAND PRIX CHALLENGE", menu.CompetitionDetailsHeadline.Text);
+		Assert.Equal("http://microsite.example/rules.html", menu.CompetitionRules.URL);
+		Assert.True(menu.CompetitionGarage.active);
+		Assert.Equal(1, menu.CompetitionIcon.material.mainTexture.width);
+
+		File.WriteAllText(Path.Combine(folder, "competition.txt"), "");
+		menu.BroadcastMessage("GetCompetition");
+		Until(() => !MainMenu.CompetitionActive);
+		Assert.Equal("", menu.CompetitionAnnounce.Text);
+		Assert.False(menu.CompetitionGarage.active);
+	}
+
+	[Fact]
+	public void TheRacesCompetitionCodeIsEnteredOnceAndAWrongOneIsInvalid()
+	{
+		PlayerLoop.Reset();
+		UseServer();
+		new GameObject("GameDirector", typeof(GameDirector)).GetComponent<GameDirector>().currentLap = 1;
+		GameObject go = new GameObject("GameGUI");
+		go.SetActive(false);
+		GameGUI gui = go.AddComponent<GameGUI>();
+		go.AddComponent<WebCalls>();
+		gui.textLaps = new[] { Build.Text("Lap", go.transform, "") };
+		Build.Fill(gui, go.transform);
+		go.SetActive(true);
+		PlayerLoop.Frame();
+		MainMenu.Competition_ConfirmationScreenHeadline_IOS = "ENTERED";
+		MainMenu.Competition_ConfirmationScreenError1Headline_IOS = "INVALID";
+		MainMenu.Competition_ConfirmationScreenError2Headline_IOS = "USED";
+		foreach (string[] c in new[] { new[] { "GP-1001", "ENTERED", "true" }, new[] { "GP-1001", "USED", "false" }, new[] { "GP-9", "INVALID", "false" } })
+		{
+			gui.Competition_ConfirmationHeadline.Text = "";
+			gui.CodeTextField.Text = c[0];
+			gui.TryCode();
+			Until(() => gui.Competition_ConfirmationHeadline.Text != "");
+			Assert.Equal(c[1], gui.Competition_ConfirmationHeadline.Text);
+			Assert.Equal(c[2], MainMenu.Competition_CodeValid);
+			Assert.True(gui.groupCodeConfirmation.active);
+		}
+		Assert.Equal("United States", MainMenu.Competition_CodeCountry);
+		Assert.Equal("Magazine", MainMenu.Competition_CodeOrigin);
+	}
+}
