@@ -113,8 +113,9 @@ public static class MainMenuLevel
 		menu.LoadOutTrack = Build.Text("LoadOutTrack", loadOut, "");
 		menu.LoadOutMode = Build.Text("LoadOutMode", loadOut, "");
 		menu.LoadOutLaps = Build.Text("LoadOutLaps", loadOut, "");
-		menu.CompetitionIconLoadOut = Build.Obj("CompetitionIconLoadOut", loadOut, typeof(MeshRenderer), typeof(CompetitionInfo)).renderer;
-		menu.CompetitionIconLoadOut.gameObject.AddComponent<CompetitionMode>().ModeSelect = true;
+		// The load-out's competition badge stays active: MainMenu shows and hides it by its colour's alpha.
+		menu.CompetitionIconLoadOut = Build.Obj("CompetitionIconLoadOut", gui, typeof(MeshRenderer), typeof(CompetitionInfo)).renderer;
+		Build.Obj("CompetitionMark", loadOut, typeof(MeshRenderer), typeof(CompetitionMode)).GetComponent<CompetitionMode>().ModeSelect = true;
 		Build.Button("Button_Go", loadOut, "GO", menu, "GoToRace");
 		Build.Button("Button_Back", loadOut, "BACK", menu, "LoadOutOut", pm, "Panel_Mode");
 

@@ -192,11 +192,11 @@ public class MainMenuTests
 		Assert.Equal("2", menu.LoadOutLaps.Text);
 		Assert.Equal(2, MainMenu.DataBaseMode);
 		Assert.True(MainMenu.CompetitionSelected);
-		Assert.True(menu.CompetitionIconLoadOut.enabled);
+		Assert.True(GameObject.Find("Panel_LoadOut/CompetitionMark").renderer.enabled);
 
 		foreach (string button in new[] { "Button_Back", "Button_Back", "Button_Monaco", "Button_Pass" }) Menu.Press(button);
 		Assert.False(MainMenu.CompetitionSelected);
-		Assert.False(menu.CompetitionIconLoadOut.enabled);
+		Assert.False(GameObject.Find("Panel_LoadOut/CompetitionMark").renderer.enabled);
 		Assert.Equal(Language.Get("PASS AND PLAY"), menu.LoadOutMode.Text);
 		Assert.Equal(1, MainMenu.DataBaseTrackID);
 	}

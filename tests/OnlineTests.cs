@@ -28,9 +28,10 @@ public class OnlineTests
 	static MainMenu Start()
 	{
 		UseServer();
+		Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", "1001,racer,Alex,alex@example.com,en_US");
 		MainMenu menu = Menu.Open();
-		PlayerPrefs.SetInt("Facebook", 1);
-		PlayerPrefs.SetString("fb_id", "1001");
+		menu.FacebookOn();
+		PlayerLoop.Frame();
 		return menu;
 	}
 
