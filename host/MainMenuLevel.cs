@@ -172,6 +172,7 @@ public static class MainMenuLevel
 
 		// Leaderboards: a button a track (LeaderboardHelper under it), the scores of the one picked.
 		Transform leaderboards = Build.Panel("Panel_Leaderboards", pm);
+		Build.OnIn(leaderboards, scripts, "SetUpLeaderboards");	// the user's uploaded tracks are listed when it comes in
 		menu.LeaderboardTitle = Build.Text("LeaderboardTitle", leaderboards, "");
 		menu.LeaderboardList = Build.Add<UIScrollList>("LeaderboardList", leaderboards);
 		GameObject trackItem = Build.Obj("LeaderboardItem", prefabs, typeof(UIListItemContainer), typeof(UIButton));

@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
 	const string help = @"lines:
-  press <button> [argument]   tap an EZ GUI button (by its name or its method); with an argument, its method gets it
+  press <button> [argument]   tap an EZ GUI button (by its name, its method or its label); with an argument, its method gets it
   type <field> <text>         type into a text field
   slide <slider> <value>      move a slider to a value from 0 to 1
   toggle <button>             tap a state toggle button
@@ -99,7 +99,7 @@ public static class Program
 	static void Press(string name, string argument)
 	{
 		UIButton[] shown = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(UIButton)), b => (UIButton)b);
-		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name);
+		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.Find(shown, b => Label(b) == name);
 		if (!found) { screen.WriteLine("no button " + name + " on the screen"); return; }
 		if (argument == null) { found.Press(); return; }
 		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);
@@ -124,6 +124,13 @@ public static class Program
 		if (Enum.TryParse(name, true, out KeyCode k)) Input.SetKey(k, hold); else Input.SetButton(name, hold);
 	}
 
+	// A button's label: its text, a list item's text, or the button's own.
+	static string Label(UIButton b)
+	{
+		SpriteText label = (SpriteText)b.GetComponentInChildren(typeof(SpriteText));
+		return label ? label.Text : b.GetComponent(typeof(UIListItemContainer)) is UIListItemContainer item ? item.Text : b.text;
+	}
+
 	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles, fields, lists, images and sounds shown, then the log.
 	static void Show()
 	{
@@ -136,8 +143,7 @@ public static class Program
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))) screen.WriteLine("  text    " + t.name + ": " + t.text);
 		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
 		{
-			SpriteText label = (SpriteText)b.GetComponentInChildren(typeof(SpriteText));
-			screen.WriteLine("  button  " + b.name + " [" + (label ? label.Text : b.text) + "] -> " + (b is UIBtnChangePanel c ? c.panel + " " : "") + b.methodToInvoke + (b.controlIsEnabled ? "" : " (disabled)"));
+			screen.WriteLine("  button  " + b.name + " [" + Label(b) + "] -> " + (b is UIBtnChangePanel c ? c.panel + " " : "") + b.methodToInvoke + (b.controlIsEnabled ? "" : " (disabled)"));
 		}
 		foreach (UISlider s in UnityEngine.Object.FindObjectsOfType(typeof(UISlider))) screen.WriteLine("  slider  " + s.name + ": " + s.Value.ToString("0.00"));
 		foreach (UIProgressBar s in UnityEngine.Object.FindObjectsOfType(typeof(UIProgressBar))) screen.WriteLine("  bar     " + s.name + ": " + s.Value.ToString("0.00"));
