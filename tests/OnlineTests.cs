@@ -69,8 +69,7 @@ public class OnlineTests
 		Upload("Loop", "0\t0\n");
 		foreach (string score in new[] { "ann&totaltimems=95.5&countrycode=US", "bob&totaltimems=81.25&countrycode=DE" })
 			Assert.Equal("OK", Ask(MainMenu.DatabaseURL + "BrireRoF1_PostLB.php?facebookid=1&facebookemail=e&bestlapms=40&trackid=6&mode=1&facebookusername=" + score));
-		Menu.Press("Button_Leaderboards");
-		menu.SetUpLeaderboards();
+		Menu.Press("Button_Leaderboards");	// SetUpLeaderboards
 		Until(() => menu.LeaderScrollList.Count == 1);
 		Menu.Press("LeaderListItem(Clone)");
 		Until(() => menu.ScoreScrollList.Count == 2);
