@@ -36,8 +36,7 @@ public class WebCalls : MonoBehaviour
 	public virtual void ClearLeaderboard()
 	{
 		Menu.ScoreScrollList.ClearList(true);
-		foreach (IUIListObject item in userBoards) Menu.LeaderScrollList.RemoveItem(item, true);
-		userBoards.Clear();
+		ClearUserBoards();
 		ScoreDownloadComplete = true;
 	}
 
@@ -57,10 +56,9 @@ public class WebCalls : MonoBehaviour
 	// The user's uploaded tracks in the leaderboard list; a tap on one shows its scores.
 	public virtual IEnumerator SetUpUserLeaderboards(string fbid)
 	{
-		WWW www = Ask("Tracks_GetUserTracks.php?creatorfacebookid=" + WWW.EscapeURL(fbid));
+		WWW www = UserTracks(fbid);
 		yield return www;
-		foreach (IUIListObject old in userBoards) Menu.LeaderScrollList.RemoveItem(old, true);
-		userBoards.Clear();
+		ClearUserBoards();
 		foreach (string[] row in Rows(www))
 		{
 			IUIListObject item = Menu.LeaderScrollList.CreateItem(Menu.LeaderListItem, row[7]);
@@ -70,6 +68,15 @@ public class WebCalls : MonoBehaviour
 			userBoards.Add(item);
 		}
 	}
+
+	void ClearUserBoards()
+	{
+		foreach (IUIListObject item in userBoards) Menu.LeaderScrollList.RemoveItem(item, true);
+		userBoards.Clear();
+	}
+
+	// A creator's uploaded tracks (rows as in circuits).
+	static WWW UserTracks(string fbid) { return Ask("Tracks_GetUserTracks.php?creatorfacebookid=" + WWW.EscapeURL(fbid)); }
 
 	// ====== BONUS CODES ======
 	public virtual IEnumerator BonusCode(string code)
@@ -104,7 +111,7 @@ public class WebCalls : MonoBehaviour
 
 	public virtual IEnumerator getUserTrackList(string fbid)
 	{
-		WWW www = Ask("Tracks_GetUserTracks.php?creatorfacebookid=" + WWW.EscapeURL(fbid));
+		WWW www = UserTracks(fbid);
 		yield return www;
 		ClearCircuits();
 		circuits = Rows(www);

@@ -15,7 +15,7 @@ public class FacebookTests
 	[Fact]
 	public void TheToggleLogsInTheAccountUntilLogOutAcrossStarts()
 	{
-		Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", "1001,racer,Alex,alex@example.com,en_US");
+		Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", Menu.Account);
 		MainMenu menu = Menu.Open();
 		string data = Application.persistentDataPath;
 		Toggle(menu);

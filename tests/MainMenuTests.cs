@@ -139,9 +139,8 @@ public class MainMenuTests
 	[Fact]
 	public void AChosenCountryIsStoredAndShownOnTheLocaleButton()
 	{
-		System.Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", "1001,racer,Alex,alex@example.com,en_US");
 		Start();
-		menu.FacebookOn();
+		Menu.LogIn(menu);
 		foreach (string button in new[] { "Button_Options", "Button_Locale", "Button_Japan", "Button_Back" }) Menu.Press(button);
 		Assert.Equal("JP", PlayerPrefs.GetString("User_locale"));
 		Assert.Equal("Japan", PlayerPrefs.GetString("User_country"));

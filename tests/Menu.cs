@@ -22,6 +22,17 @@ public static class Menu
 		return (MainMenu)Object.FindObjectOfType(typeof(MainMenu));
 	}
 
+	// The Facebook stand-in's test account.
+	public const string Account = "1001,racer,Alex,alex@example.com,en_US";
+
+	// Logs the test account in as the log-in button does; its profile comes on the next frame.
+	public static void LogIn(MainMenu menu)
+	{
+		System.Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", Account);
+		menu.FacebookOn();
+		PlayerLoop.Frame();
+	}
+
 	// Taps the shown button of that name or method (with an argument, sends it as the host's press does); then a second passes.
 	public static void Press(string name, string argument = null)
 	{

@@ -28,10 +28,8 @@ public class OnlineTests
 	static MainMenu Start()
 	{
 		UseServer();
-		Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", "1001,racer,Alex,alex@example.com,en_US");
 		MainMenu menu = Menu.Open();
-		menu.FacebookOn();
-		PlayerLoop.Frame();
+		Menu.LogIn(menu);
 		return menu;
 	}
 
