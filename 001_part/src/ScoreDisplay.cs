@@ -43,7 +43,7 @@ public class SortScoreDisplayValue : IComparer
 	{
 		ScoreDisplay aDisplay = (a as ScoreDisplay);
 		ScoreDisplay bDisplay = (b as ScoreDisplay);
-		return (aDisplay.rawValue>bDisplay.rawValue) ? -1 : 0;
+		return (aDisplay.rawValue>bDisplay.rawValue) ? -1 : (aDisplay.rawValue<bDisplay.rawValue) ? 1 : 0;
 	}
 }
 
