@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// UI_MainMenu, the garage: MainMenu and MainMenuHelper on RunTimeScripts, the panels under the GUI camera's panel
-// manager, the title bar, the texts over the garage, the garage with its car, and the sound objects.
+// UI_MainMenu, the garage: Global with the portal's client, MainMenu and MainMenuHelper on RunTimeScripts, the panels under the
+// GUI camera's panel manager, the title bar, the texts over the garage, the garage with its car, and the sound objects.
 public static class MainMenuLevel
 {
 	static readonly string[] tracks = { "Monaco", "Italy", "Germany", "ValeroCornerStore", "CircuitOfTheAmericas" };
@@ -21,6 +21,15 @@ public static class MainMenuLevel
 		scripts.AddComponent<FlurryController>();
 		scripts.AddComponent<FacebookCalls>();
 		WebCalls web = scripts.AddComponent<WebCalls>();
+		// Global (level flows, real-time waits, GUI scale) with the Evvivan portal's client and achievements, kept across levels:
+		// made again each time the menu loads, when Global.Awake destroys the new one.
+		GameObject global = new GameObject("Global");
+		Global flows = global.AddComponent<Global>();
+		flows.levelTitle = "UI_MainMenu";
+		flows.levelLogin = "Login";
+		flows.levelGame = "Germany";
+		global.AddComponent<Evvivan>();
+		global.AddComponent<EvvivanAchievements>();
 		menu.CarName = Build.Lines("CarName.txt");
 		Transform prefabs = Build.Obj("Prefabs", null).transform;
 		prefabs.gameObject.SetActive(false);

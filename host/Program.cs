@@ -9,8 +9,9 @@ using UnityEngine;
 public static class Program
 {
 	const string help = @"lines:
-  press <button> [argument]   tap an EZ GUI button (by its name, its method or its label); with an argument, its method gets it
-  type <field> <text>         type into a text field
+  press <button> [argument]   tap an EZ GUI button (by its name, its method or its label); with an argument, its method gets it;
+                              else press the GUI button with that text (e.g. press Log In)
+  type <field> <text>         type into a text field (EZ GUI, or a GUI one by its name, e.g. type Name racer)
   slide <slider> <value>      move a slider to a value from 0 to 1
   toggle <button>             tap a state toggle button
   tap <x> <y>                 tap the screen at a point (pixels from the lower left)
@@ -18,7 +19,8 @@ public static class Program
   hold <key> | release <key>  a key (a KeyCode name) or a button
   axis <name> <value>         set an input axis
   tilt <x> <y> <z>            tilt the device (its acceleration)
-  send <method> [argument]    a message to RunTimeScripts, as the online scripts send one (e.g. WinningCode)
+  send [object] <method> [argument]    a message to the object (RunTimeScripts when none is named), as the online scripts
+                              send one (e.g. WinningCode), or Global's flows (send Global FlowGame, FlowTitle, FlowLogin)
   frames <n> | seconds <s>    run frames
   show                        print the screen";
 
@@ -61,6 +63,8 @@ public static class Program
 	{
 		Application.RegisterLevel("UI_MainMenu", MainMenuLevel.Make);
 		Application.RegisterLevel("UI_Loading", LoadingLevel.Make);
+		Application.RegisterLevel("Blank", () => { });	// the empty level Global.FlowGame passes through
+		Application.RegisterLevel("Login", () => Build.Add<EvvivanLogin>("EvvivanLogin", null));	// the portal's log-in screen
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -72,7 +76,7 @@ public static class Program
 		switch (w[0])
 		{
 			case "press": Press(w[1], rest); break;
-			case "type": Find<UITextField>(w[1], f => f.Text = rest ?? ""); break;
+			case "type": if (!Find<UITextField>(w[1], f => f.Text = rest ?? "", true)) GUI.typed[w[1]] = rest ?? ""; break;
 			case "slide": Find<UISlider>(w[1], s => s.Slide(Number(w[2]))); break;
 			case "toggle": Find<UIStateToggleBtn>(w[1], t => t.ToggleState()); break;
 			case "tap": Mouse(w, true); PlayerLoop.Frame(); Input.SetMouseButton(0, false); break;
@@ -82,15 +86,25 @@ public static class Program
 			case "hold": case "release": Key(w[1], w[0] == "hold"); break;
 			case "axis": Input.SetAxis(w[1], Number(w[2])); break;
 			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
-			case "send": Find<MainMenu>("RunTimeScripts", m => m.SendMessage(w[1], rest == null ? null : int.TryParse(rest, out int n) ? n : rest)); break;
+			case "send":
+				GameObject to = w.Length > 2 ? GameObject.Find(w[1]) : null;
+				if (to) Send(to, w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null);
+				else Find<MainMenu>("RunTimeScripts", m => Send(m.gameObject, w[1], rest));
+				break;
 			case "frames": Frames(int.Parse(w[1])); Show(); return;
 			case "seconds": Seconds(Number(w[1])); Show(); return;
 			case "show": Show(); return;
 			default: screen.WriteLine(help); return;
 		}
 		Seconds(settle);
+		foreach (string field in GUI.typed.Keys) screen.WriteLine("no field " + field + " on the screen");
+		if (GUI.pressed != null) screen.WriteLine("no button " + GUI.pressed + " on the screen");
+		GUI.typed.Clear();
+		GUI.pressed = null;
 		Show();
 	}
+
+	static void Send(GameObject to, string method, string argument) { to.SendMessage(method, argument == null ? null : int.TryParse(argument, out int n) ? n : argument); }
 
 	// Frames as the player sees them, each taking its time, so that what the game waits for outside it (a web answer) comes as it would.
 	static void Frames(int n) { for (int i = 0; i < n; i++) { PlayerLoop.Frame(); System.Threading.Thread.Sleep((int)(PlayerLoop.frameTime * 1000)); } }
@@ -100,16 +114,17 @@ public static class Program
 	{
 		UIButton[] shown = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(UIButton)), b => (UIButton)b);
 		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.Find(shown, b => Label(b) == name);
-		if (!found) { screen.WriteLine("no button " + name + " on the screen"); return; }
+		if (!found) { GUI.pressed = argument == null ? name : name + " " + argument; return; }
 		if (argument == null) { found.Press(); return; }
 		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);
 		if (found.controlIsEnabled && found.scriptWithMethodToInvoke) found.scriptWithMethodToInvoke.SendMessage(found.methodToInvoke, argument);
 	}
 
-	static void Find<T>(string name, Action<T> act) where T : Component
+	static bool Find<T>(string name, Action<T> act, bool quiet = false) where T : Component
 	{
-		foreach (T c in UnityEngine.Object.FindObjectsOfType(typeof(T))) if (c.name == name) { act(c); return; }
-		screen.WriteLine("no " + typeof(T).Name + " " + name + " on the screen");
+		foreach (T c in UnityEngine.Object.FindObjectsOfType(typeof(T))) if (c.name == name) { act(c); return true; }
+		if (!quiet) screen.WriteLine("no " + typeof(T).Name + " " + name + " on the screen");
+		return false;
 	}
 
 	static void Mouse(string[] w, bool hold)
@@ -131,7 +146,8 @@ public static class Program
 		return label ? label.Text : b.GetComponent(typeof(UIListItemContainer)) is UIListItemContainer item ? item.Text : b.text;
 	}
 
-	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles, fields, lists, images and sounds shown, then the log.
+	// The screen: the level, each panel manager's panel, the texts, buttons, sliders, toggles, fields, lists, images and sounds shown, what
+	// OnGUI drew, then the log.
 	static void Show()
 	{
 		screen.WriteLine("[" + Application.loadedLevelName + "] " + Time.time.ToString("0.00") + " s");
@@ -159,6 +175,7 @@ public static class Program
 			if (r.enabled && r.sharedMaterial && r.sharedMaterial.mainTexture is Texture t)
 				screen.WriteLine("  image   " + r.name + ": " + (t.name != "" ? t.name : t.width + "x" + t.height));
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))) screen.WriteLine("  sound   " + a.name + ": volume " + a.volume.ToString("0.00"));
+		foreach (string g in GUI.Drawn()) screen.WriteLine("  gui     " + g.Replace("\n", " "));
 		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));
 		log.GetStringBuilder().Clear();
 		screen.Flush();

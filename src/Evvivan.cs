@@ -1,6 +1,9 @@
 using UnityEngine;
+using System.Collections;
 
-// The Evvivan portal. Declared for the build; the portal issue completes it (addresses, popups, the response reading).
+// The Evvivan portal's client, on Global's object: the player's profile, the portal's addresses (its pages and images at baseURL,
+// its scripts at backURL), forms to its scripts (read back as lines, flipped both ways when encrypt is on), popups, and the
+// profile saved to the portal whenever the title comes back.
 [System.Serializable]
 public class Evvivan : MonoBehaviour
 {
@@ -12,11 +15,23 @@ public class Evvivan : MonoBehaviour
 	public EvvivanProfile profile = new EvvivanProfile();
 	public int gameLogID;
 	public bool isWebPlayer;
-	public string baseURL = string.Empty, backURL = string.Empty;
+	public string baseURL = "http://portal.example/evvivan/", backURL = "http://portal.example/evvivan/";
 
-	public virtual void Awake() { use = this; }
+	// The first one stays in use; a second comes with a Global that Global.Awake destroys.
+	public virtual void Awake()
+	{
+		if (use) return;
+		use = this;
+		isWebPlayer = Application.platform == RuntimePlatform.OSXWebPlayer || Application.platform == RuntimePlatform.WindowsWebPlayer;
+	}
 
-	public static EvvivanForm GetForm() { return new EvvivanForm(0); }
+	// A form to the portal's scripts, carrying the player's hash (empty for a guest)
+	public static EvvivanForm GetForm()
+	{
+		EvvivanForm form = new EvvivanForm(0);
+		form.AddField("hash", use.profile.hash ?? string.Empty);
+		return form;
+	}
 
 	public static string GetBaseURL(string path) { return use.baseURL + path; }
 
@@ -36,5 +51,32 @@ public class Evvivan : MonoBehaviour
 		return new string(c);
 	}
 
-	public virtual EvvivanPopup ShowPopup(string title, string text, string button) { return null; }
+	// A window with the text and one button; pressing it closes the popup (the returned one is then null)
+	public virtual EvvivanPopup ShowPopup(string title, string text, string button)
+	{
+		EvvivanPopup popup = new GameObject("Evvivan Popup").AddComponent<EvvivanPopup>();
+		popup.title = title;
+		popup.text = text;
+		popup.button = button;
+		return popup;
+	}
+
+	public virtual void OnLevelWasLoaded(int level)
+	{
+		if (use == this && profile.online && Application.loadedLevelName == Global.use.levelTitle) StartCoroutine(SaveProfile());
+	}
+
+	// The game's records go into the profile on MessageEvvivanSaveProfile (delivered the next frame), then the profile's data
+	// and the achievements go to the portal.
+	public virtual IEnumerator SaveProfile()
+	{
+		new MessageEvvivanSaveProfile(profile);
+		yield return null;
+		string data = string.Empty;
+		foreach (DictionaryEntry entry in profile.gameData) data += (data.Length > 0 ? "|" : string.Empty) + entry.Key + ":" + entry.Value;
+		EvvivanForm form = GetForm();
+		form.AddField("data", data);
+		if (EvvivanAchievements.instance && EvvivanAchievements.instance.loaded) form.AddField("achievements", EvvivanAchievements.instance.SaveAchievements());
+		yield return form.Submit("player_save");
+	}
 }

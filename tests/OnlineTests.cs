@@ -12,13 +12,13 @@ public class OnlineTests
 {
 	const int port = 18089;
 	static Server server;
-	static string folder;
+	internal static string folder;
 
 	// The game's fixed addresses reach the server through the proxy, set before the first WWW.
 	[ModuleInitializer]
 	internal static void Proxy() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port); }
 
-	static void UseServer()
+	internal static void UseServer()
 	{
 		folder = Directory.CreateTempSubdirectory().FullName;
 		if (server == null) server = Server.Start(port, folder); else server.Use(folder);
@@ -34,7 +34,7 @@ public class OnlineTests
 	}
 
 	// Frames run until the answer has come.
-	static void Until(Func<bool> done)
+	internal static void Until(Func<bool> done)
 	{
 		for (int i = 0; i < 300 && !done(); i++) { Thread.Sleep(10); PlayerLoop.Seconds(0.02f); }
 		Assert.True(done());
