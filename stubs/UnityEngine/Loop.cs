@@ -51,6 +51,7 @@ namespace UnityEngine
 		public static void Seconds(float seconds) { Frames(Mathf.CeilToInt(seconds / frameTime)); }
 		public static void Frame()
 		{
+			LoadPending();	// a load asked for between frames happens as at the end of the frame that asked
 			Time.realtimeSinceStartup += frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -83,10 +84,11 @@ namespace UnityEngine
 			Resume(c => c.waitFor is WaitForEndOfFrame);
 			foreach (var d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); d.Key.DestroyNow(); }
-			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadNow(level); }
+			LoadPending();
 			Input.EndFrame();
 			Time.frameCount++;
 		}
+		static void LoadPending() { if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadNow(level); } }
 		// A UnityScript file's top-level code (its Main) runs just before its Start.
 		static void Starts()
 		{
