@@ -65,6 +65,7 @@ public static class Program
 		Application.RegisterLevel("UI_Loading", LoadingLevel.Make);
 		Application.RegisterLevel("Blank", () => { });	// the empty level Global.FlowGame passes through
 		Application.RegisterLevel("Login", () => Build.Add<EvvivanLogin>("EvvivanLogin", null));	// the portal's log-in screen
+		foreach (string race in new[] { "Monaco", "Italy", "Germany", "Valero Corner Store", "Circuit of The Americas", "User" }) Application.RegisterLevel(race, RaceLevel.Make);
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -174,8 +175,9 @@ public static class Program
 		foreach (Renderer r in UnityEngine.Object.FindObjectsOfType(typeof(Renderer)))
 			if (r.enabled && r.sharedMaterial && r.sharedMaterial.mainTexture is Texture t)
 				screen.WriteLine("  image   " + r.name + ": " + (t.name != "" ? t.name : t.width + "x" + t.height));
+		if (UnityEngine.Object.FindObjectOfType(typeof(GameDirector)) is GameDirector g && g.path.points != null) screen.WriteLine("  track   " + g.bridge.track.controlPoints.Length + " control points, " + g.path.points.Length + " track points, length " + g.path.length.ToString("0") + ", " + g.path.checkpoints.Length + " checkpoints, " + UnityEngine.Object.FindObjectsOfType(typeof(Pickup)).Length + " pickups, " + UnityEngine.Object.FindObjectsOfType(typeof(TrackProp)).Length + " props, seed " + g.bridge.track.seed);
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))) screen.WriteLine("  sound   " + a.name + ": volume " + a.volume.ToString("0.00"));
-		foreach (string g in GUI.Drawn()) screen.WriteLine("  gui     " + g.Replace("\n", " "));
+		foreach (string item in GUI.Drawn()) screen.WriteLine("  gui     " + item.Replace("\n", " "));
 		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));
 		log.GetStringBuilder().Clear();
 		screen.Flush();

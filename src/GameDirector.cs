@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-// Declared for the build; the race issue completes the race (countdown, laps, timing, finish).
+// Builds the track when a race level starts; the race issue completes the race (countdown, laps, timing, finish).
 [System.Serializable]
 public class GameDirector : MonoBehaviour
 {
@@ -11,6 +11,8 @@ public class GameDirector : MonoBehaviour
 
 	public Bridge bridge;
 	public GeneratePath path;
+	public GeneratePickups pickups;
+	public GenerateProps props;
 	public Car playerCar;
 	public PlayerInput playerInput;
 	public AI_Car[] ghosts = new AI_Car[0];
@@ -19,6 +21,16 @@ public class GameDirector : MonoBehaviour
 	public bool isPaused, allowCameraTilt;
 
 	public virtual void Awake() { use = this; }
+
+	// The track: the Bridge's (the user's in the User level), then its meshes, pickups and props.
+	public virtual void Start()
+	{
+		userTrack = Application.loadedLevelName == "User";
+		bridge.Initialize();
+		path.GenerateMeshes();
+		pickups.Generate();
+		props.Generate();
+	}
 
 	public virtual void Pause() { isPaused = true; }
 

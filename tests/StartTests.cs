@@ -20,7 +20,7 @@ public class StartTests
 		foreach (string button in new[] { "Button_Race", "Button_World", "Button_Germany", "Button_Trial" }) Menu.Press(button);
 		Assert.Equal("TIME TRIAL", menu.LoadOutMode.Text);
 		Menu.Press("Button_Go");
-		Assert.Equal("UI_Loading", Application.loadedLevelName);
+		Assert.Equal("Germany", Application.loadedLevelName);	// UI_Loading has loaded it
 		Assert.Equal("Germany", MainMenu.TrackSelected);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, casts, trigger/collision/mouse events): written from the game's calls, not Unity's code.
-// Every collider is tested by its world axis-aligned bounds; solid contacts raise events but are not resolved (bodies pass through).
+// Every collider is tested by its world axis-aligned bounds, a mesh collider's casts and overlaps then by its triangles;
+// solid contacts raise events but are not resolved (bodies pass through).
 using System;
 using System.Collections.Generic;
 
@@ -76,6 +77,29 @@ namespace UnityEngine
 		// Unset, it takes the MeshFilter's mesh, as Unity does when the collider is added.
 		public Mesh sharedMesh { get { if (!mesh) { var f = GetComponent(typeof(MeshFilter)) as MeshFilter; if (f) mesh = f.sharedMesh; } return mesh; } set { mesh = value; } }
 		public override Bounds bounds { get { Mesh m = sharedMesh; return m ? World(m.bounds.center, m.bounds.extents) : base.bounds; } }
+		// Its triangles in the world, three corners each.
+		internal Vector3[] Triangles()
+		{
+			Vector3[] v = sharedMesh.vertices; int[] t = sharedMesh.triangles; var w = new Vector3[t.Length];
+			for (int i = 0; i < t.Length; i++) w[i] = transform.TransformPoint(v[t[i]]);
+			return w;
+		}
+		// The point of the triangle nearest to p: on its plane if inside it, else on its nearest edge.
+		internal static Vector3 Nearest(Vector3 p, Vector3 a, Vector3 b, Vector3 c)
+		{
+			Vector3 n = Vector3.Cross(b - a, c - a), q = p - n * (Vector3.Dot(p - a, n) / Vector3.Dot(n, n));
+			if (Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0 && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0 && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0) return q;
+			Vector3 e = Edge(p, a, b), f = Edge(p, b, c), g = Edge(p, c, a);
+			return (e - p).sqrMagnitude < (f - p).sqrMagnitude ? ((e - p).sqrMagnitude < (g - p).sqrMagnitude ? e : g) : ((f - p).sqrMagnitude < (g - p).sqrMagnitude ? f : g);
+		}
+		// Whether one of its triangles is within r of p.
+		internal bool Touches(Vector3 p, float r)
+		{
+			Vector3[] w = Triangles();
+			for (int i = 0; i < w.Length; i += 3) if ((Nearest(p, w[i], w[i + 1], w[i + 2]) - p).sqrMagnitude <= r * r) return true;
+			return false;
+		}
+		static Vector3 Edge(Vector3 p, Vector3 a, Vector3 b) { Vector3 ab = b - a; return a + ab * Math.Clamp(Vector3.Dot(p - a, ab) / Vector3.Dot(ab, ab), 0, 1); }
 	}
 
 	public class Rigidbody : Component
@@ -136,7 +160,8 @@ namespace UnityEngine
 		static bool InMask(Collider c, int mask) { return ((1 << c.gameObject.layer) & mask) != 0; }
 		static float C(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 
-		// A ray (radius 0) or a sphere swept along it (the bounds grown by the radius) against a collider's bounds; a cast starting inside misses it.
+		// A ray (radius 0) or a sphere swept along it (the bounds grown by the radius) against a collider's bounds, a cast starting inside
+		// missing it; a mesh collider's bounds, then its triangles along the part of the ray within them.
 		internal static bool Cast(Collider c, Ray ray, float radius, out RaycastHit hit, float max)
 		{
 			hit = default(RaycastHit);
@@ -151,11 +176,34 @@ namespace UnityEngine
 				if (t0 > tn) { tn = t0; ax = i; }
 				if (t1 < tf) tf = t1;
 			}
-			if (tn > tf || tn < 0 || tn > max) return false;
+			if (tn > tf || tf < 0 || tn > max) return false;
+			if (c is MeshCollider m && m.sharedMesh) return Sweep(m, o, d, radius, MathF.Max(tn, 0), MathF.Min(tf, max), ref hit);
+			if (tn < 0) return false;
 			float sg = C(d, ax) > 0 ? -1 : 1;
 			hit.normal = new Vector3(ax == 0 ? sg : 0, ax == 1 ? sg : 0, ax == 2 ? sg : 0);
 			hit.point = o + d * tn - hit.normal * radius; hit.distance = tn; hit.collider = c;
 			return true;
+		}
+		// The first distance from..to along the ray at which a triangle is within the radius: the distance to a triangle is
+		// convex along a line, so its least is found by thirds, then the first point within by halves before it.
+		static bool Sweep(MeshCollider m, Vector3 o, Vector3 d, float radius, float from, float to, ref RaycastHit hit)
+		{
+			Vector3[] w = m.Triangles(); bool any = false;
+			for (int i = 0; i < w.Length; i += 3)
+			{
+				Func<float, float> gap = t => (MeshCollider.Nearest(o + d * t, w[i], w[i + 1], w[i + 2]) - (o + d * t)).magnitude - radius;
+				float lo = from, hi = to;
+				for (int k = 0; k < 40; k++) { float a = lo + (hi - lo) / 3, b = hi - (hi - lo) / 3; if (gap(a) < gap(b)) hi = b; else lo = a; }
+				if (gap(lo) > 1e-3f) continue;
+				float near = from;
+				for (int k = 0; k < 40; k++) { float mid = (near + lo) / 2; if (gap(mid) <= 1e-3f) lo = mid; else near = mid; }
+				if (any && lo >= hit.distance) continue;
+				any = true; hit.distance = lo; hit.collider = m;
+				hit.point = MeshCollider.Nearest(o + d * lo, w[i], w[i + 1], w[i + 2]);
+				hit.normal = Vector3.Cross(w[i + 1] - w[i], w[i + 2] - w[i]).normalized;
+				if (Vector3.Dot(hit.normal, d) > 0) hit.normal = -hit.normal;
+			}
+			return any;
 		}
 		static bool Nearest(Ray ray, float radius, out RaycastHit hit, float max, int mask)
 		{
@@ -172,7 +220,8 @@ namespace UnityEngine
 			{
 				Bounds b = c.bounds; Vector3 lo = b.min, hi = b.max;
 				Vector3 q = new Vector3(Math.Clamp(position.x, lo.x, hi.x), Math.Clamp(position.y, lo.y, hi.y), Math.Clamp(position.z, lo.z, hi.z));
-				if (InMask(c, layerMask) && (q - position).sqrMagnitude <= radius * radius) l.Add(c);
+				if (!InMask(c, layerMask) || (q - position).sqrMagnitude > radius * radius) continue;
+				if (!(c is MeshCollider m && m.sharedMesh && !m.Touches(position, radius))) l.Add(c);
 			}
 			return l.ToArray();
 		}
