@@ -160,7 +160,7 @@ public class Server
 		bool flip = F("type") == "2";
 		string[] names = parts.TakeWhile(p => p.name != "type").Select(p => p.name).ToArray();
 		foreach (string n in names) if (flip) f[n] = Flip(f[n]);
-				string Reply(params string[] lines) { string t = string.Join("\n", lines); return flip ? Flip(t) : t; }
+		string Reply(params string[] lines) { string t = string.Join("\n", lines); return flip ? Flip(t) : t; }
 		if (Md5(string.Concat(names.Select(n => f[n])) + "FORM_SALT_PLACEHOLDER") != F("systime")) return Reply("-1", "Failed check.");
 		KeepFiles(parts, "uploads");
 		string hash = F("hash");
