@@ -69,22 +69,37 @@ public static class Build
 		m.MethodToInvoke = method;
 	}
 
+	// Global (level flows, real-time waits, GUI scale) with the Evvivan portal's client and achievements, kept across levels: made
+	// again each time a level that holds it loads, when Global.Awake destroys the new one.
+	public static Global Global()
+	{
+		GameObject global = new GameObject("Global");
+		Global flows = global.AddComponent<Global>();
+		flows.levelTitle = "UI_MainMenu";
+		flows.levelLogin = "Login";
+		flows.levelGame = "Germany";
+		global.AddComponent<Evvivan>();
+		global.AddComponent<EvvivanAchievements>();
+		return flows;
+	}
+
 	public static Texture2D Texture(string name) { return new Texture2D(1, 1) { name = name }; }
 
 	public static Material Material(string name) { return new Material(Shader.Find("Diffuse")) { name = name }; }
 
-	// Fills a script's unset object fields with fresh placeholders under the parent, named after the field.
-	public static void Fill(MonoBehaviour script, Transform parent)
+	// Fills a script's unset object fields (those named, or all) with fresh placeholders under the parent, named after the field;
+	// a component's has a renderer, as a text's or a button's has.
+	public static void Fill(MonoBehaviour script, Transform parent, params string[] only)
 	{
 		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
-			if (f.GetValue(script) is UnityEngine.Object o && o) continue;
+			if (f.GetValue(script) is UnityEngine.Object o && o || only.Length > 0 && Array.IndexOf(only, f.Name) < 0) continue;
 			Type t = f.FieldType;
 			object v = null;
 			if (t == typeof(GameObject)) v = Obj(f.Name, parent);
 			else if (t == typeof(Transform)) v = Obj(f.Name, parent).transform;
 			else if (t == typeof(Renderer)) v = Obj(f.Name, parent, typeof(MeshRenderer)).renderer;
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) v = Obj(f.Name, parent, t).GetComponent(t);
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) v = Obj(f.Name, parent, typeof(MeshRenderer), t).GetComponent(t);
 			else if (t == typeof(Material)) v = Material(f.Name);
 			else if (t == typeof(Texture2D) || t == typeof(Texture)) v = Texture(f.Name);
 			else if (t == typeof(AudioClip)) v = new AudioClip { name = f.Name, length = 1 };

@@ -21,15 +21,7 @@ public static class MainMenuLevel
 		scripts.AddComponent<FlurryController>();
 		scripts.AddComponent<FacebookCalls>();
 		WebCalls web = scripts.AddComponent<WebCalls>();
-		// Global (level flows, real-time waits, GUI scale) with the Evvivan portal's client and achievements, kept across levels:
-		// made again each time the menu loads, when Global.Awake destroys the new one.
-		GameObject global = new GameObject("Global");
-		Global flows = global.AddComponent<Global>();
-		flows.levelTitle = "UI_MainMenu";
-		flows.levelLogin = "Login";
-		flows.levelGame = "Germany";
-		global.AddComponent<Evvivan>();
-		global.AddComponent<EvvivanAchievements>();
+		Build.Global();
 		menu.CarName = Build.Lines("CarName.txt");
 		Transform prefabs = Build.Obj("Prefabs", null).transform;
 		prefabs.gameObject.SetActive(false);

@@ -15,7 +15,7 @@ public static class Program
   slide <slider> <value>      move a slider to a value from 0 to 1
   toggle <button>             tap a state toggle button
   tap <x> <y>                 tap the screen at a point (pixels from the lower left)
-  down <x> <y> | move <x> <y> | up <x> <y>    drag on the screen
+  down <x> <y> | move <x> <y> | up <x> <y>    drag on the screen (down with two points: two fingers)
   hold <key> | release <key>  a key (a KeyCode name) or a button
   axis <name> <value>         set an input axis
   tilt <x> <y> <z>            tilt the device (its acceleration)
@@ -131,7 +131,7 @@ public static class Program
 	static void Mouse(string[] w, bool hold)
 	{
 		Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
-		Input.touchCount = hold ? 1 : 0;
+		Input.touchCount = hold ? (w.Length - 1) / 2 : 0;	// a finger for each point given
 		Input.SetMouseButton(0, hold);
 	}
 
@@ -176,6 +176,7 @@ public static class Program
 			if (r.enabled && r.sharedMaterial && r.sharedMaterial.mainTexture is Texture t)
 				screen.WriteLine("  image   " + r.name + ": " + (t.name != "" ? t.name : t.width + "x" + t.height));
 		if (UnityEngine.Object.FindObjectOfType(typeof(GameDirector)) is GameDirector g && g.path.points != null) screen.WriteLine("  track   " + g.bridge.track.controlPoints.Length + " control points, " + g.path.points.Length + " track points, length " + g.path.length.ToString("0") + ", " + g.path.checkpoints.Length + " checkpoints, " + UnityEngine.Object.FindObjectsOfType(typeof(Pickup)).Length + " pickups, " + UnityEngine.Object.FindObjectsOfType(typeof(TrackProp)).Length + " props, seed " + g.bridge.track.seed);
+		if (UnityEngine.Object.FindObjectOfType(typeof(Car)) is Car car) screen.WriteLine("  car     lap " + car.racer.position.ToString("0.00") + ", " + car.side.ToString("0.0") + " right of the centre line, boost " + car.pickups.boost.ToString("0.0"));
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))) screen.WriteLine("  sound   " + a.name + ": volume " + a.volume.ToString("0.00"));
 		foreach (string item in GUI.Drawn()) screen.WriteLine("  gui     " + item.Replace("\n", " "));
 		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));

@@ -172,7 +172,7 @@ public class QualityAndCollisionTests
 		PlayerLoop.Reset();
 		var hits = new GameObject("Hits").AddComponent<Hits>();
 		GameObject zone = Zone(hits), car = Body("Car", 8);
-		car.AddComponent<Car>();
+		car.AddComponent<Car>().enabled = false;	// a car that isn't driven
 		PlayerLoop.Frame();
 		Assert.Equal(new[] { "SensorAll Car", "SensorComponent Car" }, hits.got);
 		Assert.Equal(car, Assert.Single(zone.GetComponent<TriggerTrackByLayer>().GetObjects(8)));
@@ -192,8 +192,8 @@ public class QualityAndCollisionTests
 		PlayerLoop.Reset();
 		var hits = new GameObject("Hits").AddComponent<Hits>();
 		GameObject zone = Zone(hits), plain = Body("Plain", 8), ignored = Body("Ignored", 8), raycast = Body("Raycast", Layers.IgnoreRaycast);
-		ignored.AddComponent<Car>();
-		raycast.AddComponent<Car>();
+		ignored.AddComponent<Car>().enabled = false;
+		raycast.AddComponent<Car>().enabled = false;
 		Body("Trigger", 8).collider.isTrigger = true;
 		Physics.IgnoreCollision(zone.collider, Body("Unseen", 8).collider);
 		zone.GetComponent<SensorStay>().ignore = zone.GetComponent<TriggerTrackByLayer>().ignoreColliders = zone.GetComponent<TriggerTrackMask>().ignoreColliders = new[] { ignored.collider };
