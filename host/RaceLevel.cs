@@ -98,10 +98,11 @@ public static class RaceLevel
 		Build.Fill(gui, gui.groupRank.transform, "textDelta");
 		Build.Fill(gui, gui.groupResults.transform, "textPlace", "textPlaceBig", "textResultsTrackName", "textResultsCreatorName", "textResultsTime", "textResultsBestTime",
 			"textResultsPoints", "textTotalPoints", "textRateTrack", "sliderRate", "textQualifyTimeResults", "textBestTimeResults", "Competition_BadgeResults", "Competition_PostRaceName");
+		// Submit and share with the results, so that ShowResults' hiding them holds when the other buttons come in later.
 		Transform buttons = gui.groupResultButtons.transform;
-		gui.submitButton = Build.Button("Submit", buttons, "SUBMIT", gui, "Submit");
+		gui.submitButton = Build.Button("Submit", gui.groupResults.transform, "SUBMIT", gui, "Submit");
 		gui.retryButton = Build.Button("Retry", buttons, "RETRY", gui, "Retry");
-		gui.shareButton = Build.Button("Share", buttons, "SHARE", gui, "PostToFacebook");
+		gui.shareButton = Build.Button("Share", gui.groupResults.transform, "SHARE", gui, "PostToFacebook");
 		Build.Button("Garage", buttons, "GARAGE", gui, "Garage");
 		PauseMenu pause = Build.Add<PauseMenu>("PauseMenu", gui.groupPause.transform);
 		Build.Button("Resume", pause.transform, "RESUME", pause, "OnButtonResume");

@@ -87,12 +87,12 @@ public class GameDirector : MonoBehaviour
 	{
 		if (!raceActive) return;
 		raceTime += Time.deltaTime;
-		lapTime += Time.deltaTime;
 		float position = playerCar.racer.position;
 		if (checkpoint < path.checkpoints.Length && position >= currentLap - 1 + along[path.checkpoints[checkpoint].index] / trackLength)
 			new MessageCheckpointComplete(new RaceCheckpoint { trackPoint = path.checkpoints[checkpoint++] });
-		if (position < currentLap) return;
+		if (position < currentLap) { lapTime += Time.deltaTime; return; }
 
+		// The lap's time as its row last showed it (GameGUI's LateUpdate shows only the current lap); this frame starts the next.
 		new MessageLapComplete(currentLap, lapTime);
 		gui.ShowText(Language.Get("LAP") + " " + currentLap, Helpers.FormatTimePrecise(lapTime));
 		checkpoint = 0;
@@ -100,7 +100,7 @@ public class GameDirector : MonoBehaviour
 		{
 			if (MainMenu.Mode == "Single Race") gui.StartCoroutine(gui.ShowRanking());
 			currentLap++;
-			lapTime = 0;
+			lapTime = Time.deltaTime;
 			return;
 		}
 		new MessageRaceComplete();
