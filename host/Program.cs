@@ -114,7 +114,7 @@ public static class Program
 	static void Press(string name, string argument)
 	{
 		UIButton[] shown = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(UIButton)), b => (UIButton)b);
-		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.Find(shown, b => Label(b) == name);
+		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.FindLast(shown, b => Label(b) == name);	// by its label, the newest shown
 		if (!found) { GUI.pressed = argument == null ? name : name + " " + argument; return; }
 		if (argument == null) { found.Press(); return; }
 		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);

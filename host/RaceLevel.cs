@@ -96,26 +96,27 @@ public static class RaceLevel
 		gui.textRanking = new TextMesh[4];
 		for (int i = 0; i < 4; i++) gui.textRanking[i] = (TextMesh)Build.Obj("textRanking" + i, gui.groupRank.transform, typeof(MeshRenderer), typeof(TextMesh)).GetComponent(typeof(TextMesh));
 		Build.Fill(gui, gui.groupRank.transform, "textDelta");
+		gui.textRateTrack = Build.Text("textRateTrack", gui.groupResults.transform, "RATE THIS TRACK");
 		Build.Fill(gui, gui.groupResults.transform, "textPlace", "textPlaceBig", "textResultsTrackName", "textResultsCreatorName", "textResultsTime", "textResultsBestTime",
 			"textResultsPoints", "textTotalPoints", "textRateTrack", "sliderRate", "textQualifyTimeResults", "textBestTimeResults", "Competition_BadgeResults", "Competition_PostRaceName");
 		// Submit and share with the results, so that ShowResults' hiding them holds when the other buttons come in later.
 		Transform buttons = gui.groupResultButtons.transform;
-		gui.submitButton = Build.Button("Submit", gui.groupResults.transform, "SUBMIT", gui, "Submit");
-		gui.retryButton = Build.Button("Retry", buttons, "RETRY", gui, "Retry");
-		gui.shareButton = Build.Button("Share", gui.groupResults.transform, "SHARE", gui, "PostToFacebook");
-		Build.Button("Garage", buttons, "GARAGE", gui, "Garage");
+		gui.submitButton = Button("Submit", gui.groupResults.transform, "SUBMIT", gui, "Submit");
+		gui.retryButton = Button("Retry", buttons, "RETRY", gui, "Retry");
+		gui.shareButton = Button("Share", gui.groupResults.transform, "SHARE", gui, "PostToFacebook");
+		Button("Garage", buttons, "GARAGE", gui, "Garage");
 		PauseMenu pause = Build.Add<PauseMenu>("PauseMenu", gui.groupPause.transform);
-		Build.Button("Resume", pause.transform, "RESUME", pause, "OnButtonResume");
-		Build.Button("Quit", pause.transform, "QUIT", pause, "OnButtonQuit");
+		Button("Resume", pause.transform, "RESUME", pause, "OnButtonResume");
+		Button("Quit", pause.transform, "QUIT", pause, "OnButtonQuit");
 		Build.Fill(gui, gui.groupResume.transform, "textCountdownResume");
-		gui.pauseButton = Build.Button("PauseButton", t, "PAUSE", null, "Pause").gameObject;
+		gui.pauseButton = Button("PauseButton", t, "PAUSE", null, "Pause").gameObject;
 		gui.pauseButton.GetComponent<UIButton>().scriptWithMethodToInvoke = gui.pauseButton.AddComponent<PauseButton>();
 		Build.Fill(gui, gui.groupEnterCode.transform, "CodeTextField", "Competition_CodeEntryHeadline", "Competition_CodeEntryBody");
-		Build.Button("TryCode", gui.groupEnterCode.transform, "OK", gui, "TryCode");
-		Build.Button("CodeEnterBack", gui.groupEnterCode.transform, "BACK", gui, "CodeEnterBack");
+		Button("TryCode", gui.groupEnterCode.transform, "OK", gui, "TryCode");
+		Button("CodeEnterBack", gui.groupEnterCode.transform, "BACK", gui, "CodeEnterBack");
 		Build.Fill(gui, gui.groupCodeConfirmation.transform, "Competition_ConfirmationHeadline", "Competition_ConfirmationBody");
-		gui.Competition_ConfirmationURL_Button = Build.Button("ConfirmationURL", gui.groupCodeConfirmation.transform, "OK", gui, "ConfirmationURL").gameObject;
-		Build.Button("CodeConfirmBack", gui.groupCodeConfirmation.transform, "BACK", gui, "CodeConfirmBack");
+		gui.Competition_ConfirmationURL_Button = Button("ConfirmationURL", gui.groupCodeConfirmation.transform, "OK", gui, "ConfirmationURL").gameObject;
+		Button("CodeConfirmBack", gui.groupCodeConfirmation.transform, "BACK", gui, "CodeConfirmBack");
 		gui.GasPedalButton = Build.Button("GasPedal", gui.Controls.transform, null, null, null);
 		gui.GasPedal = gui.GasPedalButton.gameObject.AddComponent<PulseColorButton>();
 		gui.BrakePedalButton = Build.Button("BrakePedal", gui.Controls.transform, null, null, null);
@@ -129,6 +130,14 @@ public static class RaceLevel
 		Build.Fill(gui, t);	// the fonts' materials, the audio and its clips
 		go.SetActive(true);
 		return gui;
+	}
+
+	// A button of the race's GUI, its label as the code sets it (not localized again).
+	static UIButton Button(string name, Transform parent, string label, MonoBehaviour script, string method)
+	{
+		UIButton b = Build.Button(name, parent, null, script, method);
+		Build.Text("Label", b.transform, label);
+		return b;
 	}
 
 	// A prop with its clearance, a sphere of its radius on the props' layer.

@@ -13,7 +13,7 @@ public class Car : MonoBehaviour
 	public PickupController pickups;
 	public float topSpeed, acceleration, braking, boost;	// units a second (a second squared)
 	public float distance, side, speed;	// along the track from the line, right of its centre line, forward
-	public float steerRate = 0.25f, dirtSpeed = 0.5f, crashSpeed = 40;
+	public float steerRate = 0.1f, dirtSpeed = 0.5f, crashSpeed = 40;
 	bool atBarrier;
 
 	public Vector3 relativeVelocity { get { return rigidbody ? transform.InverseTransformDirection(rigidbody.velocity) : Vector3.zero; } }

@@ -148,22 +148,24 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void TheRacesCompetitionCodeIsEnteredOnceAndAWrongOneIsInvalid()
+	public void TheRaceEntersTheCompetitionWithNoCodeOrOnceWithItsCodeAndAWrongOneIsInvalid()
 	{
 		PlayerLoop.Reset();
 		UseServer();
-		new GameObject("GameDirector", typeof(GameDirector)).GetComponent<GameDirector>().currentLap = 1;
-		GameObject go = new GameObject("GameGUI");
-		go.SetActive(false);
-		GameGUI gui = go.AddComponent<GameGUI>();
-		go.AddComponent<WebCalls>();
-		gui.textLaps = new[] { Build.Text("Lap", go.transform, "") };
-		Build.Fill(gui, go.transform);
-		go.SetActive(true);
+		MainMenu.CompetitionSelected = false;
+		Program.RegisterLevels();
+		PlayerLoop.LoadNow("Germany");
 		PlayerLoop.Frame();
+		GameGUI gui = GameDirector.use.gui;
 		MainMenu.Competition_ConfirmationScreenHeadline_IOS = "ENTERED";
 		MainMenu.Competition_ConfirmationScreenError1Headline_IOS = "INVALID";
 		MainMenu.Competition_ConfirmationScreenError2Headline_IOS = "USED";
+		MainMenu.CompetitionSelected = true;
+		MainMenu.Competition_CodeRequired_IOS = 0;
+		gui.Submit();	// no code needed: the entry goes in with none
+		Until(() => gui.Competition_ConfirmationHeadline.Text != "");
+		Assert.Equal("ENTERED", gui.Competition_ConfirmationHeadline.Text);
+		Assert.False(gui.groupResults.active);
 		foreach (string[] c in new[] { new[] { "GP-1001", "ENTERED", "true" }, new[] { "GP-1001", "USED", "false" }, new[] { "GP-9", "INVALID", "false" } })
 		{
 			gui.Competition_ConfirmationHeadline.Text = "";
@@ -176,5 +178,6 @@ public class OnlineTests
 		}
 		Assert.Equal("United States", MainMenu.Competition_CodeCountry);
 		Assert.Equal("Magazine", MainMenu.Competition_CodeOrigin);
+		MainMenu.CompetitionSelected = false;
 	}
 }
