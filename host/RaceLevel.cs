@@ -98,7 +98,7 @@ public static class RaceLevel
 		Build.Fill(gui, gui.groupRank.transform, "textDelta");
 		gui.textRateTrack = Build.Text("textRateTrack", gui.groupResults.transform, "RATE THIS TRACK");
 		Build.Fill(gui, gui.groupResults.transform, "textPlace", "textPlaceBig", "textResultsTrackName", "textResultsCreatorName", "textResultsTime", "textResultsBestTime",
-			"textResultsPoints", "textTotalPoints", "textRateTrack", "sliderRate", "textQualifyTimeResults", "textBestTimeResults", "Competition_BadgeResults", "Competition_PostRaceName");
+			"textResultsPoints", "textTotalPoints", "sliderRate", "textQualifyTimeResults", "textBestTimeResults", "Competition_BadgeResults", "Competition_PostRaceName");
 		// Submit and share with the results, so that ShowResults' hiding them holds when the other buttons come in later.
 		Transform buttons = gui.groupResultButtons.transform;
 		gui.submitButton = Button("Submit", gui.groupResults.transform, "SUBMIT", gui, "Submit");

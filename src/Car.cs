@@ -22,8 +22,8 @@ public class Car : MonoBehaviour
 	{
 		int car = PlayerPrefs.GetInt("CarSelected");
 		topSpeed = PlayerPrefs.GetInt("TopSpeed" + car) / kph;
-		acceleration = 96.56f / kph / Mathf.Max(PlayerPrefs.GetFloat("Accel" + car), 1);	// 0-60 mph in that many seconds
-		braking = 25000f / Mathf.Max(PlayerPrefs.GetInt("Weight" + car), 100);
+		acceleration = 96.56f / kph / PlayerPrefs.GetFloat("Accel" + car);	// 0-60 mph in that many seconds
+		braking = 25000f / PlayerPrefs.GetInt("Weight" + car);
 		Move(0);
 	}
 
