@@ -19,6 +19,7 @@ public static class Program
   hold <key> | release <key>  a key (a KeyCode name) or a button
   axis <name> <value>         set an input axis
   tilt <x> <y> <z>            tilt the device (its acceleration)
+  target <status> [<x> <y>]   the AR camera sees the image target: TRACKED, DETECTED or NOT_FOUND, at a point of the screen
   send [object] <method> [argument]    a message to the object (RunTimeScripts when none is named), as the online scripts
                               send one (e.g. WinningCode), or Global's flows (send Global FlowGame, FlowTitle, FlowLogin)
   frames <n> | seconds <s>    run frames
@@ -35,11 +36,11 @@ public static class Program
 		string data = args.Length > 1 && args[0] == "--data" ? args[1]
 			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "racing-game");
 		Application.platform = RuntimePlatform.IPhonePlayer;
-		iPhoneSettings.generation = iPhoneGeneration.iPad3Gen;
+		iPhoneSettings.generation = Enum.Parse<iPhoneGeneration>(Environment.GetEnvironmentVariable("DEVICE") ?? "iPad3Gen");
 		Screen.width = 1024;
 		Screen.height = 768;
 		Application.persistentDataPath = Path.Combine(data, "Documents");
-		Application.dataPath = Path.Combine(data, "Data");
+		Application.dataPath = Path.Combine(data, "Game.app", "Data");	// as on the device: the app's documents are ../../Documents
 		Directory.CreateDirectory(Application.persistentDataPath);
 		Directory.CreateDirectory(Application.dataPath);
 		RegisterLevels();
@@ -54,7 +55,7 @@ public static class Program
 			if (line.Trim().Length == 0) continue;
 			screen.WriteLine("> " + line);
 			try { Do(line.Trim()); }
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { screen.WriteLine(help); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) { screen.WriteLine(help); }
 		}
 		Application.Quit();
 	}
@@ -65,6 +66,8 @@ public static class Program
 		Application.RegisterLevel("UI_Loading", LoadingLevel.Make);
 		Application.RegisterLevel("Blank", () => { });	// the empty level Global.FlowGame passes through
 		Application.RegisterLevel("Login", () => Build.Add<EvvivanLogin>("EvvivanLogin", null));	// the portal's log-in screen
+		Application.RegisterLevel("TrackEditor", () => EditorLevel.Make(true));
+		Application.RegisterLevel("TrackEditor_No_AR", () => EditorLevel.Make(false));
 		foreach (string race in new[] { "Monaco", "Italy", "Germany", "Valero Corner Store", "Circuit of The Americas", "User" }) Application.RegisterLevel(race, RaceLevel.Make);
 	}
 
@@ -87,6 +90,9 @@ public static class Program
 			case "hold": case "release": Key(w[1], w[0] == "hold"); break;
 			case "axis": Input.SetAxis(w[1], Number(w[2])); break;
 			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
+			case "target":	// where the AR camera sees it: 7 units before it, under the screen's point
+				Find<TrackableBehaviour>("ImageTarget", t => { t.seen = Enum.Parse<TrackableBehaviour.Status>(w[1], true); if (w.Length > 3) t.seenAt = QCARManager.Instance.ARCamera.ScreenToWorldPoint(new Vector3(Number(w[2]), Number(w[3]), 7)); });
+				break;
 			case "send":
 				GameObject to = w.Length > 2 ? GameObject.Find(w[1]) : null;
 				if (to) Send(to, w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null);
@@ -163,8 +169,8 @@ public static class Program
 			screen.WriteLine("  button  " + b.name + " [" + Label(b) + "] -> " + (b is UIBtnChangePanel c ? c.panel + " " : "") + b.methodToInvoke + (b.controlIsEnabled ? "" : " (disabled)"));
 		}
 		foreach (UISlider s in UnityEngine.Object.FindObjectsOfType(typeof(UISlider))) screen.WriteLine("  slider  " + s.name + ": " + s.Value.ToString("0.00"));
-		foreach (UIProgressBar s in UnityEngine.Object.FindObjectsOfType(typeof(UIProgressBar))) screen.WriteLine("  bar     " + s.name + ": " + s.Value.ToString("0.00"));
-		foreach (UIStateToggleBtn t in UnityEngine.Object.FindObjectsOfType(typeof(UIStateToggleBtn))) screen.WriteLine("  toggle  " + t.name + ": state " + t.StateNum);
+		foreach (UIProgressBar s in UnityEngine.Object.FindObjectsOfType(typeof(UIProgressBar))) screen.WriteLine("  bar     " + s.name + ": " + s.Value.ToString("0.00") + " " + s.Text);
+		foreach (UIStateToggleBtn t in UnityEngine.Object.FindObjectsOfType(typeof(UIStateToggleBtn))) screen.WriteLine("  toggle  " + t.name + ": state " + t.StateNum + (t.StateNum < t.stateLabels.Length ? " " + t.stateLabels[t.StateNum] : ""));
 		foreach (UITextField f in UnityEngine.Object.FindObjectsOfType(typeof(UITextField))) screen.WriteLine("  field   " + f.name + ": " + f.Text);
 		foreach (UIScrollList l in UnityEngine.Object.FindObjectsOfType(typeof(UIScrollList)))
 		{
@@ -177,6 +183,12 @@ public static class Program
 				screen.WriteLine("  image   " + r.name + ": " + (t.name != "" ? t.name : t.width + "x" + t.height));
 		if (UnityEngine.Object.FindObjectOfType(typeof(GameDirector)) is GameDirector g && g.path.points != null) screen.WriteLine("  track   " + g.bridge.track.controlPoints.Length + " control points, " + g.path.points.Length + " track points, length " + g.path.length.ToString("0") + ", " + g.path.checkpoints.Length + " checkpoints, " + UnityEngine.Object.FindObjectsOfType(typeof(Pickup)).Length + " pickups, " + UnityEngine.Object.FindObjectsOfType(typeof(TrackProp)).Length + " props, seed " + g.bridge.track.seed);
 		if (UnityEngine.Object.FindObjectOfType(typeof(Car)) is Car car) screen.WriteLine("  car     lap " + car.racer.position.ToString("0.00") + ", " + car.side.ToString("0.0") + " right of the centre line, boost " + car.pickups.boost.ToString("0.0"));
+		if (UnityEngine.Object.FindObjectOfType(typeof(TrackEditorManager)) is TrackEditorManager e)
+		{
+			string mode = e.inDrawingMode() ? "drawing" : e.inARMode() ? "AR drawing" : e.inInsertMode() ? "inserting" : e.inDeleteMode() ? "deleting" : "walking";
+			Color guide = e.myGuideCan.renderer.material.color;
+			screen.WriteLine("  path    " + (e.myPath.Count == 0 ? "no nodes" : e.myPath.Count - 1 + " nodes from the start (x z): " + string.Join(", ", e.myPath.ConvertAll(n => n.position.x.ToString("0.0") + " " + n.position.z.ToString("0.0")))) + "; " + mode + "; walker at " + e.myTrailWalker.transform.position.x.ToString("0.0") + " " + e.myTrailWalker.transform.position.z.ToString("0.0") + "; guide " + (!e.myGuideCan.renderer.enabled ? "hidden" : guide == Color.green ? "green" : guide == Color.red ? "red" : "white"));
+		}
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))) screen.WriteLine("  sound   " + a.name + ": volume " + a.volume.ToString("0.00"));
 		foreach (string item in GUI.Drawn()) screen.WriteLine("  gui     " + item.Replace("\n", " "));
 		foreach (string l in log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)) screen.WriteLine("  log     " + l.TrimEnd('\r'));

@@ -705,6 +705,8 @@ public class TrackEditorManager : MonoBehaviour
 		Vector3 pos;
 	
 		float perc = 0;
+		outputLevel = string.Empty;
+		uploadProgress = 0;
 		
 		while (perc < 1) {
 			pos = iTween.PointOnPath(myPath.ToArray(),perc);

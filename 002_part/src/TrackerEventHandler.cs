@@ -24,6 +24,7 @@ public class TrackerEventHandler : MonoBehaviour, ITrackerEventHandler
     /// called when the trackables have been updated
     /// </summary>
     public void OnTrackablesUpdated() {
+        TrackEditorManager.Instance.mTrackableBehavior = ((TrackableBehaviour)FindObjectOfType(typeof(TrackableBehaviour))).CurrentStatus;
     }
 
     #endregion // TRACKER_EVENT_HANDLING

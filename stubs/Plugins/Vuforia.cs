@@ -3,14 +3,18 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public interface ITrackerEventHandler { void OnTrackablesUpdated(); }
-public interface ITrackableEventHandler { void OnTrackableStateChanged(TrackableBehaviour.Status previousStatus, TrackableBehaviour.Status newStatus); }
 
-// Tells its handlers every frame that the trackables were updated.
+// Every frame: updates the trackables from what the device's camera sees (nothing while the AR camera is off), then tells its handlers.
 public class QCARBehaviour : MonoBehaviour
 {
 	readonly List<ITrackerEventHandler> handlers = new List<ITrackerEventHandler>();
 	public void RegisterTrackerEventHandler(ITrackerEventHandler h) { if (!handlers.Contains(h)) handlers.Add(h); }
-	public void Update() { foreach (ITrackerEventHandler h in handlers.ToArray()) h.OnTrackablesUpdated(); }
+	public void Update()
+	{
+		Camera cam = QCARManager.Instance.ARCamera;
+		foreach (TrackableBehaviour t in FindObjectsOfType(typeof(TrackableBehaviour))) t.Track(cam && cam.enabled);
+		foreach (ITrackerEventHandler h in handlers.ToArray()) h.OnTrackablesUpdated();
+	}
 }
 
 public class QCARManager
@@ -22,17 +26,13 @@ public class QCARManager
 	public Camera ARCamera { get { if (!cam) { GameObject go = GameObject.Find("ARCamera"); cam = go ? go.camera : null; } return cam; } set { cam = value; } }
 }
 
-// A tracked image; the host or a test moves its transform and sets its status, and its handlers are told of each change.
+// A tracked image.
 public class TrackableBehaviour : MonoBehaviour
 {
 	public enum Status { UNKNOWN, NOT_FOUND, DETECTED, TRACKED }
-	readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
-	Status status = Status.UNKNOWN;
-	public Status CurrentStatus { get { return status; } }
-	public void RegisterTrackableEventHandler(ITrackableEventHandler h) { if (!handlers.Contains(h)) handlers.Add(h); }
-	public void OnTrackerUpdate(Status newStatus)
-	{
-		Status prev = status; status = newStatus;
-		if (prev != newStatus) foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(prev, newStatus);
-	}
+	public Status CurrentStatus { get; private set; }
+	// What the device's camera sees of it, as the host or a test sets it: its status and, once detected, its place in the world.
+	public Status seen = Status.NOT_FOUND;
+	public Vector3 seenAt;
+	internal void Track(bool cameraOn) { if (cameraOn && seen >= Status.DETECTED) transform.position = seenAt; CurrentStatus = cameraOn ? seen : Status.NOT_FOUND; }
 }
