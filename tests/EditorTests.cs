@@ -150,8 +150,10 @@ public class EditorTests
 		UITextField name = (UITextField)GameObject.Find("Field_Name").GetComponent(typeof(UITextField));
 		name.Text = "My Track/2";
 		((UIStateToggleBtn)GameObject.Find("LocationRadioButton").GetComponent(typeof(UIStateToggleBtn))).ToggleState();
-		Menu.Press("Button_Save");
-		OnlineTests.Until(() => editor.UploadBar.Text == "SAVING COMPLETE!");
+		((UIButton)GameObject.Find("Button_Save").GetComponent(typeof(UIButton))).Press();
+		PlayerLoop.Frame();
+		Assert.False(editor.GarageButton.controlIsEnabled);
+		foreach (string step in new[] { "UPLOADING TRACK", "SAVING TRACK IMAGE", "SAVING COMPLETE!" }) OnlineTests.Until(() => editor.UploadBar.Text == step);
 		Assert.Equal("My_Track2", name.Text);
 		Assert.True(editor.GarageButton.controlIsEnabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("TracksMade"));
