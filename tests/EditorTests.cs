@@ -74,7 +74,7 @@ public class EditorTests
 		Vector3[] nodes = Nodes();
 		Assert.InRange(nodes.Length, 5, 10);
 		Assert.Equal(4, nodes.Max(p => Mathf.Max(Mathf.Abs(p.x), Mathf.Abs(p.z))), 3);
-		Assert.True(nodes.Skip(1).Aggregate(Vector3.zero, (a, b) => a + b).magnitude < 0.05f, string.Join(" ", nodes));
+		Assert.True(nodes.Skip(1).Aggregate(Vector3.zero, (a, b) => a + b).magnitude < 0.05f);
 
 		Vector3 node = nodes[1];
 		Mouse(node.x, node.z, true);

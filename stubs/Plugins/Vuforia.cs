@@ -22,8 +22,8 @@ public class QCARManager
 	static QCARManager instance;
 	public static QCARManager Instance { get { return instance ?? (instance = new QCARManager()); } }
 	Camera cam;
-	// The camera of the scene's ARCamera object unless one was set.
-	public Camera ARCamera { get { if (!cam) { GameObject go = GameObject.Find("ARCamera"); cam = go ? go.camera : null; } return cam; } set { cam = value; } }
+	// The camera of the scene's ARCamera object.
+	public Camera ARCamera { get { if (!cam) { GameObject go = GameObject.Find("ARCamera"); cam = go ? go.camera : null; } return cam; } }
 }
 
 // A tracked image.
