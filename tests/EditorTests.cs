@@ -22,10 +22,13 @@ public class EditorTests
 		return editor = (TrackEditorManager)Object.FindObjectOfType(typeof(TrackEditorManager));
 	}
 
-	// The pointer at the ground's point (80 pixels a unit from the screen's centre), held or not, for a frame.
+	// The screen's point over the ground's point (80 pixels a unit from the screen's centre), at that depth.
+	static Vector3 Pixel(float x, float z, float depth = 0) { return new Vector3(512 + 80 * x, 384 + 80 * z, depth); }
+
+	// The pointer over the ground's point, held or not, for a frame.
 	static void Mouse(float x, float z, bool held)
 	{
-		Input.mousePosition = new Vector3(512 + 80 * x, 384 + 80 * z, 0);
+		Input.mousePosition = Pixel(x, z);
 		Input.SetMouseButton(0, held);
 		PlayerLoop.Frame();
 	}
@@ -116,7 +119,7 @@ public class EditorTests
 		target.seen = TrackableBehaviour.Status.TRACKED;
 		foreach (Vector3 p in Ground(-2, -1, 1, -1, 2, 0, 1, 1, -2, 1, -1.95f, -1))	// back within 0.1 of the start
 		{
-			target.seenAt = ar.ScreenToWorldPoint(new Vector3(512 + 80 * p.x, 384 + 80 * p.z, 7));
+			target.seenAt = ar.ScreenToWorldPoint(Pixel(p.x, p.z, 7));
 			PlayerLoop.Frames(2);
 			if (p.x == 2) Assert.Equal(Color.green, editor.myGuideCan.renderer.material.color);
 			if (p.x == 2) Assert.Equal(p, Nodes()[editor.myPath.Count - 2]);
