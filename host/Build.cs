@@ -44,6 +44,14 @@ public static class Build
 		return b;
 	}
 
+	// A competition text: LoadText shows the MainMenu field it names.
+	public static SpriteText CompetitionText(string name, Transform parent, string field)
+	{
+		SpriteText t = Text(name, parent, "");
+		t.gameObject.AddComponent<CompetitionInfo>().Field = field;
+		return t;
+	}
+
 	public static T Control<T>(string name, Transform parent, MonoBehaviour script, string method) where T : AutoSpriteControlBase
 	{
 		T c = Add<T>(name, parent);

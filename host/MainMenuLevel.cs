@@ -44,7 +44,7 @@ public static class MainMenuLevel
 		menu.PlayerTopSpeed = Build.Text("PlayerTopSpeed", gui, "");
 		menu.Player0to60 = Build.Text("Player0to60", gui, "");
 		menu.PlayerWeight = Build.Text("PlayerWeight", gui, "");
-		menu.CompetitionAnnounce = CompetitionText("CompetitionAnnounce", gui, "Competition_GarageScreenHeadline_IOS");
+		menu.CompetitionAnnounce = Build.CompetitionText("CompetitionAnnounce", gui, "Competition_GarageScreenHeadline_IOS");
 		menu.CompetitionGarage = Build.Obj("CompetitionGarage", gui);
 		menu.CompetitionIcon = Build.Obj("CompetitionIcon", menu.CompetitionGarage.transform, typeof(MeshRenderer), typeof(CompetitionInfo)).renderer;
 		menu.CompetitionButton = Build.Button("CompetitionButton", menu.CompetitionGarage.transform, "COMPETITION", menu, "CompetitionIn").gameObject;
@@ -175,7 +175,9 @@ public static class MainMenuLevel
 		Transform leaderboards = Build.Panel("Panel_Leaderboards", pm);
 		Build.OnIn(leaderboards, scripts, "SetUpLeaderboards");	// the user's uploaded tracks are listed when it comes in
 		menu.LeaderboardTitle = Build.Text("LeaderboardTitle", leaderboards, "");
-		menu.LeaderboardList = Build.Add<UIScrollList>("LeaderboardList", leaderboards);
+		// One list holds every board (LeaderboardHelper finds it by name and re-enables its boards when one is tapped): the built-in tracks', then
+		// those made on the device and the user's uploaded ones.
+		menu.LeaderboardList = menu.LeaderScrollList = helper.LeaderScrollList = Build.Add<UIScrollList>("LeaderboardList", leaderboards);
 		GameObject trackItem = Build.Obj("LeaderboardItem", prefabs, typeof(UIListItemContainer), typeof(UIButton));
 		Build.Obj("LeaderboardHelper", trackItem.transform, typeof(LeaderboardHelper));
 		for (int i = 0; i < 5; i++)
@@ -189,14 +191,13 @@ public static class MainMenuLevel
 			b.methodToInvoke = "GetScoresReady";
 			item.gameObject.name = "Leaderboard_" + tracks[i];
 		}
-		menu.LeaderScrollList = helper.LeaderScrollList = Build.Add<UIScrollList>("LeaderScrollList", leaderboards);
 		menu.ScoreScrollList = Build.Add<UIScrollList>("ScoreScrollList", leaderboards);
 		foreach (UIScrollList list in new[] { menu.TrackScrollList, menu.LeaderScrollList, menu.ScoreScrollList }) list.gameObject.AddComponent<ScrollPosition>();	// back to the top when shown
 		Build.Button("Button_Back", leaderboards, "BACK", menu, "LeaderBoardsOut", pm, "Panel_Main");
 
 		Transform competition = Build.Panel("Panel_Competition", pm);
-		menu.CompetitionDetailsHeadline = CompetitionText("CompetitionDetailsHeadline", competition, "Competition_CompetitionDetailsHeadline_IOS");
-		menu.CompetitionDetailsBody = CompetitionText("CompetitionDetailsBody", competition, "Competition_CompetitionDetailsBody_IOS");
+		menu.CompetitionDetailsHeadline = Build.CompetitionText("CompetitionDetailsHeadline", competition, "Competition_CompetitionDetailsHeadline_IOS");
+		menu.CompetitionDetailsBody = Build.CompetitionText("CompetitionDetailsBody", competition, "Competition_CompetitionDetailsBody_IOS");
 		menu.CompetitionRules = Build.Add<UIBtnWWW>("CompetitionRules", competition);
 		Build.Button("Button_GoToCompetition", competition, "RACE", menu, "GoToCompetition");
 		Build.Button("Button_Back", competition, "BACK", menu, "CompetitionOut", pm, "Panel_Main");
@@ -211,7 +212,7 @@ public static class MainMenuLevel
 		Transform logIn = Build.Panel("Panel_LogIn", pm);
 		Build.Text("Text_LogIn", logIn, "LOG IN WITH FACEBOOK", "LOG IN WITH FACEBOOK");
 		Build.Button("Button_LogIn", logIn, "LOG IN", menu, "FacebookOn");
-		Build.Button("Button_Back", logIn, "BACK", menu, "BringInPreviousPanel");
+		Build.Button("Button_Back", logIn, "BACK", menu, "RaceOut", pm, "Panel_Main");	// back in the garage, as the race panel's BACK
 
 		menu.ButtonSound = Sound("ButtonSound", 0.2f);
 		menu.AmbientSound = Sound("AmbientSound", 60);
@@ -222,14 +223,6 @@ public static class MainMenuLevel
 		board.methodToInvoke = "GetScoresReady";
 		menu.ScoreListItem = Build.Obj("ScoreListItem", prefabs, typeof(UIListItemContainer));
 		Build.Fill(menu, prefabs);
-	}
-
-	// A competition text: LoadText shows the MainMenu field it names.
-	static SpriteText CompetitionText(string name, Transform parent, string field)
-	{
-		SpriteText t = Build.Text(name, parent, "");
-		t.gameObject.AddComponent<CompetitionInfo>().Field = field;
-		return t;
 	}
 
 	// The built-in tracks' names, as MainMenu's Select methods set them.

@@ -9,7 +9,8 @@ using UnityEngine;
 public static class Program
 {
 	const string help = @"lines:
-  press <button> [argument]   tap an EZ GUI button (by its name, its method or its label); with an argument, its method gets it;
+  press <button> [argument]   tap an EZ GUI button (by its name, its method or its label); with an argument, the one of the
+                              list item with that text (e.g. press SelectUser My_Track), and its method gets it;
                               else press the GUI button with that text (e.g. press Log In)
   type <field> <text>         type into a text field (EZ GUI, or a GUI one by its name, e.g. type Name racer)
   slide <slider> <value>      move a slider to a value from 0 to 1
@@ -21,7 +22,8 @@ public static class Program
   tilt <x> <y> <z>            tilt the device (its acceleration)
   target <status> [<x> <y>]   the AR camera sees the image target: TRACKED, DETECTED or NOT_FOUND, at a point of the screen
   send [object] <method> [argument]    a message to the object (RunTimeScripts when none is named), as the online scripts
-                              send one (e.g. WinningCode), or Global's flows (send Global FlowGame, FlowTitle, FlowLogin)
+                              send one (e.g. WinningCode), or Global's flows (send Global FlowGame, FlowTitle, FlowLogin;
+                              FlowSandbox goes to the log-in screen and presses its Sandbox Mode button)
   frames <n> | seconds <s>    run frames
   show                        print the screen";
 
@@ -94,6 +96,7 @@ public static class Program
 				Find<TrackableBehaviour>("ImageTarget", t => { t.seen = Enum.Parse<TrackableBehaviour.Status>(w[1], true); if (w.Length > 3) t.seenAt = QCARManager.Instance.ARCamera.ScreenToWorldPoint(new Vector3(Number(w[2]), Number(w[3]), 7)); });
 				break;
 			case "send":
+				if (Array.IndexOf(w, "FlowSandbox") > 0) { Global.use.FlowLogin(false); GUI.pressed = "Sandbox Mode"; break; }	// only through the log-in screen's button, which asks for access
 				GameObject to = w.Length > 2 ? GameObject.Find(w[1]) : null;
 				if (to) Send(to, w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null);
 				else Find<MainMenu>("RunTimeScripts", m => Send(m.gameObject, w[1], rest));
@@ -120,7 +123,8 @@ public static class Program
 	static void Press(string name, string argument)
 	{
 		UIButton[] shown = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(UIButton)), b => (UIButton)b);
-		UIButton found = Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.FindLast(shown, b => Label(b) == name);	// by its label, the newest shown
+		UIButton found = argument != null ? Array.Find(shown, b => (b.name == name || b.methodToInvoke == name) && ItemText(b) == argument)	// a list item's, by the item's text
+			: Array.Find(shown, b => b.name == name) ?? Array.Find(shown, b => b.methodToInvoke == name) ?? Array.FindLast(shown, b => Label(b) == name);	// by its label, the newest shown
 		if (!found) { GUI.pressed = argument == null ? name : name + " " + argument; return; }
 		if (argument == null) { found.Press(); return; }
 		if (found is UIBtnChangePanel c && c.controlIsEnabled) c.panelManager.BringIn(c.panel);
@@ -144,6 +148,13 @@ public static class Program
 	static void Key(string name, bool hold)
 	{
 		if (Enum.TryParse(name, true, out KeyCode k)) Input.SetKey(k, hold); else Input.SetButton(name, hold);
+	}
+
+	// The text of the list item that the button is or is in (none: null).
+	static string ItemText(UIButton b)
+	{
+		for (Transform t = b.transform; t; t = t.parent) if (t.GetComponent(typeof(UIListItemContainer)) is UIListItemContainer item) return item.Text;
+		return null;
 	}
 
 	// A button's label: its text, a list item's text, or the button's own.

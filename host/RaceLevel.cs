@@ -86,7 +86,10 @@ public static class RaceLevel
 		Transform t = go.transform;
 		Build.Fill(gui, t, "groupTime", "groupRank", "groupIntro", "groupDash", "groupResults", "groupPause", "groupResume", "groupStartText",
 			"groupResultButtons", "groupEnterCode", "groupCodeConfirmation", "Controls", "CompetitionBG", "NormalBG", "blackout", "messagePosition");
-		Build.Fill(gui, gui.groupStartText.transform, "textCourse", "textMode", "textLapsStart", "textPassAndPlayPlayer", "Competition_PreRaceHeadline", "Competition_PreRaceBody");
+		Build.Fill(gui, gui.groupStartText.transform, "textCourse", "textMode", "textLapsStart", "textPassAndPlayPlayer");
+		// The competition's texts show the competition's fields each time they are shown (GameGUI clears the pre-race ones outside a competition).
+		gui.Competition_PreRaceHeadline = Build.CompetitionText("Competition_PreRaceHeadline", gui.groupStartText.transform, "Competition_PreRaceHeadline_IOS");
+		gui.Competition_PreRaceBody = Build.CompetitionText("Competition_PreRaceBody", gui.groupStartText.transform, "Competition_PreRaceBody_IOS");
 		gui.Competition_Badge = Build.Obj("Competition_Badge", gui.groupStartText.transform, typeof(MeshRenderer), typeof(CompetitionInfo));
 		Build.Fill(gui, gui.groupIntro.transform, "textCountdown");
 		Build.Fill(gui, gui.groupTime.transform, "textTimer", "textLapBest");
@@ -111,7 +114,9 @@ public static class RaceLevel
 		Build.Fill(gui, gui.groupResume.transform, "textCountdownResume");
 		gui.pauseButton = Button("PauseButton", t, "PAUSE", null, "Pause").gameObject;
 		gui.pauseButton.GetComponent<UIButton>().scriptWithMethodToInvoke = gui.pauseButton.AddComponent<PauseButton>();
-		Build.Fill(gui, gui.groupEnterCode.transform, "CodeTextField", "Competition_CodeEntryHeadline", "Competition_CodeEntryBody");
+		Build.Fill(gui, gui.groupEnterCode.transform, "CodeTextField");
+		gui.Competition_CodeEntryHeadline = Build.CompetitionText("Competition_CodeEntryHeadline", gui.groupEnterCode.transform, "Competition_CodeEntryScreenHeadline_IOS");
+		gui.Competition_CodeEntryBody = Build.CompetitionText("Competition_CodeEntryBody", gui.groupEnterCode.transform, "Competition_CodeEntryScreenBody_IOS");
 		Button("TryCode", gui.groupEnterCode.transform, "OK", gui, "TryCode");
 		Button("CodeEnterBack", gui.groupEnterCode.transform, "BACK", gui, "CodeEnterBack");
 		Build.Fill(gui, gui.groupCodeConfirmation.transform, "Competition_ConfirmationHeadline", "Competition_ConfirmationBody");

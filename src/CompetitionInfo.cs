@@ -16,6 +16,12 @@ public class CompetitionInfo : MonoBehaviour
 		else print("WWW ERROR: " + www.error);
 	}
 
+	// A text shows its field each time it is shown (the race's, which nothing else loads).
+	public virtual void OnEnable()
+	{
+		if (!string.IsNullOrEmpty(Field)) LoadText();
+	}
+
 	public virtual void LoadText()
 	{
 		((SpriteText)GetComponent(typeof(SpriteText))).Text = string.Empty + typeof(MainMenu).GetField(Field).GetValue(null);

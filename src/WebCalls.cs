@@ -135,7 +135,7 @@ public class WebCalls : MonoBehaviour
 		MainMenu.UserTrackDownloaded = false;
 		MainMenuHelper keeper = (MainMenuHelper)new GameObject("TrackDownload").AddComponent(typeof(MainMenuHelper));
 		DontDestroyOnLoad(keeper);
-		keeper.StartCoroutine(Download(keeper, MainMenu.DatabaseURL + "Tracks/" + row[1] + "/" + name, name, row[3]));
+		keeper.StartCoroutine(Download(keeper, MainMenu.DatabaseURL + "Tracks/" + row[1] + "/" + WWW.EscapeURL(name), name, row[3]));
 	}
 
 	static IEnumerator Download(MainMenuHelper keeper, string url, string name, string location)

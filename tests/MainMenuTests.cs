@@ -141,11 +141,11 @@ public class MainMenuTests
 	{
 		Start();
 		Menu.LogIn(menu);
-		foreach (string button in new[] { "Button_Options", "Button_Locale", "Button_Japan", "Button_Back" }) Menu.Press(button);
-		Assert.Equal("JP", PlayerPrefs.GetString("User_locale"));
-		Assert.Equal("Japan", PlayerPrefs.GetString("User_country"));
+		foreach (string button in new[] { "Button_Options", "Button_Locale", "Button_SouthKorea", "Button_Back" }) Menu.Press(button);
+		Assert.Equal("KR", PlayerPrefs.GetString("User_locale"));
+		Assert.Equal("South Korea", PlayerPrefs.GetString("User_country"));
 		Assert.Equal("Panel_Options", menu.mainMenu.CurrentPanel.name);
-		Assert.Equal(Language.Get("Japan"), menu.Text_Locale.Text);
+		Assert.Equal(Language.Get("South Korea"), menu.Text_Locale.Text);
 	}
 
 	[Fact]
@@ -232,7 +232,7 @@ public class MainMenuTests
 		Menu.Press("Button_World");
 		UIListItemContainer item = (UIListItemContainer)menu.TrackScrollList.GetItem(0);
 		Assert.Equal("ring", item.Text);
-		Assert.Equal(1, menu.LeaderScrollList.Count);
+		Assert.Equal(6, menu.LeaderScrollList.Count);	// after the built-in tracks' boards
 		Assert.Equal(48, item.transform.Find("Preview").renderer.material.mainTexture.height);
 
 		Menu.Press("SetUserTrack", "ring");

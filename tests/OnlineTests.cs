@@ -57,7 +57,7 @@ public class OnlineTests
 			form.AddBinaryData("theFile", ext == ".txt" ? System.Text.Encoding.UTF8.GetBytes(data) : new Texture2D(4, 3).EncodeToPNG(), name + ext);
 			Ask(url + "Tracks_UploadTrackData.php?fbid=1001", form);
 		}
-		Ask(url + "Tracks_PostNewTrack.php?creatorfacebookid=1001&creatorfacebookusername=racer&locationtype=Italy&featured=0&RatingCount=0&RatingTotal=0&trackname=" + name);
+		Ask(url + "Tracks_PostNewTrack.php?creatorfacebookid=1001&creatorfacebookusername=racer&locationtype=Italy&featured=0&RatingCount=0&RatingTotal=0&trackname=" + WWW.EscapeURL(name));
 	}
 
 	[Fact]
@@ -68,14 +68,18 @@ public class OnlineTests
 		foreach (string score in new[] { "ann&totaltimems=95.5&countrycode=US", "bob&totaltimems=81.25&countrycode=DE" })
 			Assert.Equal("OK", Ask(MainMenu.DatabaseURL + "BrireRoF1_PostLB.php?facebookid=1&facebookemail=e&bestlapms=40&trackid=6&mode=1&facebookusername=" + score));
 		Menu.Press("Button_Leaderboards");	// SetUpLeaderboards
-		Until(() => menu.LeaderScrollList.Count == 1);
+		Until(() => menu.LeaderScrollList.Count == 6);	// after the built-in tracks' boards
 		Menu.Press("LeaderListItem(Clone)");
 		Until(() => menu.ScoreScrollList.Count == 2);
 		Assert.Equal("Loop", menu.LeaderboardTitle.Text);
 		Assert.Equal("1. bob  1:21.2  DE", ((UIListItemContainer)menu.ScoreScrollList.GetItem(0)).Text);
 		Assert.Equal("2. ann  1:35.5  US", ((UIListItemContainer)menu.ScoreScrollList.GetItem(1)).Text);
+		UIButton loop = (UIButton)menu.LeaderScrollList.GetItem(5).gameObject.GetComponent(typeof(UIButton));
+		Assert.False(loop.controlIsEnabled);
+		Menu.Press("Leaderboard_Italy");	// another board taken: the others come back
+		Assert.True(loop.controlIsEnabled);
 		menu.BroadcastMessage("ClearLeaderboard");
-		Assert.Equal(0, menu.ScoreScrollList.Count + menu.LeaderScrollList.Count);
+		Assert.Equal(5, menu.ScoreScrollList.Count + menu.LeaderScrollList.Count);
 	}
 
 	[Fact]
@@ -97,21 +101,22 @@ public class OnlineTests
 	public void AUsersTrackIsListedDownloadedWhileLoadingAndThenTakenFromTheDevice()
 	{
 		MainMenu menu = Start();
-		Upload("Loop", "0\t0\n10\t0\n");
+		const string name = "Café_#1";	// as the editor leaves it: a fragment's mark and a letter beyond ASCII
+		Upload(name, "0\t0\n10\t0\n");
 		Menu.Press("Button_Race");
 		Menu.Press("ModeUser");
 		Until(() => menu.CircuitScrollList.Count == 1);
-		Assert.Equal("Loop", ((UIListItemContainer)menu.CircuitScrollList.GetItem(0)).Text);
-		menu.SelectUser("Loop");
+		Assert.Equal(name, ((UIListItemContainer)menu.CircuitScrollList.GetItem(0)).Text);
+		menu.SelectUser(name);
 		menu.GoToRace();
 		PlayerLoop.Frame();
 		Until(() => MainMenu.UserTrackDownloaded);
 		Assert.Equal("UI_Loading", Application.loadedLevelName);
-		string path = Path.Combine(Application.persistentDataPath, "Loop");
+		string path = Path.Combine(Application.persistentDataPath, name);
 		Assert.Equal("Italy", File.ReadAllText(path + ".nfo"));
-		Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "Tracks", "1001", "Loop.png")), File.ReadAllBytes(path + ".png"));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "Tracks", "1001", name + ".png")), File.ReadAllBytes(path + ".png"));
 		Assert.Equal("0\t0\n10\t0\n", PlayerPrefs.GetString("InTrackData"));
-		Assert.Equal("Loop", PlayerPrefs.GetString("InTrackName"));
+		Assert.Equal(name, PlayerPrefs.GetString("InTrackName"));
 		Assert.Equal("Italy", PlayerPrefs.GetString("InScenery"));
 		Assert.Equal(6, MainMenu.DataBaseTrackID);
 		Assert.Equal("racer", MainMenu.Creator);
@@ -120,7 +125,7 @@ public class OnlineTests
 		menu = Menu.Load();
 		menu.ModeUser("1001");
 		Until(() => menu.CircuitScrollList.Count == 1);
-		menu.SelectUser("Loop");
+		menu.SelectUser(name);
 		Assert.True(MainMenu.UserTrackDownloaded);
 		Assert.Equal("5\t5\n", PlayerPrefs.GetString("InTrackData"));
 	}
@@ -152,15 +157,17 @@ public class OnlineTests
 	{
 		PlayerLoop.Reset();
 		UseServer();
-		MainMenu.CompetitionSelected = false;
+		MainMenu.CompetitionSelected = true;
+		MainMenu.Competition_PreRaceHeadline_IOS = "QUALIFY";
+		MainMenu.Competition_CodeEntryScreenHeadline_IOS = "YOUR CODE";
 		Program.RegisterLevels();
 		PlayerLoop.LoadNow("Germany");
 		PlayerLoop.Frame();
 		GameGUI gui = GameDirector.use.gui;
+		Assert.Equal("QUALIFY", gui.Competition_PreRaceHeadline.Text);
 		MainMenu.Competition_ConfirmationScreenHeadline_IOS = "ENTERED";
 		MainMenu.Competition_ConfirmationScreenError1Headline_IOS = "INVALID";
 		MainMenu.Competition_ConfirmationScreenError2Headline_IOS = "USED";
-		MainMenu.CompetitionSelected = true;
 		MainMenu.Competition_CodeRequired_IOS = 0;
 		gui.Submit();	// no code needed: the entry goes in with none
 		Until(() => gui.Competition_ConfirmationHeadline.Text != "");
@@ -178,6 +185,9 @@ public class OnlineTests
 		}
 		Assert.Equal("United States", MainMenu.Competition_CodeCountry);
 		Assert.Equal("Magazine", MainMenu.Competition_CodeOrigin);
+		MainMenu.Competition_CodeRequired_IOS = 1;
+		gui.Submit();	// a code needed: its entry shows
+		Assert.Equal("YOUR CODE", gui.Competition_CodeEntryHeadline.Text);
 		MainMenu.CompetitionSelected = false;
 	}
 }

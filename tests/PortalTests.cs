@@ -132,7 +132,8 @@ public class PortalTests
 		g.FlowTitle();	// the title saves the profile; then log out and in again
 		OnlineTests.Until(() => Table("players.txt").Contains("\t1:1\t"));
 		g.FlowLogin(true);
-		PlayerLoop.Frame();
+		PlayerLoop.Frames(2);
+		Assert.Contains("[Log In]\n", Screen() + "\n");	// drawn as it is, the popup's colour gone with it
 		LogIn("ann");
 		Assert.Equal("1:1", achievements.SaveAchievements());
 	}

@@ -1803,7 +1803,7 @@ public class MainMenu : MonoBehaviour
 	
 	public virtual void SouthKorea()
 	{
-		PlayerPrefs.SetString("User_locale", "KP");
+		PlayerPrefs.SetString("User_locale", "KR");
 		PlayerPrefs.SetString("User_country", "South Korea");
 	}
 	

@@ -141,7 +141,7 @@ public class Server
 			default:	// a portal script, or a kept file: /transfer/<path in the folder>
 				text = uri.AbsolutePath.EndsWith(".php") ? Portal(Path.GetFileNameWithoutExtension(uri.AbsolutePath), type, body) : null;
 				if (text != null) break;
-				string file = Path.Combine(folder, uri.AbsolutePath.Substring(uri.AbsolutePath.IndexOf('/', 1) + 1));
+				string file = Path.Combine(folder, Uri.UnescapeDataString(uri.AbsolutePath.Substring(uri.AbsolutePath.IndexOf('/', 1) + 1)));
 				return File.Exists(file) ? File.ReadAllBytes(file) : null;
 		}
 		return Encoding.UTF8.GetBytes(text);
@@ -149,7 +149,7 @@ public class Server
 
 	// An Evvivan portal script, its form posted: the check field must be the MD5 of the fields before "type" (flipped when type is 2,
 	// as the answer then is), the answer is "1" then the lines the caller reads, or "-1" and the error; the form's files are kept in
-	// uploads/. A log-in with a new name signs it up, unpaid; only a row written into players.txt otherwise makes one paid.
+	// uploads/. A log-in with a new name signs it up; every profile is answered unpaid (subscriber 0, purchased 0), whatever its row holds.
 	string Portal(string script, string type, byte[] body)
 	{
 		List<(string name, string file, byte[] data)> parts = type.StartsWith("multipart") ? Parts(type, body) : new List<(string, string, byte[])>();
@@ -174,7 +174,7 @@ public class Server
 				if (player[2] != F("password")) return Reply("-1", "Wrong password.");
 				string log = (Rows("game_log.txt").Count + 1).ToString();
 				Keep("game_log.txt", log, player[0], "");
-				return Reply("1", player[0], player[1], player[3], player[4], player[5], log, player[6], player[7]);
+				return Reply("1", player[0], player[1], player[3], "0", "0", log, player[6], player[7]);
 			case "player_save":
 				if (player == null) return Reply("-1", "Not logged in.");
 				player[6] = f.GetValueOrDefault("achievements") ?? player[6];
@@ -221,7 +221,7 @@ public class Server
 		for (int at = form.IndexOf(boundary); at >= 0 && form.Substring(at + boundary.Length, 2) != "--"; at = form.IndexOf(boundary, at + boundary.Length))
 		{
 			int start = form.IndexOf("\r\n\r\n", at) + 4;
-			string head = form.Substring(at, start - at);
+			string head = Encoding.UTF8.GetString(body, at, start - at);	// the names as the form wrote them
 			string Quoted(string key) { int i = head.IndexOf(key + "=\""); return i < 0 ? null : head.Substring(i + key.Length + 2, head.IndexOf('"', i + key.Length + 2) - i - key.Length - 2); }
 			parts.Add((Quoted(" name"), Quoted("filename"), body.Skip(start).Take(form.IndexOf("\r\n" + boundary, start) - start).ToArray()));
 		}

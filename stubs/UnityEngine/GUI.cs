@@ -57,6 +57,8 @@ namespace UnityEngine
 			Draw(name + ": " + (mask != 0 ? new string(mask, text.Length) : text) + "_", null);
 			return text;
 		}
+		// Unity's GUI state as each script's OnGUI begins.
+		internal static void Reset() { matrix = Matrix4x4.identity; skin = null; color = Color.white; }
 		public static void SetNextControlName(string name) { nextName = name; }
 		public static void Label(Rect position, string text, GUIStyle style) { Draw(text, style); }
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Take(text, style); }

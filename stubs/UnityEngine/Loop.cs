@@ -80,7 +80,7 @@ namespace UnityEngine
 				: !(c.waitFor is WaitForEndOfFrame || c.waitFor is WaitForFixedUpdate));
 			Call("LateUpdate");
 			Camera.Cull();
-			Call("OnGUI");
+			Call("OnGUI", GUI.Reset);
 			Resume(c => c.waitFor is WaitForEndOfFrame);
 			foreach (var d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); d.Key.DestroyNow(); }
@@ -97,11 +97,12 @@ namespace UnityEngine
 					if (c is Behaviour b && b.awoken && !b.started && b.enabled && !b.destroyed && go.activeInHierarchy)
 					{ b.started = true; b.Call("Main"); b.Call("Start"); }
 		}
-		internal static void Call(string method)
+		// The method on every running script; before each, what is given (OnGUI: the GUI's state, reset as Unity does for each script).
+		internal static void Call(string method, Action before = null)
 		{
 			foreach (GameObject go in GameObject.all.ToArray())
 				foreach (Component c in go.components.ToArray())
-					if (c is MonoBehaviour b && b.started && b.enabled && !b.destroyed && go.activeInHierarchy) b.Call(method);
+					if (c is MonoBehaviour b && b.started && b.enabled && !b.destroyed && go.activeInHierarchy) { before?.Invoke(); b.Call(method); }
 		}
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
 		{
