@@ -82,7 +82,9 @@ public class MotionTests
 		Input.mousePosition = new Vector3(512, 384, 0);
 		Input.SetMouseButton(0, true);
 		car.transform.rotation = Quaternion.Euler(0, 30, 0);
-		PlayerLoop.Frame();
+		PlayerLoop.frameTime = 0.01f;	// the click's frame has no physics step; the next one pushes
+		PlayerLoop.Frames(2);
+		PlayerLoop.frameTime = 0.02f;
 		Assert.Equal(100, crate.velocity.z, 1);	// 5000 N on 1 kg for a 0.02 s step
 		Assert.Equal("Wall", door.GetComponent<Hits>().seen);	// not the car it sits in
 		Assert.Equal(30, turner.transform.eulerAngles.y, 2);
@@ -99,6 +101,8 @@ public class MotionTests
 		mimic.mimicTransform = car.transform; mimic.localPositionOffset = Vector3.up;
 		var pinned = mimic.gameObject.AddComponent<OverridePosition>();
 		pinned.xOverride = true; pinned.xPosition = 7;
+		var xOnly = Add<MimicTransform>(level);
+		xOnly.mimicTransform = car.transform; xOnly.mimicPosition = false; xOnly.mimicPositionX = true; xOnly.worldPositionOffset = Vector3.one;
 		var lagged = Add<MimicTransformLagged>(level);
 		lagged.mimicTransform = car.transform;
 		var held = Add<SetPosition>(mimic.transform);
@@ -115,6 +119,7 @@ public class MotionTests
 		Vector3 at = car.transform.position;
 		Assert.Equal(10, at.z, 2);
 		Near(new Vector3(7, 1, at.z), mimic.transform.position);
+		Near(new Vector3(1, 0, 0), xOnly.transform.position);	// the offset only on the mimicked axis
 		Assert.InRange(lagged.transform.position.z, 1, at.z - 1);
 		Assert.Null(held.transform.parent);
 		Near(new Vector3(0, 3, at.z - 2), held.transform.position);
@@ -141,7 +146,8 @@ public class MotionTests
 		rider.parent = sun.target;
 		level.gameObject.SetActive(true);
 		PlayerLoop.Frames(50);
-		Near(new Vector3(0, 0, -10), sun.target.position);
+		Near(new Vector3(10, 0, 10), sun.transform.position);
+		Near(new Vector3(10, 0, 0), sun.target.position);
 		Near(new Vector3(0, 2, -5), moon.transform.position);
 		Assert.Equal(moon.target, moon.transform.parent);
 		Assert.Equal(90, spin.transform.eulerAngles.z, 1);

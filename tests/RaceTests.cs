@@ -57,6 +57,7 @@ public class RaceTests
 		TrackPoint[] t = g.path.points;
 		foreach (DataGhost.Point p in g.ghosts.SelectMany(a => a.data.points))
 			Assert.True(Enumerable.Range(0, t.Length).Min(i => Vector3.Distance(p.position, Mathfx.NearestPointStrict(t[i].center, g.path.GetPoint(i + 1).center, p.position))) < (t[0].left - t[0].center).magnitude);
+		Assert.Equal(new[] { 0, g.ghosts[0].data.points.Last().raceTime }, new[] { g.ghosts[0].GetTimeForPosition(0), g.ghosts[0].GetTimeForPosition(3) });	// before and past its recording
 		foreach (DataGhost.Point p in g.ghosts[2].data.points) p.raceTime /= 100;	// the third ghost is fast: it finishes first
 
 		PlayerLoop.Seconds(2.1f);

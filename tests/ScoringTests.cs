@@ -104,12 +104,12 @@ public class ScoringTests
 		PlayerLoop.Frame();
 		r.AddTo("laps");
 		r.AddTo("laps", 2);
-		Assert.Equal(3, r.Save("lap", 62));	// low is better: only the loaded global time is beaten, level and game stay 0
+		Assert.Equal(3, r.Save("lap", 62));	// low is better: the loaded global time is beaten, and level and game had none
 		Assert.Equal(0, r.Save("lap", 64));
 		Assert.Equal(2, r.Save("speed", 5));	// high is better: level and game, not the global 10
 		Assert.Equal(3, r.Save("speed", 12.5f));
 		Assert.Equal("laps{*}43{*}43{|}lap{*}1:02{*}62{|}speed{*}12.50{*}12.5{|}", r.SerializeRecords(EnumRecordScope.Global));
-		Assert.Equal("laps{*}3{*}3{|}lap{*}0:00{*}0{|}speed{*}12.50{*}12.5{|}", r.SerializeRecords());
+		Assert.Equal("laps{*}3{*}3{|}lap{*}1:02{*}62{|}speed{*}12.50{*}12.5{|}", r.SerializeRecords());
 		new MessageEvvivanSaveProfile(profile = new EvvivanProfile());
 		PlayerLoop.Frame();
 		Assert.Equal("43 62 12.5", profile.GetString("laps", "") + " " + profile.GetString("lap", "") + " " + profile.GetString("speed", ""));

@@ -25,6 +25,7 @@ public class SoundAndWidgetTests
 		player.sounds = new[] { Event("crash", 1), Event("beep", 3, 0.5f), Event("engine", 0) };
 		go.SetActive(true);
 		PlayerLoop.Frame();
+		Assert.Equal((1f, 1f), (global.volumeSound, global.volumeMusic));	// none saved yet
 		foreach (string name in new[] { "crash", "crash", "beep", "beep", "horn" }) player.Play(name);
 		Assert.Equal("beep crash", Playing());	// one crash at a time, no second beep within half a beep, no horn event
 		PlayerLoop.Seconds(0.6f);
@@ -37,6 +38,9 @@ public class SoundAndWidgetTests
 		new MessageStopAllSounds();
 		PlayerLoop.Frame();
 		Assert.Equal("", Playing());
+		player.Play("crash", Vector3.one);	// at a place: a helper object there while it plays
+		PlayerLoop.Seconds(1.1f);
+		Assert.Null(GameObject.Find("SoundPlayer PlayeOneShot Position"));
 		global.muteSound = true;
 		player.Play("crash");
 		Assert.Equal("", Playing());
@@ -121,6 +125,12 @@ public class SoundAndWidgetTests
 		PlayerLoop.Seconds(0.3f);
 		Assert.Equal(0, PlayerPrefs.GetInt("MusicStartTime"));
 		Assert.NotNull(GameObject.Find("Garage"));
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		NavButton nav = new GameObject("Nav", typeof(AudioSource), typeof(NavButton)).GetComponent<NavButton>();
+		nav.buttonName = "NEXT"; nav.levelToLoad = "Garage";	// no back pref: its own level
+		GUI.pressed = "NEXT";
+		PlayerLoop.Seconds(0.3f);
+		Assert.False(nav);
 		Console.SetOut(was);
 	}
 
@@ -199,6 +209,7 @@ public class SoundAndWidgetTests
 		}
 		car.AddComponent<CombineSkinnedMeshes>();
 		car.SetActive(true);
+		car.transform.position = Vector3.right * 10;	// the added parts' bind poses take the root's place
 		PlayerLoop.Frame();
 		Assert.Equal(1, car.transform.childCount);
 		SkinnedMeshRenderer first = car.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>();
@@ -206,7 +217,7 @@ public class SoundAndWidgetTests
 		Assert.Equal(new[] { 0f, 0, 0, 1, 0, 0, 2, 0, 0 }, m.vertices.Select(v => v.x));
 		Assert.Equal(Enumerable.Range(0, 9), m.triangles);
 		Assert.Equal(new[] { 0, 0, 0, 1, 1, 1, 3, 3, 3 }, m.boneWeights.Select(w => w.boneIndex0));
-		Assert.Equal(new[] { 0f, 1, 1, 2, 2, 2 }, m.bindposes.Select(b => b[0, 3]));
+		Assert.Equal(new[] { 0f, 11, 11, 12, 12, 12 }, m.bindposes.Select(b => b[0, 3]));
 		Assert.Equal(6, first.bones.Length);
 		Assert.Equal(SkinQuality.Bone2, first.quality);
 	}

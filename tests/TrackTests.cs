@@ -44,8 +44,16 @@ public class TrackTests
 	public void TheSameTrackStartedAgainHasItsPickupsAndPropsInTheSamePlaces()
 	{
 		PlayerLoop.Reset();
-		Load("Germany");
+		GameDirector g = Load("Germany");
 		Vector3[] first = Places();
+		int barriers = Object.FindObjectsOfType(typeof(TrackObject)).Length;
+		g.path.GenerateMeshes();	// built again: the old barriers and props go, and the placeholders
+		g.props.deleteOnStart = new GameObject("Placeholder").transform;
+		g.props.Generate();
+		PlayerLoop.Frame();
+		Assert.Equal(barriers, Object.FindObjectsOfType(typeof(TrackObject)).Length);
+		Assert.Equal(first, Places());
+		Assert.Null(GameObject.Find("Placeholder"));
 		Load("Germany");
 		Assert.Equal(first, Places());
 	}

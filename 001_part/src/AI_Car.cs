@@ -114,8 +114,8 @@ public class AI_Car : MonoBehaviour
 	public float GetTimeForPosition(float position)
 	{
 		// Point index
-		int i = 0;
-		for(; i < data.points.Length && data.points[i].racePosition < position; i++)
+		int i = 1;
+		for(; i < data.points.Length - 1 && data.points[i].racePosition < position; i++)
 		{ }
 		
 		// Remainder

@@ -29,11 +29,12 @@ public class CombineSkinnedMeshes : MonoBehaviour
         // even the weights of non-deformed prototypes are considered
         newMesh.boneWeights = ArrayHelpers.ConcatBoneWeights(baseMesh.boneWeights, ((System.Array)baseSMR.bones).Length, addMesh.boneWeights);
         // combine bind poses
-        newMesh.bindposes = ArrayHelpers.Concat(baseMesh.bindposes, addMesh.bindposes);
+        Matrix4x4[] bindposes = ArrayHelpers.Concat(baseMesh.bindposes, addMesh.bindposes);
         for (int i = 0; i < ((System.Array)addMesh.bindposes).Length; i++)
         {
-            newMesh.bindposes[i + ((System.Array)baseMesh.bindposes).Length] *= this.transform.root.localToWorldMatrix;
+            bindposes[i + ((System.Array)baseMesh.bindposes).Length] *= this.transform.root.localToWorldMatrix;
         }
+        newMesh.bindposes = bindposes;
         baseSMR.bones = ArrayHelpers.Concat(baseSMR.bones, addSMR.bones);
         baseSMR.sharedMesh = newMesh;
         Object.Destroy(addSMR.gameObject);

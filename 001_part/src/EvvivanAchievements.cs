@@ -73,6 +73,10 @@ public class EvvivanAchievements : MonoBehaviour
 				string[] lines = form.GetLines();
 				StartCoroutine_Auto(ShowAchievement(id, int.Parse(lines[1], NumberFormatInfo.InvariantInfo), lines[2], lines[3]));
 			}
+			else
+			{
+				status[id] = 0;
+			}
 		}
 	}
 	

@@ -35,7 +35,7 @@ public class EvvivanForm
 	
 	public virtual void AddField(string key, bool value)
 	{
-		variables[key] = false != value ? 1 : 0;
+		variables[key] = false != value ? "1" : "0";
 		return;
 	}
 	

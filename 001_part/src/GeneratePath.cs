@@ -566,6 +566,7 @@ public class GeneratePath : MonoBehaviour
 		int skipped = 8;
 		
 		staticBarriers = new GameObject("Static Barriers");
+		staticBarriers.transform.parent = transform;
 		
 		for (int i = 1; i <= points.Length; i += 4)
 		{

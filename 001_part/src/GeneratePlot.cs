@@ -190,7 +190,7 @@ public class GeneratePlot : MonoBehaviour {
                 if (index + i >= plots.Length - 1)
                     continue;
                 DataPlot plot1 = plots[index + i];
-                Vector3 t2 = plot1.v1 - plots[index + i - 1].v1;
+                Vector3 t2 = plots[index + i + 1].v1 - plot1.v1;
                 if (Vector3.Angle(t2, t1) < angle) {
                     plot1.b1 = true;
                     plots[index + i] = plot1;

@@ -26,7 +26,7 @@ public class GenerateProps : MonoBehaviour
     public void Generate()
     {
         // Remove objects
-        if(deleteOnStart) Destroy(deleteOnStart);
+        if(deleteOnStart) Destroy(deleteOnStart.gameObject);
         DestroyProps();
 
         // Get random number
@@ -120,7 +120,7 @@ public class GenerateProps : MonoBehaviour
 
             // Tweak
             if(fill.randomRotate)
-                n.transform.Rotate(Vector3.up * Random.Range(0, 360));
+                n.transform.Rotate(Vector3.up * PseudoRandom(0, 360));
             n.transform.localScale = Vector3.one * PseudoRandom(fill.minScale, fill.maxScale);
 
             // Count
@@ -132,6 +132,7 @@ public class GenerateProps : MonoBehaviour
     void Mountains(int count)
     {
         GameObject g = new GameObject("Static - Mountains");
+        g.transform.parent = transform;
         int skip = 0;
         for(int i = 0; i < count; i ++)
         {
@@ -183,6 +184,7 @@ public class GenerateProps : MonoBehaviour
 
             // Create a holder
             go = new GameObject("Static - " + passOn.name);
+            go.transform.parent = transform;
 
             // Loop back track points
             for(int i = 0; i < path.points.Length; i++)
@@ -285,6 +287,7 @@ public class GenerateProps : MonoBehaviour
     {
         foreach(TrackProp p in GetComponentsInChildren(typeof(TrackProp)))
             DestroyImmediate(p.gameObject);
+        liveProps.Clear();
     }
 
     // Random override

@@ -69,8 +69,8 @@ public class Global : MonoBehaviour
 	{
 		StartCoroutine( CalculateGUIScale() );
 
-		volumeMusic = PlayerPrefs.GetFloat( @"SoundVolume" );
-		volumeSound = PlayerPrefs.GetFloat( @"SoundVolume" );
+		volumeMusic = PlayerPrefs.GetFloat( @"MusicVolume", volumeMusic );
+		volumeSound = PlayerPrefs.GetFloat( @"SoundVolume", volumeSound );
 	}
 
 	public virtual void ReLaunch()

@@ -11,6 +11,7 @@ public class InputPhone : PlayerInput {
     public UIButton GasPedal;
     public UIButton BreakPedal;
     float TiltMod;
+    bool twoFingers;
 
     public virtual void Start()
     {
@@ -175,7 +176,9 @@ public class InputPhone : PlayerInput {
 
     override public bool PowerupDown() 
     {
-        return Input.touchCount == 2 ? true : false;
+        bool down = Input.touchCount == 2 && !twoFingers;
+        twoFingers = Input.touchCount == 2;
+        return down;
     }
 
 	override public float GetTilt()

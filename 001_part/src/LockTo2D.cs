@@ -9,7 +9,7 @@ private ConfigurableJoint joint;
 public virtual void Start ()
 {
     var components = GetComponents(typeof(LockTo2D));
-    if ( components.Length > 1 )
+    if ( components.Length > 1 && components[0] != this )
     {
         Debug.LogWarning("Multiple Lock to 2D components on one object!", this);
         Destroy (this);

@@ -707,6 +707,7 @@ public class MainMenu : MonoBehaviour
 		
 		
 		UpdateCarChange();
+		UpdateUpgradeSliders();
 	}
 	
 	public virtual void  UpdateCarChange()

@@ -45,34 +45,34 @@ public class MimicTransform : MonoBehaviour
         {
             transform.eulerAngles = new Vector3((((bool) mimicRotationX) ? mimicTransform.eulerAngles.x : 0), (((bool) mimicRotationY) ? mimicTransform.eulerAngles.y : 0), (((bool) mimicRotationZ) ? mimicTransform.eulerAngles.z : 0)) + rotationOffset;
         }
+        Vector3 target = mimicTransform.position + mimicTransform.rotation * localPositionOffset + worldPositionOffset;
         if (mimicPosition)
         {
-            transform.position = mimicTransform.position;
+            transform.position = target;
         }
         else
         {
             if (mimicPositionX)
             {
-                float targetX = mimicTransform.position.x;
+                float targetX = target.x;
                 Vector3 positionX = transform.position;
                 positionX.x = targetX;
                 transform.position = positionX;
             }
             if (mimicPositionY)
             {
-                float targetY = mimicTransform.position.y;
+                float targetY = target.y;
                 Vector3 positionY = transform.position;
                 positionY.y = targetY;
                 transform.position = positionY;
             }
             if (mimicPositionZ)
             {
-                float targetZ = mimicTransform.position.z;
+                float targetZ = target.z;
                 Vector3 positionZ = transform.position;
                 positionZ.z = targetZ;
                 transform.position = positionZ;
             }
         }
-        transform.position += mimicTransform.rotation * localPositionOffset + worldPositionOffset;
     }
 }

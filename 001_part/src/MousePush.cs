@@ -6,7 +6,7 @@ public class MousePush : MonoBehaviour
 {
 public float force = 5000;
 
-public virtual void FixedUpdate ()
+public virtual void Update ()
 {
     if (Input.GetMouseButtonDown (0))        // If left mouse clicked
     {

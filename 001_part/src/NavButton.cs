@@ -123,6 +123,10 @@ public class NavButton : MonoBehaviour
 		{
 			SendAchievement("1008212");
 		}
+		else
+		{
+			Application.LoadLevel(levelToLoad);
+		}
 		
 	}
 	

@@ -53,7 +53,7 @@ public class Orbiter : MonoBehaviour
     {
         if (!target) return;
         Quaternion preservedRotation = transformC.rotation;
-        target.RotateAround(transformC.position, axis, speed * Time.deltaTime);
+        transformC.RotateAround(target.position, axis, speed * Time.deltaTime);
         if (preserveOrientation)
         {
             transformC.rotation = preservedRotation;

@@ -135,7 +135,7 @@ public class RecordKeeper : MonoBehaviour
 		{
 			for (int i = 0; i < ((Array)record.values).Length; i++)
 			{
-				if (value < record.values[i])
+				if (value < record.values[i] || record.values[i] == 0f)
 				{
 					record.values[i] = value;
 					result = i + 1;

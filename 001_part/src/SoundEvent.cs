@@ -17,7 +17,7 @@ public class SoundEvent
 	
 	//internal functions
 	public virtual bool CanBePlayed()
-	{	return (simultaneousLimit == 0 || (numberPlaying < simultaneousLimit) && Time.realtimeSinceStartup > nextAllowedPlay);	}
+	{	return ((simultaneousLimit == 0 || numberPlaying < simultaneousLimit) && Time.realtimeSinceStartup > nextAllowedPlay);	}
 	
 	public virtual AudioClip GetClip()
 	{

@@ -70,6 +70,8 @@ public class SoundPlayer : MonoBehaviour
 			yield break;
 		//get clip
 		var clip = @event.GetClip();
+		if (clip == null)
+			yield break;
 		//register
 		@event.BeginPlay();
 		numberPlaying++;
@@ -80,6 +82,7 @@ public class SoundPlayer : MonoBehaviour
 			var go = new GameObject("SoundPlayer PlayeOneShot Position");
 			go.transform.position	= position;
 			StartCoroutine(PlayOneShot(go.transform,clip,volume));
+			Destroy(go, clip.length);
 		}
 		//wait
 		yield return new WaitForSeconds(clip.length);

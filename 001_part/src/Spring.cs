@@ -25,7 +25,7 @@ private Rigidbody rigidbodyC;
 public virtual void Start ()
 {
     if (length < 0)
-        length = Vector3.Distance(connectedBody.transform.position, transform.position);
+        length = Vector3.Distance(connectedBody.transform.TransformPoint(connectedAnchor), transform.TransformPoint(anchor));
     transformC = transform;
     connectedTransformC = connectedBody.transform;
     rigidbodyC = rigidbody;

@@ -16,8 +16,8 @@ public class TextMessage : MonoBehaviour
 		Vector3 startPos = transform.localPosition;
 		Vector3 endPos = new Vector3(startPos.x, startPos.y + 5, startPos.z);
 		yield return new WaitForSeconds(2.4f);
-		FadeText.Do(Text1, EZAnimation.ANIM_MODE.By, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), 0.5f,0.5f, null, null);
-		FadeText.Do(Text2, EZAnimation.ANIM_MODE.By, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), 0.5f,0.5f, null, null);
+		FadeText.Do(Text1, EZAnimation.ANIM_MODE.FromTo, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), 0.5f,0.5f, null, null);
+		FadeText.Do(Text2, EZAnimation.ANIM_MODE.FromTo, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), 0.5f,0.5f, null, null);
 		yield return new WaitForSeconds(1.0f);
 		Destroy(gameObject);
 	}
