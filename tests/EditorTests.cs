@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -153,7 +156,8 @@ public class EditorTests
 		UITextField name = (UITextField)GameObject.Find("Field_Name").GetComponent(typeof(UITextField));
 		name.Text = "My Track/2";
 		((UIStateToggleBtn)GameObject.Find("LocationRadioButton").GetComponent(typeof(UIStateToggleBtn))).ToggleState();
-		((UIButton)GameObject.Find("Button_Save").GetComponent(typeof(UIButton))).Press();
+		UIButton save = (UIButton)GameObject.Find("Button_Save").GetComponent(typeof(UIButton));
+		save.Press();
 		PlayerLoop.Frame();
 		Assert.False(editor.GarageButton.controlIsEnabled);
 		foreach (string step in new[] { "UPLOADING TRACK", "SAVING TRACK IMAGE", "SAVING COMPLETE!" }) OnlineTests.Until(() => editor.UploadBar.Text == step);
@@ -169,6 +173,18 @@ public class EditorTests
 		Menu.Press("Button_Save");
 		OnlineTests.Until(() => PlayerPrefs.GetInt("TracksMade") == 2);
 		Assert.Equal(points, File.ReadAllLines(Path.Combine(tracks, "NoName.txt")));
+
+		WebProxy proxy = (WebProxy)HttpClient.DefaultProxy;
+		System.Uri server = proxy.Address;
+		name.Text = "Lost";
+		save.Press();	// the server gone once the image is up: the user is told and let out, and nothing is counted
+		OnlineTests.Until(() => editor.UploadBar.Text == "UPLOADING TRACK");
+		Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(tracks, "Lost.png")), 3000));
+		proxy.Address = new System.Uri("http://127.0.0.1:1");
+		OnlineTests.Until(() => editor.UploadBar.Text == "CONNECTION ERROR");
+		proxy.Address = server;
+		Assert.True(editor.GarageButton.controlIsEnabled);
+		Assert.Equal(2, PlayerPrefs.GetInt("TracksMade"));
 
 		Menu.Press("SetUpDrawPath");
 		Mouse(0, 0, true);

@@ -219,7 +219,7 @@ public class TrackEditorManager : MonoBehaviour
 			if(Physics.Raycast(ray,out hit,10)){
 				Transform target = hit.transform;
 				int targetId = myPath.FindIndex(item => item == target);
-				if (targetId==0 || targetId== myPath.Count-1) {
+				if (targetId<=0 || targetId== myPath.Count-1) {
 					Debug.Log("Cannot delete Start/Finish Line!");
 				}else{
 					myPath.RemoveAt(targetId);
@@ -767,7 +767,7 @@ public class TrackEditorManager : MonoBehaviour
         int height = Screen.height;	
 		screenData = new Texture2D((int)(width*0.7f), (int)(height*0.8f), TextureFormat.RGB24, false); 
 		// Read screen contents into the texture
-		Rect screenData2 = new Rect(0,height*0.05f,width*0.7f,height*0.85f);
+		Rect screenData2 = new Rect(0,height*0.05f,width*0.7f,height*0.8f);
 		screenData.ReadPixels(screenData2, 0, 0);
 		screenData.Apply();
 
@@ -812,6 +812,8 @@ public class TrackEditorManager : MonoBehaviour
         else
         {
             Debug.Log("Error during upload: " + uploadURL.error);
+            UploadBar.Text=Language.Get("CONNECTION ERROR");
+            GarageButton.controlIsEnabled=true;
         }
 	}
 
@@ -841,10 +843,12 @@ public class TrackEditorManager : MonoBehaviour
         else
         {
             Debug.Log("Error during upload: " + uploadURL.error);
+            UploadBar.Text=Language.Get("CONNECTION ERROR");
+            GarageButton.controlIsEnabled=true;
 			
         }
 		
-		if(uploadURL.isDone){
+		if(uploadURL.isDone && uploadURL.error == null){
 			UploadBar.Text=Language.Get("SAVING COMPLETE!");
 			
 			int TracksMade = PlayerPrefs.GetInt("TracksMade");
@@ -890,6 +894,8 @@ public class TrackEditorManager : MonoBehaviour
         else
         {
             Debug.Log("Error during upload: " + uploadURL.error);
+            UploadBar.Text=Language.Get("CONNECTION ERROR");
+            GarageButton.controlIsEnabled=true;
         }
 	}
 }
