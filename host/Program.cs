@@ -78,14 +78,14 @@ public static class Program
 	static void Do(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		string rest = w.Length > 2 ? line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim() : null;
+		string rest = w.Length > 2 ? line.Substring(line.IndexOf(w[1], w[0].Length) + w[1].Length).Trim() : null;
 		switch (w[0])
 		{
 			case "press": Press(w[1], rest); break;
 			case "type": if (!Find<UITextField>(w[1], f => f.Text = rest ?? "", true)) GUI.typed[w[1]] = rest ?? ""; break;
 			case "slide": Find<UISlider>(w[1], s => s.Slide(Number(w[2]))); break;
 			case "toggle": Find<UIStateToggleBtn>(w[1], t => t.ToggleState()); break;
-			case "tap": Mouse(w, true); PlayerLoop.Frame(); Input.SetMouseButton(0, false); break;
+			case "tap": Mouse(w, true); PlayerLoop.Frame(); Mouse(w, false); break;
 			case "down": Mouse(w, true); break;
 			case "move": Mouse(w, Input.GetMouseButton(0)); PlayerLoop.Frame(); Show(); return;
 			case "up": Mouse(w, false); break;

@@ -227,12 +227,14 @@ public class MainMenuTests
 		File.WriteAllText(dir + "ring.txt", "0\t0\n10\t0\n10\t10\n");
 		File.WriteAllBytes(dir + "ring.png", new Texture2D(64, 48).EncodeToPNG());
 		File.WriteAllText(dir + "ring.nfo", "Italy\n");
+		foreach (string export in new[] { "TrackPlay_1", "TrackPreview_1" }) File.WriteAllText(dir + export + ".txt", "1\t2\n");	// exported: no thumbnail
 		menu = Menu.Load();
 		Menu.Press("Button_Race");
 		Menu.Press("Button_World");
-		UIListItemContainer item = (UIListItemContainer)menu.TrackScrollList.GetItem(0);
+		Assert.Equal(3, menu.TrackScrollList.Count);	// the list goes on past the tracks without a thumbnail, in any order
+		UIListItemContainer item = (UIListItemContainer)System.Array.Find(menu.TrackScrollList.GetComponentsInChildren(typeof(UIListItemContainer)), i => ((UIListItemContainer)i).Text == "ring");
 		Assert.Equal("ring", item.Text);
-		Assert.Equal(6, menu.LeaderScrollList.Count);	// after the built-in tracks' boards
+		Assert.Equal(8, menu.LeaderScrollList.Count);	// after the built-in tracks' boards
 		Assert.Equal(48, item.transform.Find("Preview").renderer.material.mainTexture.height);
 
 		Menu.Press("SetUserTrack", "ring");

@@ -30,6 +30,7 @@ public class MainMenuHelper : MonoBehaviour {
 
             string PathToThumbnail = name.Substring(0, name.Length - 3);
             PathToThumbnail += "png";
+            if (!File.Exists(PathToThumbnail)) continue;
             FileStream in_file1 = new FileStream(PathToThumbnail, FileMode.Open, FileAccess.Read);
             try
             {
