@@ -86,13 +86,13 @@ public class AI_Car : MonoBehaviour
 					t.localEulerAngles = new Vector3(rottt, t.localEulerAngles.y, t.localEulerAngles.z);
 				}
 
-				Quaternion now = transformC.rotation;
+				Quaternion now = car.rotation;
 
 				// Look
 				car.LookAt(data.points[i].position);
 
 				// Rotation
-				if(!isFirst) transformC.rotation = Quaternion.Slerp(now, transformC.rotation, 10 * Time.deltaTime);
+				if(!isFirst) car.rotation = Quaternion.Slerp(now, car.rotation, 10 * Time.deltaTime);
 
 				// No longer first
 				isFirst = false;
