@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using Boo.Lang.Runtime;
 using UnityEngine;
 
@@ -25,20 +24,19 @@ public class DataRecord
 	{
 		float value = this.GetValue(scope);
 		string result = string.Empty;
-		EnumRecordType enumRecordType = this.type;
-		if (enumRecordType == EnumRecordType.Int)
+		if (this.type == EnumRecordType.Int)
 		{
 			result = string.Format("{0:#,0}", value);
 		}
-		else if (enumRecordType == EnumRecordType.Float)
+		else if (this.type == EnumRecordType.Float)
 		{
 			result = string.Format("{0:0.00}", value);
 		}
-		else if (enumRecordType == EnumRecordType.Time)
+		else if (this.type == EnumRecordType.Time)
 		{
 			result = Helpers.FormatTime(value);
 		}
-		else if (enumRecordType == EnumRecordType.Distance)
+		else if (this.type == EnumRecordType.Distance)
 		{
 			result = string.Format("{0:0.00}m", value);
 		}
@@ -47,14 +45,12 @@ public class DataRecord
 
 	public virtual void SetValue(EnumRecordScope scope, float value)
 	{
-		if ((int)scope < ((Array)this.values).Length)
+		if ((int)scope < this.values.Length)
 		{
 			this.values[(int)scope] = value;
 			return;
 		}
-		Debug.LogError(new StringBuilder().Append("DataRecord.SetValue() out of range on ").Append(this.name).Append(", Scope: ")
-			.Append(scope)
-			.ToString());
+		Debug.LogError("DataRecord.SetValue() out of range on " + this.name + ", Scope: " + scope);
 	}
 
 	public virtual float GetValue()
@@ -64,13 +60,11 @@ public class DataRecord
 
 	public virtual float GetValue(EnumRecordScope scope)
 	{
-		if ((int)scope < ((Array)this.values).Length)
+		if ((int)scope < this.values.Length)
 		{
 			return this.values[(int)scope];
 		}
-		Debug.LogError(new StringBuilder().Append("DataRecord.GetValue() out of range on ").Append(this.name).Append(", Scope: ")
-			.Append(scope)
-			.ToString());
+		Debug.LogError("DataRecord.GetValue() out of range on " + this.name + ", Scope: " + scope);
 		return 0f;
 	}
 
@@ -91,14 +85,12 @@ public class DataRecord
 
 	public virtual float AddToValue(EnumRecordScope scope, float add)
 	{
-		if ((int)scope < ((Array)this.values).Length)
+		if ((int)scope < this.values.Length)
 		{
 			this.values[(int)scope] = this.values[(int)scope] + add;
 			return this.values[(int)scope];
 		}
-		Debug.LogError(new StringBuilder().Append("DataRecord.AddToValue() out of range on ").Append(this.name).Append(", Scope: ")
-			.Append(scope)
-			.ToString());
+		Debug.LogError("DataRecord.AddToValue() out of range on " + this.name + ", Scope: " + scope);
 		return 0f;
 	}
 }

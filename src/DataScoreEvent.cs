@@ -45,7 +45,7 @@ public class DataScoreEvent
 	public override string ToString()
 	{
 		NumberFormatInfo format = CultureInfo.InvariantCulture.NumberFormat;
-		string text = this.position.x.ToString(format) + "**"
+		return this.position.x.ToString(format) + "**"
 			+ this.position.y.ToString(format) + "**"
 			+ this.position.z.ToString(format) + "**"
 			+ this.type + "**"
@@ -55,6 +55,5 @@ public class DataScoreEvent
 			+ this.levelTime.ToString(format) + "**"
 			+ this.gameTime.ToString(format) + "**"
 			+ this.id;
-		return text;
 	}
 }

@@ -37,8 +37,7 @@ public class DataScores
 
 	public virtual void AddEvent(DataScoreEvent @event)
 	{
-		DataScores dataScores = this;
-		dataScores.UpdateTotal(@event.points);
+		this.UpdateTotal(@event.points);
 		Helpers.HashtableAddTo(this.byType, @event.type, @event.points);
 		Helpers.HashtableAddTo(this.byTypeAndVariant, @event.typeVariant, @event.points);
 		if (!RuntimeServices.ToBool(this.byTypeThenVariant[@event.type]))
@@ -119,15 +118,15 @@ public class DataScores
 			{
 				current = RuntimeServices.Coerce(current, typeof(string));
 			}
-			string text = (string)current;
-			int num = RuntimeServices.UnboxInt32(this.byType[text]);
-			UnityRuntimeServices.Update(enumerator, text);
-			if (filter != 0 && (filter != -1 || num >= 0) && (filter != 1 || num < 0))
+			string type = (string)current;
+			int points = RuntimeServices.UnboxInt32(this.byType[type]);
+			UnityRuntimeServices.Update(enumerator, type);
+			if (filter != 0 && (filter != -1 || points >= 0) && (filter != 1 || points < 0))
 			{
 				continue;
 			}
-			scoreDisplayList.Add(new ScoreDisplay(num, this.keeper.GetDescription(text), this.keeper.GetExtraText(text), this.keeper.defaultFormat));
-			UnityRuntimeServices.Update(enumerator, text);
+			scoreDisplayList.Add(new ScoreDisplay(points, this.keeper.GetDescription(type), this.keeper.GetExtraText(type), this.keeper.defaultFormat));
+			UnityRuntimeServices.Update(enumerator, type);
 		}
 		return scoreDisplayList;
 	}
@@ -151,15 +150,15 @@ public class DataScores
 				{
 					current = RuntimeServices.Coerce(current, typeof(string));
 				}
-				string text = (string)current;
-				int num = RuntimeServices.UnboxInt32(hashtable[text]);
-				UnityRuntimeServices.Update(enumerator, text);
-				if (filter != 0 && (filter != -1 || num >= 0) && (filter != 1 || num < 0))
+				string variant = (string)current;
+				int points = RuntimeServices.UnboxInt32(hashtable[variant]);
+				UnityRuntimeServices.Update(enumerator, variant);
+				if (filter != 0 && (filter != -1 || points >= 0) && (filter != 1 || points < 0))
 				{
 					continue;
 				}
-				scoreDisplayList.Add(new ScoreDisplay(num, this.keeper.GetDescription(type, text), this.keeper.GetExtraText(type, text), this.keeper.defaultFormat));
-				UnityRuntimeServices.Update(enumerator, text);
+				scoreDisplayList.Add(new ScoreDisplay(points, this.keeper.GetDescription(type, variant), this.keeper.GetExtraText(type, variant), this.keeper.defaultFormat));
+				UnityRuntimeServices.Update(enumerator, variant);
 			}
 		}
 		return scoreDisplayList;
@@ -184,11 +183,11 @@ public class DataScores
 			{
 				key = RuntimeServices.Coerce(key, typeof(string));
 			}
-			string text = (string)key;
+			string type = (string)key;
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
-			int num = RuntimeServices.UnboxInt32(dictionaryEntry.Value);
+			int points = RuntimeServices.UnboxInt32(dictionaryEntry.Value);
 			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
-			DebugWatch.Add(text, num);
+			DebugWatch.Add(type, points);
 		}
 		IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(this.byTypeAndVariant);
 		while (enumerator2.MoveNext())
@@ -199,11 +198,11 @@ public class DataScores
 			{
 				key2 = RuntimeServices.Coerce(key2, typeof(string));
 			}
-			string text2 = (string)key2;
+			string typeAndVariant = (string)key2;
 			UnityRuntimeServices.Update(enumerator2, dictionaryEntry2);
-			int num2 = RuntimeServices.UnboxInt32(dictionaryEntry2.Value);
+			int variantPoints = RuntimeServices.UnboxInt32(dictionaryEntry2.Value);
 			UnityRuntimeServices.Update(enumerator2, dictionaryEntry2);
-			DebugWatch.Add(text2, num2);
+			DebugWatch.Add(typeAndVariant, variantPoints);
 		}
 		DebugWatch.End();
 	}

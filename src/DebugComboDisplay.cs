@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [AddComponentMenu("Library/Scoring/Debug Combo Display")]
@@ -22,23 +21,19 @@ public class DebugComboDisplay : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		GUILayout.BeginArea(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height));
+		GUILayout.BeginArea(new Rect(0f, 0f, Screen.width, Screen.height));
 		if (this.bottom)
 		{
 			GUILayout.FlexibleSpace();
 		}
-		ScoreCombo[] array = this.keeper.combos;
-		ScoreCombo[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (ScoreCombo scoreCombo in this.keeper.combos)
 		{
-			ScoreCombo scoreCombo = array2[((Array)array2).Length - num];
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 			GUILayout.Label(scoreCombo.name, new GUILayoutOption[1]
 			{
 				GUILayout.Width(100f)
 			});
-			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, scoreCombo.currentCombo), new GUILayoutOption[1]
+			GUILayout.Label(string.Empty + scoreCombo.currentCombo, new GUILayoutOption[1]
 			{
 				GUILayout.Width(50f)
 			});

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using UnityEngine;
 
 [Serializable]
@@ -22,10 +21,6 @@ public class QualityManager : MonoBehaviour
 		this.usePlayerPrefs = true;
 	}
 
-	static QualityManager()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		this.currentSetting = null;
@@ -46,31 +41,27 @@ public class QualityManager : MonoBehaviour
 			this.usePlayerPrefs = true;
 		}
 		this.TestQualitySettings();
-		string @string = PlayerPrefs.GetString("QualitySetting", string.Empty);
-		QualitySetting qualitySetting = this.GetQualitySetting(@string);
-		QualitySetting qualitySetting2 = null;
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		string savedName = PlayerPrefs.GetString("QualitySetting", string.Empty);
+		QualitySetting savedSetting = this.GetQualitySetting(savedName);
+		QualitySetting bestSetting = null;
+		foreach (QualitySetting setting in this.qualitySettings)
 		{
-			QualitySetting qualitySetting3 = array2[((Array)array2).Length - num];
-			if (qualitySetting3.testResults == GraphicsTestResults.PassedAll && (qualitySetting2 == null || qualitySetting3.qualityLevelIndex > qualitySetting2.qualityLevelIndex))
+			if (setting.testResults == GraphicsTestResults.PassedAll && (bestSetting == null || setting.qualityLevelIndex > bestSetting.qualityLevelIndex))
 			{
-				qualitySetting2 = qualitySetting3;
+				bestSetting = setting;
 			}
 		}
-		if (qualitySetting2 != null && qualitySetting != null && qualitySetting2.qualityLevelIndex > qualitySetting.qualityLevelIndex && this.usePlayerPrefs)
+		if (bestSetting != null && savedSetting != null && bestSetting.qualityLevelIndex > savedSetting.qualityLevelIndex && this.usePlayerPrefs)
 		{
-			qualitySetting2 = qualitySetting;
+			bestSetting = savedSetting;
 		}
-		if (qualitySetting2 == null)
+		if (bestSetting == null)
 		{
 			Debug.LogError("No Quality Setting Available!");
 		}
 		else
 		{
-			this.UpdateQuality(qualitySetting2);
+			this.UpdateQuality(bestSetting);
 		}
 	}
 
@@ -96,13 +87,9 @@ public class QualityManager : MonoBehaviour
 		{
 			DebugWatch.Add("Current Setting", "None");
 		}
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting item in this.qualitySettings)
 		{
-			QualitySetting item = array2[((Array)array2).Length - num];
-			DebugWatch.Add(new StringBuilder().Append(item.name).Append(" Tests").ToString(), item.testResults);
+			DebugWatch.Add(item.name + " Tests", item.testResults);
 		}
 		DebugWatch.End();
 	}
@@ -110,25 +97,21 @@ public class QualityManager : MonoBehaviour
 	public virtual void SetQualitySetting(string qualitySettingName)
 	{
 		QualitySetting qualitySetting = null;
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting candidate in this.qualitySettings)
 		{
-			QualitySetting qualitySetting2 = array2[((Array)array2).Length - num];
-			if (qualitySetting2.name == qualitySettingName)
+			if (candidate.name == qualitySettingName)
 			{
-				qualitySetting = qualitySetting2;
+				qualitySetting = candidate;
 				break;
 			}
 		}
 		if (qualitySetting == null)
 		{
-			Debug.LogError(new StringBuilder().Append("Trying to set unknown quality setting: ").Append(qualitySettingName).ToString());
+			Debug.LogError("Trying to set unknown quality setting: " + qualitySettingName);
 		}
-		else if (qualitySetting.testResults != 0)
+		else if (qualitySetting.testResults != GraphicsTestResults.PassedAll)
 		{
-			Debug.LogWarning(new StringBuilder().Append("System does not support setting: ").Append(qualitySettingName).ToString());
+			Debug.LogWarning("System does not support setting: " + qualitySettingName);
 		}
 		else
 		{
@@ -139,15 +122,11 @@ public class QualityManager : MonoBehaviour
 	public virtual void LowerQuality()
 	{
 		QualitySetting qualitySetting = null;
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting candidate in this.qualitySettings)
 		{
-			QualitySetting qualitySetting2 = array2[((Array)array2).Length - num];
-			if (qualitySetting2.qualityLevelIndex < this.currentSetting.qualityLevelIndex && (qualitySetting == null || qualitySetting2.qualityLevelIndex > qualitySetting.qualityLevelIndex))
+			if (candidate.qualityLevelIndex < this.currentSetting.qualityLevelIndex && (qualitySetting == null || candidate.qualityLevelIndex > qualitySetting.qualityLevelIndex))
 			{
-				qualitySetting = qualitySetting2;
+				qualitySetting = candidate;
 			}
 		}
 		if (qualitySetting != null)
@@ -159,15 +138,11 @@ public class QualityManager : MonoBehaviour
 	public virtual void RaiseQuality()
 	{
 		QualitySetting qualitySetting = null;
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting candidate in this.qualitySettings)
 		{
-			QualitySetting qualitySetting2 = array2[((Array)array2).Length - num];
-			if (qualitySetting2.qualityLevelIndex > this.currentSetting.qualityLevelIndex && (qualitySetting == null || qualitySetting2.qualityLevelIndex < qualitySetting.qualityLevelIndex) && qualitySetting2.testResults == GraphicsTestResults.PassedAll)
+			if (candidate.qualityLevelIndex > this.currentSetting.qualityLevelIndex && (qualitySetting == null || candidate.qualityLevelIndex < qualitySetting.qualityLevelIndex) && candidate.testResults == GraphicsTestResults.PassedAll)
 			{
-				qualitySetting = qualitySetting2;
+				qualitySetting = candidate;
 			}
 		}
 		if (qualitySetting != null)
@@ -178,76 +153,67 @@ public class QualityManager : MonoBehaviour
 
 	private void UpdateQuality(QualitySetting newSetting)
 	{
-		QualitySetting qualitySetting = this.currentSetting;
+		QualitySetting oldSetting = this.currentSetting;
 		this.currentSetting = newSetting;
 		PlayerPrefs.SetString("QualitySetting", newSetting.name);
 		QualitySettings.currentLevel = newSetting.unityQualityLevel;
-		MessageQualityUpdated messageQualityUpdated = new MessageQualityUpdated(qualitySetting, newSetting);
+		new MessageQualityUpdated(oldSetting, newSetting);
 	}
 
 	private void TestQualitySettings()
 	{
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting qualitySetting in this.qualitySettings)
 		{
-			QualitySetting qualitySetting = array2[((Array)array2).Length - num];
 			qualitySetting.testResults = GraphicsTestResults.PassedAll;
-			ShaderModels shaderModel = qualitySetting.graphicsRequirements.shaderModel;
-			switch (shaderModel)
+			switch (qualitySetting.graphicsRequirements.shaderModel)
 			{
 			case ShaderModels.Dinosaur:
 				break;
 			case ShaderModels.ShaderModel1:
 				if (!Shader.Find("Hidden/ShaderModel1_0").isSupported)
 				{
-					qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedShaderModel);
+					qualitySetting.testResults |= GraphicsTestResults.FailedShaderModel;
 				}
 				break;
 			case ShaderModels.ShaderModel2:
 				if (!Shader.Find("Hidden/ShaderModel2_0").isSupported)
 				{
-					qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedShaderModel);
+					qualitySetting.testResults |= GraphicsTestResults.FailedShaderModel;
 				}
 				break;
 			case ShaderModels.ShaderModel3:
 				if (!Shader.Find("Hidden/ShaderModel3_0").isSupported)
 				{
-					qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedShaderModel);
+					qualitySetting.testResults |= GraphicsTestResults.FailedShaderModel;
 				}
 				break;
 			}
 			if (SystemInfo.graphicsMemorySize < qualitySetting.graphicsRequirements.videoMemory)
 			{
-				qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedVideoMemory);
+				qualitySetting.testResults |= GraphicsTestResults.FailedVideoMemory;
 			}
 			if (qualitySetting.graphicsRequirements.postProcessing && (!SystemInfo.supportsImageEffects || !SystemInfo.supportsRenderTextures))
 			{
-				qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedPostProcessing);
+				qualitySetting.testResults |= GraphicsTestResults.FailedPostProcessing;
 			}
 			if (qualitySetting.graphicsRequirements.depthRenderTextures)
 			{
 				if (!SystemInfo.SupportsRenderTextureFormat(RenderTextureFormat.Depth))
 				{
-					qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedDepthRenderTextures);
+					qualitySetting.testResults |= GraphicsTestResults.FailedDepthRenderTextures;
 				}
 			}
 			if (qualitySetting.graphicsRequirements.shadows && !SystemInfo.supportsShadows)
 			{
-				qualitySetting.testResults = (qualitySetting.testResults | GraphicsTestResults.FailedShadows);
+				qualitySetting.testResults |= GraphicsTestResults.FailedShadows;
 			}
 		}
 	}
 
 	private QualitySetting GetQualitySetting(string qualitySettingName)
 	{
-		QualitySetting[] array = this.qualitySettings;
-		QualitySetting[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (QualitySetting qualitySetting in this.qualitySettings)
 		{
-			QualitySetting qualitySetting = array2[((Array)array2).Length - num];
 			if (qualitySetting.name == qualitySettingName)
 			{
 				return qualitySetting;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Text;
 using Boo.Lang.Runtime;
 using UnityEngine;
 
@@ -33,12 +32,8 @@ public class RecordKeeper : MonoBehaviour
 		RecordKeeper.instance = this;
 		RecordKeeper.use = this;
 		UnityEngine.Object.DontDestroyOnLoad(this);
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
 			this.lookup[dataRecord.name] = dataRecord;
 			dataRecord.values = new float[3];
 		}
@@ -56,12 +51,8 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual void NewGame()
 	{
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
 			dataRecord.SetValue(EnumRecordScope.Game, 0);
 		}
 		this.NewLevel();
@@ -69,26 +60,20 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual void NewLevel()
 	{
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
 			dataRecord.SetValue(EnumRecordScope.Level, 0f);
 		}
 	}
 
 	public virtual DataRecord Get(string name)
 	{
-		RecordKeeper recordKeeper = this;
-		return recordKeeper.GetRecord(name);
+		return this.GetRecord(name);
 	}
 
 	public virtual float GetValue(string name, EnumRecordScope scope)
 	{
-		RecordKeeper recordKeeper = this;
-		DataRecord record = recordKeeper.GetRecord(name);
+		DataRecord record = this.GetRecord(name);
 		if (record != null)
 		{
 			return record.GetValue(scope);
@@ -103,14 +88,13 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual DataRecord AddTo(string name, float value)
 	{
-		RecordKeeper recordKeeper = this;
-		DataRecord record = recordKeeper.GetRecord(name);
+		DataRecord record = this.GetRecord(name);
 		if (record == null)
 		{
-			Debug.LogWarning(new StringBuilder().Append("Unknown record: ").Append(name).ToString());
+			Debug.LogWarning("Unknown record: " + name);
 			return null;
 		}
-		for (int i = 0; i < ((Array)record.values).Length; i++)
+		for (int i = 0; i < record.values.Length; i++)
 		{
 			record.values[i] += value;
 		}
@@ -124,8 +108,7 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual int Save(string name, float value)
 	{
-		RecordKeeper recordKeeper = this;
-		DataRecord record = recordKeeper.GetRecord(name);
+		DataRecord record = this.GetRecord(name);
 		if (record == null)
 		{
 			return 0;
@@ -133,7 +116,7 @@ public class RecordKeeper : MonoBehaviour
 		int result = 0;
 		if (record.lowIsBetter)
 		{
-			for (int i = 0; i < ((Array)record.values).Length; i++)
+			for (int i = 0; i < record.values.Length; i++)
 			{
 				if (value < record.values[i] || record.values[i] == 0f)
 				{
@@ -144,7 +127,7 @@ public class RecordKeeper : MonoBehaviour
 		}
 		else
 		{
-			for (int j = 0; j < ((Array)record.values).Length; j++)
+			for (int j = 0; j < record.values.Length; j++)
 			{
 				if (value > record.values[j])
 				{
@@ -158,20 +141,12 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual string SerializeRecords(EnumRecordScope scope)
 	{
-		string text = string.Empty;
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		string serialized = string.Empty;
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
-			text = new StringBuilder().Append(text).Append(dataRecord.name).Append("{*}").Append(dataRecord.GetString(scope))
-				.Append("{*}")
-				.Append(Helpers.GenericToString(dataRecord.GetValue(scope)))
-				.Append("{|}")
-				.ToString();
+			serialized = serialized + dataRecord.name + "{*}" + dataRecord.GetString(scope) + "{*}" + Helpers.GenericToString(dataRecord.GetValue(scope)) + "{|}";
 		}
-		return text;
+		return serialized;
 	}
 
 	public virtual string SerializeRecords()
@@ -191,12 +166,8 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual void _EvvivanLogin(MessageEvvivanLogin msg)
 	{
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
 			if (dataRecord.type == EnumRecordType.Int)
 			{
 				dataRecord.SetValue(EnumRecordScope.Global, msg.profile.GetInt(dataRecord.name, 0));
@@ -210,12 +181,8 @@ public class RecordKeeper : MonoBehaviour
 
 	public virtual void _EvvivanSaveProfile(MessageEvvivanSaveProfile msg)
 	{
-		DataRecord[] array = this.records;
-		DataRecord[] array2;
-		int num;
-		for (array2 = array, num = ((Array)array2).Length; num > 0; num--)
+		foreach (DataRecord dataRecord in this.records)
 		{
-			DataRecord dataRecord = array2[((Array)array2).Length - num];
 			if (dataRecord.type == EnumRecordType.Int)
 			{
 				msg.profile.SetInt(dataRecord.name, (int)dataRecord.GetValue(EnumRecordScope.Global));
@@ -239,7 +206,7 @@ public class RecordKeeper : MonoBehaviour
 		{
 			return dataRecord;
 		}
-		Debug.LogWarning(new StringBuilder().Append("StatKeeper unknown name in Get(): ").Append(name).ToString(), this);
+		Debug.LogWarning("StatKeeper unknown name in Get(): " + name, this);
 		return null;
 	}
 

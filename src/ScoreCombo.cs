@@ -67,12 +67,12 @@ public class ScoreCombo
 
 	public virtual float GetMagnifierSame()
 	{
-		return this.magnifierSame * (float)this.currentCombo;
+		return this.magnifierSame * this.currentCombo;
 	}
 
 	public virtual float GetMagnifierToOthers()
 	{
-		return this.magnifierToOthers * (float)this.currentCombo;
+		return this.magnifierToOthers * this.currentCombo;
 	}
 
 	public virtual float GetMagnifierFromOthers()
@@ -109,13 +109,12 @@ public class ScoreCombo
 		{
 			obj = RuntimeServices.Coerce(obj, typeof(DataScoreEvent));
 		}
-		DataScoreEvent result = (DataScoreEvent)obj;
-		return result;
+		return (DataScoreEvent)obj;
 	}
 
 	public virtual void ShowDebug()
 	{
-		DebugWatch.Add(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Combo ", type), ": Time"), currentTime);
-		DebugWatch.Add(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Combo ", type), ": Current"), currentCombo);
+		DebugWatch.Add("Combo " + type + ": Time", currentTime);
+		DebugWatch.Add("Combo " + type + ": Current", currentCombo);
 	}
 }

@@ -27,11 +27,10 @@ public class ScoreDisplay
 	public virtual void FormatScore(ScoreDisplayFormat format)
 	{
 		if (format == ScoreDisplayFormat.Default)			format = ScoreDisplayFormat.Commas;
-		ScoreDisplayFormat  selected = format;
-		if (selected == ScoreDisplayFormat.Commas)		{	score = string.Format("{0:#,0}",rawValue);				}
-		else if (selected == ScoreDisplayFormat.Money)	{	score = Helpers.FormatMoney(rawValue);					}
-		else if (selected == ScoreDisplayFormat.Time)		{	score = Helpers.FormatTime(rawValue);					}
-		else if (selected == ScoreDisplayFormat.Percent)	{	score = string.Format("{0:0.00}%",rawValue*100);		}
+		if (format == ScoreDisplayFormat.Commas)		{	score = string.Format("{0:#,0}",rawValue);				}
+		else if (format == ScoreDisplayFormat.Money)	{	score = Helpers.FormatMoney(rawValue);					}
+		else if (format == ScoreDisplayFormat.Time)		{	score = Helpers.FormatTime(rawValue);					}
+		else if (format == ScoreDisplayFormat.Percent)	{	score = string.Format("{0:0.00}%",rawValue*100);		}
 	}
 }
 

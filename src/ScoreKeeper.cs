@@ -160,10 +160,10 @@ public class ScoreKeeper : MonoBehaviour
 		string scoreString	=	string.Empty;	foreach (DataScoreEvent ev in scoresLevel.scoreEvents)
 				scoreString	+=	ev.ToString()+"|";
 		//Send to player
-		EvvivanForm blur =	Evvivan.GetForm();
-		blur.AddField("gamelogid",Evvivan.instance.gameLogID);
-		blur.AddField("scorelog",scoreString);
-		blur.Submit("player_game_log");
+		EvvivanForm form =	Evvivan.GetForm();
+		form.AddField("gamelogid",Evvivan.instance.gameLogID);
+		form.AddField("scorelog",scoreString);
+		form.Submit("player_game_log");
 	}
 	public virtual void ShowDebug()
 	{
