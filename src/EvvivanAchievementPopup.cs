@@ -39,7 +39,6 @@ public class EvvivanAchievementPopup : MonoBehaviour
 			yield return null;
 		}
 		Destroy(gameObject);
-		yield break;
 	}
 	
 	public virtual void OnGUI()
@@ -61,17 +60,14 @@ public class EvvivanAchievementPopup : MonoBehaviour
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
 		GUILayout.EndArea();
-		return;
 	}
 	
 	public virtual void OnDisable()
 	{
 		EvvivanAchievements.instance.count = EvvivanAchievements.instance.count - 1;
-		return;
 	}
 	
 	public virtual void Main()
 	{
-		return;
 	}
 }

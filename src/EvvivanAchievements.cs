@@ -31,7 +31,6 @@ public class EvvivanAchievements : MonoBehaviour
 			transform.parent = null;
 			DontDestroyOnLoad(gameObject);
 		}
-		return;
 	}
 	
 	public virtual void Start()
@@ -40,7 +39,6 @@ public class EvvivanAchievements : MonoBehaviour
 		{
 			LoadAchievements(string.Empty);
 		}
-		return;
 	}
 	
 	public virtual IEnumerator Did(int id)
@@ -49,7 +47,7 @@ public class EvvivanAchievements : MonoBehaviour
 		{
 			Debug.Log("Completed achievement " + id, this);
 		}
-		if (false == loaded || false == Evvivan.instance.profile.online)
+		if (!loaded || !Evvivan.instance.profile.online)
 		{
 			yield break;
 		}
@@ -57,7 +55,7 @@ public class EvvivanAchievements : MonoBehaviour
 		{
 			yield break;
 		}
-		if (false == status.Contains(id))
+		if (!status.Contains(id))
 		{
 			status[id] = 0;
 		}
@@ -90,7 +88,7 @@ public class EvvivanAchievements : MonoBehaviour
 		WWW download = new WWW(Evvivan.GetBaseURL(string.Format("img/achievements/64/{0}.jpg"
 			, id)));
 		yield return download;
-		if (false == string.IsNullOrEmpty(download.error))
+		if (!string.IsNullOrEmpty(download.error))
 		{
 			yield break;
 		}
@@ -100,17 +98,16 @@ public class EvvivanAchievements : MonoBehaviour
 		popup.achievement = name;
 		popup.description = description;
 		popup.points = points;
-		yield break;
 	}
 	
 	public virtual void LoadAchievements(string data)
 	{
 		status = new Hashtable();
-		string[] statuses = data.Split("|"[0]);
-		foreach (string uas in statuses)
+		string[] statuses = data.Split('|');
+		foreach (string entry in statuses)
 		{
-			string[] keyval = uas.Split(":"[0]);
-			if (RuntimeServices.EqualityOperator(keyval.Length, 2))
+			string[] keyval = entry.Split(':');
+			if (keyval.Length == 2)
 			{
 				int key = int.Parse(keyval[0], NumberFormatInfo.InvariantInfo);
 				int val = int.Parse(keyval[1], NumberFormatInfo.InvariantInfo);
@@ -118,21 +115,19 @@ public class EvvivanAchievements : MonoBehaviour
 			}
 		}
 		loaded = true;
-		return;
 	}
 	
 	public virtual string SaveAchievements()
 	{
-		string text = string.Empty;
+		string serialized = string.Empty;
 		foreach (int s in status.Keys)
 		{
-			text = text + (s + ":" + status[s]) + "|";
+			serialized = serialized + (s + ":" + status[s]) + "|";
 		}
-		return text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+		return serialized.Length > 0 ? serialized.Substring(0, serialized.Length - 1) : serialized;
 	}
 	
 	public virtual void Main()
 	{
-		return;
 	}
 }

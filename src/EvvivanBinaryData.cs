@@ -17,6 +17,5 @@ public class EvvivanBinaryData
 		this.bytes = bytes;
 		this.fileName = fileName;
 		this.mimeType = mimeType;
-		return;
 	}
 }

@@ -24,31 +24,26 @@ public class EvvivanForm
 	public virtual void AddBinaryData(string key, byte[] bytes, string filename, string mimeType)
 	{
 		binaryData[key] = new EvvivanBinaryData(key, bytes, filename, mimeType);
-		return;
 	}
 	
 	public virtual void AddField(string key, string value)
 	{
 		variables[key] = value;
-		return;
 	}
 	
 	public virtual void AddField(string key, bool value)
 	{
-		variables[key] = false != value ? "1" : "0";
-		return;
+		variables[key] = value ? "1" : "0";
 	}
 	
 	public virtual void AddField(string key, int value)
 	{
 		variables[key] = value.ToString(NumberFormatInfo.InvariantInfo);
-		return;
 	}
 	
 	public virtual void AddField(string key, float value)
 	{
 		variables[key] = value.ToString(NumberFormatInfo.InvariantInfo);
-		return;
 	}
 	
 	public virtual void AddObject(string key, object obj)
@@ -57,19 +52,17 @@ public class EvvivanForm
 		FieldInfo[] fields = type.GetFields();
 		foreach (FieldInfo nfi in fields)
 		{
-			object value = false == RuntimeServices.EqualityOperator(nfi.GetValue(obj), null) ? nfi.GetValue(obj) : "NULL";
+			object value = !RuntimeServices.EqualityOperator(nfi.GetValue(obj), null) ? nfi.GetValue(obj) : "NULL";
 			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetTypeOf(value), typeof(bool)))
 			{
-				value = false != RuntimeServices.ToBool(value) ? 1 : 0;
+				value = RuntimeServices.ToBool(value) ? 1 : 0;
 			}
 			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetTypeOf(value).BaseType, typeof(Enum)))
 			{
-				int num = RuntimeServices.UnboxInt32(value);
-				value = num;
+				value = RuntimeServices.UnboxInt32(value);
 			}
 			AddField(string.Format("{0}[{1}]", key, nfi.Name), Helpers.GenericToString(value));
 		}
-		return;
 	}
 	
 	public virtual WWWForm GetForm()
@@ -97,7 +90,7 @@ public class EvvivanForm
 				UnityRuntimeServices.Update(enumerator, key);
 			}
 		}
-		form.AddField("type", false != Evvivan.encrypt ? 2 : 1);
+		form.AddField("type", Evvivan.encrypt ? 2 : 1);
 		form.AddField("systime", Helpers.Md5Sum(string.Empty + str + "FORM_SALT_PLACEHOLDER"));
 		System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(binaryData.Keys);
 		while (enumerator2.MoveNext())
@@ -124,12 +117,12 @@ public class EvvivanForm
 	
 	public virtual string GetData()
 	{
-		if (false == www.isDone)
+		if (!www.isDone)
 		{
 			Debug.LogWarning("Tried to do GetData() on EvvivanForm before submission.");
 			return string.Empty;
 		}
-		if (false == string.IsNullOrEmpty(www.error))
+		if (!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogWarning("Tried to do GetData() on errored EvvivanForm");
 			return string.Empty;
@@ -139,7 +132,7 @@ public class EvvivanForm
 	
 	public virtual string[] GetLines()
 	{
-		return GetData().Split("\n"[0]);
+		return GetData().Split('\n');
 	}
 	
 	public virtual int GetLineAsInt(int lineNumber)
@@ -187,12 +180,12 @@ public class EvvivanForm
 	
 	public virtual bool OK()
 	{
-		return false != GetLines()[0].Equals("1");
+		return GetLines()[0].Equals("1");
 	}
 	
 	public virtual bool NotOK()
 	{
-		return false != GetLines()[0].Equals("-1");
+		return GetLines()[0].Equals("-1");
 	}
 	
 	public virtual string Error()
@@ -218,6 +211,5 @@ public class EvvivanForm
 			output = output + ("FLIPPED:\n" + Evvivan.TextFlip(www.text));
 		}
 		Debug.Log(output);
-		return;
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -41,34 +40,34 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 		bonusList = ScoreKeeper.instance.scoresGame.GetVariantsDisplay("bonus",0);
 		bonusList.Shuffle();
 
-		UnityScript.Lang.Array temp = new UnityScript.Lang.Array(RecordKeeper.instance.records);
-		Helpers.ShuffleArray(temp);
-		UnityScript.Lang.Array temp2 = new UnityScript.Lang.Array();
-		System.Collections.IEnumerator iterator0 = UnityRuntimeServices.GetEnumerator(temp);
+		UnityScript.Lang.Array records = new UnityScript.Lang.Array(RecordKeeper.instance.records);
+		Helpers.ShuffleArray(records);
+		UnityScript.Lang.Array shown = new UnityScript.Lang.Array();
+		System.Collections.IEnumerator iterator0 = UnityRuntimeServices.GetEnumerator(records);
 		while (iterator0 != null && iterator0.MoveNext())
 		{
-			object temp2_item = iterator0.Current;
-			if (!(temp2_item is DataRecord)) temp2_item = Boo.Lang.Runtime.RuntimeServices.Coerce(temp2_item, typeof(DataRecord));
-			DataRecord record = (DataRecord)temp2_item;
+			object item = iterator0.Current;
+			if (!(item is DataRecord)) item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(DataRecord));
+			DataRecord record = (DataRecord)item;
 			if (record.GetValue()>0)
 			{
-				temp2.Add(record);
+				shown.Add(record);
 				UnityScript.Lang.UnityRuntimeServices.Update(iterator0, record);
 			}
 		}
-		System.Collections.IEnumerator iterator1 = UnityRuntimeServices.GetEnumerator(temp);
+		System.Collections.IEnumerator iterator1 = UnityRuntimeServices.GetEnumerator(records);
 		while (iterator1 != null && iterator1.MoveNext())
 		{
-			object temp2_item = iterator1.Current;
-			if (!(temp2_item is DataRecord)) temp2_item = Boo.Lang.Runtime.RuntimeServices.Coerce(temp2_item, typeof(DataRecord));
-			DataRecord record = (DataRecord)temp2_item;
-			if (record.GetValue()==0 && temp2.length<8)
+			object item = iterator1.Current;
+			if (!(item is DataRecord)) item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(DataRecord));
+			DataRecord record = (DataRecord)item;
+			if (record.GetValue()==0 && shown.length<8)
 			{
-				temp2.Add(record);
+				shown.Add(record);
 				UnityScript.Lang.UnityRuntimeServices.Update(iterator1, record);
 			}
 		}
-		stats = (DataRecord[])(temp2.ToBuiltin(typeof(DataRecord)));
+		stats = (DataRecord[])(shown.ToBuiltin(typeof(DataRecord)));
 		yield return StartCoroutine_Auto(SubmitLeaderboard());
 		yield return StartCoroutine_Auto(GetLeaderboard());
 		
@@ -114,9 +113,9 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 
 		UnityEngine.GUILayout.BeginHorizontal();
 		UnityEngine.GUILayout.FlexibleSpace();
-		if (UnityEngine.GUILayout.Button("Play Again", "summary_button")) ((Global)Global.instance).StartCoroutine_Auto(((Global)Global.instance).FlowGame());
+		if (UnityEngine.GUILayout.Button("Play Again", "summary_button")) Global.instance.StartCoroutine_Auto(Global.instance.FlowGame());
 		UnityEngine.GUILayout.FlexibleSpace(); UnityEngine.GUILayout.FlexibleSpace();
-		if (UnityEngine.GUILayout.Button("Back to Title", "summary_button")) ((Global)Global.instance).FlowTitle();
+		if (UnityEngine.GUILayout.Button("Back to Title", "summary_button")) Global.instance.FlowTitle();
 		UnityEngine.GUILayout.FlexibleSpace();
 		UnityEngine.GUILayout.EndHorizontal();
 
@@ -136,7 +135,7 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 	public virtual void GUIScoreBlock()
 	{
 		UnityEngine.GUILayout.BeginVertical("summary_section");
-		GUISectionHeading("Score:  "+RuntimeServices.op_Addition("", string.Format("{0:#,0}", scoreList.total)));
+		GUISectionHeading("Score:  "+string.Format("{0:#,0}", scoreList.total));
 		scoreThumb = UnityEngine.GUILayout.BeginScrollView(scoreThumb);
 		int index = 0;
 		ScoreDisplay[] listings = scoreList.displays;
@@ -155,7 +154,7 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 	public virtual void GUIBonusBlock()
 	{
 		UnityEngine.GUILayout.BeginVertical("summary_section");
-		GUISectionHeading("Bonuses:  "+RuntimeServices.op_Addition("", string.Format("{0:#,0}", bonusList.total)));
+		GUISectionHeading("Bonuses:  "+string.Format("{0:#,0}", bonusList.total));
 		bonusThumb = UnityEngine.GUILayout.BeginScrollView(bonusThumb);
 		int index = 0;
 		ScoreDisplay[] listings = bonusList.displays;
@@ -195,11 +194,11 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 		UnityEngine.GUILayout.BeginVertical("summary_section");
 		GUISectionHeading("Ranking:");
 		UnityEngine.GUILayout.BeginHorizontal();
-		UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(rankToday, Helpers.OrdinalSuffix(rankToday)), "summary_line_value");
+		UnityEngine.GUILayout.Label(rankToday + Helpers.OrdinalSuffix(rankToday), "summary_line_value");
 		UnityEngine.GUILayout.Label("Today", "summary_line_label");
 		UnityEngine.GUILayout.EndHorizontal();
 		UnityEngine.GUILayout.BeginHorizontal();
-		UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(rankAllTime, Helpers.OrdinalSuffix(rankAllTime)), "summary_line_value");
+		UnityEngine.GUILayout.Label(rankAllTime + Helpers.OrdinalSuffix(rankAllTime), "summary_line_value");
 		UnityEngine.GUILayout.Label("All-Time", "summary_line_label");
 		UnityEngine.GUILayout.EndHorizontal();
 		UnityEngine.GUILayout.EndVertical();
@@ -211,18 +210,18 @@ public class EvvivanGameSummary : UnityEngine.MonoBehaviour
 		GUISectionHeading("Leaderboard:");
 		if (leaderboardStatus==1)
 		{
-			bool yougo;
+			bool isPlayer;
 			int index = 0;
 			DataEvvivanLeaderboardEntry[] listings = leaderboardEntries;
 			int count = listings.Length;
 			for (; index<count;index++)
 			{
-				yougo = leaderboardID==listings[index].id;
-				string me = (!yougo) ? string.Empty : "_me";
+				isPlayer = leaderboardID==listings[index].id;
+				string me = (!isPlayer) ? string.Empty : "_me";
 				UnityEngine.GUILayout.BeginHorizontal();
 				UnityEngine.GUILayout.Label(listings[index].rank, "summary_line_value"+me);
 				UnityEngine.GUILayout.Label(listings[index].score, "summary_line_score"+me);
-				UnityEngine.GUILayout.Label((!yougo) ? listings[index].name : Evvivan.instance.profile.name, "summary_line_label"+me);
+				UnityEngine.GUILayout.Label((!isPlayer) ? listings[index].name : Evvivan.instance.profile.name, "summary_line_label"+me);
 				UnityEngine.GUILayout.EndHorizontal();
 			}
 		}

@@ -61,7 +61,7 @@ public class EvvivanProfile {
 	
 	public virtual void DebugPrint () {
 		foreach( string key in gameData.Keys ) {
-			Debug.Log( key +": "+"" + gameData[key] );
+			Debug.Log( key +": " + gameData[key] );
 		}
 	}
 	

@@ -84,7 +84,7 @@ public class Global : MonoBehaviour
 	{
 		while ( true )
 		{
-			float guiScale = (float)Screen.width / (float)1000.0;
+			float guiScale = Screen.width / 1000f;
 			
 			guiMatrix = Matrix4x4.TRS( Vector3.zero, Quaternion.identity, new Vector3( guiScale, guiScale, 1.0f ) );
 			

@@ -48,8 +48,8 @@ public class LeaderboardHelper : MonoBehaviour
 		print(LeaderboardScrollList.Count);
 		for (int i = 0; i < LeaderboardScrollList.Count; i++)
 		{
-			GameObject gameObject = LeaderboardScrollList.GetItem(i).gameObject;
-			gameObject.BroadcastMessage("ResetButton", SendMessageOptions.DontRequireReceiver);
+			GameObject item = LeaderboardScrollList.GetItem(i).gameObject;
+			item.BroadcastMessage("ResetButton", SendMessageOptions.DontRequireReceiver);
 		}
 		ButtonActive = false;
 		Button.controlIsEnabled = false;

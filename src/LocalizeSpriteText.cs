@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -15,14 +14,14 @@ public class LocalizeSpriteText : MonoBehaviour
 
 	public void ResetLanguage()
 	{
-		SpriteText obj = (SpriteText)gameObject.GetComponent(typeof(SpriteText));
-		obj.Text = RuntimeServices.op_Addition(Language.Get(TextField), Extra);
+		SpriteText spriteText = (SpriteText)gameObject.GetComponent(typeof(SpriteText));
+		spriteText.Text = Language.Get(TextField) + Extra;
 	}
 
 	public void OnEnable()
 	{
-		SpriteText obj = (SpriteText)gameObject.GetComponent(typeof(SpriteText));
-		obj.Text = RuntimeServices.op_Addition(Language.Get(TextField), Extra);
+		SpriteText spriteText = (SpriteText)gameObject.GetComponent(typeof(SpriteText));
+		spriteText.Text = Language.Get(TextField) + Extra;
 	}
 
 	public void Main()
