@@ -82,8 +82,8 @@ public class AI_Car : MonoBehaviour
 				// Rotate tires
 				foreach(Transform t in tires)
 				{
-					float rottt = remainder * 360;
-					t.localEulerAngles = new Vector3(rottt, t.localEulerAngles.y, t.localEulerAngles.z);
+					float tireAngle = remainder * 360;
+					t.localEulerAngles = new Vector3(tireAngle, t.localEulerAngles.y, t.localEulerAngles.z);
 				}
 
 				Quaternion now = car.rotation;

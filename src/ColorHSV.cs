@@ -82,7 +82,7 @@ public class ColorHSV
 			
 			Color result = new Color( 0, 0, 0, a );
 
-			switch ( (int)i )
+			switch ( i )
 			{
 				case 0:
 					result.r = v;
@@ -127,7 +127,7 @@ public class ColorHSV
 	public static ColorHSV Lerp(ColorHSV color1, ColorHSV color2, float t)
 	 
 	{
-		return new ColorHSV( Mathf.Lerp( color1.h, color2.h, t ), Mathf.Lerp( color1.s, color2.s, t ), Mathf.Lerp( color1.v, color2.v, t ), Mathf.Lerp( (float)color1.a, (float)color2.a, t ) );
+		return new ColorHSV( Mathf.Lerp( color1.h, color2.h, t ), Mathf.Lerp( color1.s, color2.s, t ), Mathf.Lerp( color1.v, color2.v, t ), Mathf.Lerp( color1.a, color2.a, t ) );
 
 	}
 	

@@ -24,15 +24,15 @@ public class CombineSkinnedMeshes : MonoBehaviour
         newMesh.tangents = ArrayHelpers.Concat(baseMesh.tangents, addMesh.tangents);
         newMesh.uv = ArrayHelpers.Concat(baseMesh.uv, addMesh.uv);
         newMesh.uv2 = ArrayHelpers.Concat(baseMesh.uv2, addMesh.uv2);
-        newMesh.triangles = ArrayHelpers.ConcatTriangles(baseMesh.triangles, ((System.Array)baseMesh.vertices).Length, addMesh.triangles);
+        newMesh.triangles = ArrayHelpers.ConcatTriangles(baseMesh.triangles, baseMesh.vertices.Length, addMesh.triangles);
         // combine bone weights
         // even the weights of non-deformed prototypes are considered
-        newMesh.boneWeights = ArrayHelpers.ConcatBoneWeights(baseMesh.boneWeights, ((System.Array)baseSMR.bones).Length, addMesh.boneWeights);
+        newMesh.boneWeights = ArrayHelpers.ConcatBoneWeights(baseMesh.boneWeights, baseSMR.bones.Length, addMesh.boneWeights);
         // combine bind poses
         Matrix4x4[] bindposes = ArrayHelpers.Concat(baseMesh.bindposes, addMesh.bindposes);
-        for (int i = 0; i < ((System.Array)addMesh.bindposes).Length; i++)
+        for (int i = 0; i < addMesh.bindposes.Length; i++)
         {
-            bindposes[i + ((System.Array)baseMesh.bindposes).Length] *= this.transform.root.localToWorldMatrix;
+            bindposes[i + baseMesh.bindposes.Length] *= this.transform.root.localToWorldMatrix;
         }
         newMesh.bindposes = bindposes;
         baseSMR.bones = ArrayHelpers.Concat(baseSMR.bones, addSMR.bones);
@@ -62,7 +62,7 @@ public class CombineSkinnedMeshes : MonoBehaviour
         Mesh addMesh = null;
         SkinnedMeshRenderer addSMR = null;
         i = 1;
-        while (i < UnityScript.Lang.Extensions.get_length((System.Array) this.skinnedMeshes))
+        while (i < this.skinnedMeshes.Length)
         {
             Mesh newMesh = new Mesh();
             addMesh = this.skinnedMeshes[i];

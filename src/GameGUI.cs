@@ -412,8 +412,7 @@ public class GameGUI : MonoBehaviour
 		
 		print(url);
 		
-		WWW www = null;
-		www = new WWW(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		if (!string.IsNullOrEmpty(www.error))
@@ -442,8 +441,7 @@ public class GameGUI : MonoBehaviour
 		
 		print(url);
 		
-		WWW www = null;
-		www = new WWW(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		if (!string.IsNullOrEmpty(www.error))
@@ -459,8 +457,6 @@ public class GameGUI : MonoBehaviour
 	
 	public virtual void SetBestLap(float time, bool flash)
 	{
-		GameGUI _this = this;
-		
 		if(MainMenu.CompetitionSelected == true)
 		{
 		textLaps[MainMenu.Laps].Text = Language.Get("QUALIFY TIME") + ": " + Helpers.FormatTimePrecise(MainMenu.Competition_TargetTime);
@@ -476,7 +472,7 @@ public class GameGUI : MonoBehaviour
 				textLaps[MainMenu.Laps].Text = Language.Get("BEST") + ": -:--.-";
 			}
 			
-			if (flash) StartCoroutine(_this.FlashText(textLapBest));
+			if (flash) StartCoroutine(this.FlashText(textLapBest));
 		}
 		
 		PlayerPrefs.SetFloat("BestLap:" + MainMenu.DataBaseTrackID, time);
@@ -615,12 +611,12 @@ public class GameGUI : MonoBehaviour
 		groupResume.SetActiveRecursively(false);
 	}
 	
-	public virtual void ShowText(string text, string text1)
+	public virtual void ShowText(string text, string subText)
 	{		
 		SpriteText newObject = (SpriteText) GameObject.Instantiate(prefabText, messagePosition.position, messagePosition.rotation);
-		SpriteText newObject1 = (SpriteText)((Component)newObject.transform.Find("LapComplete")).GetComponent(typeof(SpriteText));;
+		SpriteText lapCompleteText = (SpriteText)newObject.transform.Find("LapComplete").GetComponent(typeof(SpriteText));
 		newObject.Text = text;
-		newObject1.Text = text1;
+		lapCompleteText.Text = subText;
 	}
 	
 	// Ranking
@@ -875,9 +871,7 @@ public class GameGUI : MonoBehaviour
 	// ======================= MESSAGES =======================
 	public virtual void _LapComplete(MessageLapComplete msg)
 	{
-		GameGUI _this = this;
-		
-		StartCoroutine(_this.FlashText(textLaps[msg.lapFinished-1]));
+		StartCoroutine(this.FlashText(textLaps[msg.lapFinished-1]));
 		print(msg.time);
 		lap1Time = msg.time;
 		if(msg.time < bestLap) 
@@ -903,12 +897,10 @@ public class GameGUI : MonoBehaviour
 	
 	public virtual void _RaceBegin(MessageRaceBegin msg)
 	{
-		GameGUI _this = this;
-		
 		groupStartText.SetActiveRecursively(false);
 		groupIntro.SetActiveRecursively(true);
 		
-		StartCoroutine(_this.Countdown());
+		StartCoroutine(this.Countdown());
 	}
 	
 	// Flash text for certain events

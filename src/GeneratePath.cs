@@ -453,9 +453,9 @@ public class GeneratePath : MonoBehaviour
 		
 		for (int i = 0; i < points.Length / divisions; i++)
 		{
-			this.GenerateStrip(1, 2, i, divisions, materialAsphalt, true, "Track", (int)Layers.Track);
-			this.GenerateStrip(0, 1, i, divisions, materialDirt, false, "DirtL", (int)Layers.TrackDirt);
-			this.GenerateStrip(2, 3, i, divisions, materialDirt, false, "DirtR", (int)Layers.TrackDirt);
+			this.GenerateStrip(1, 2, i, divisions, materialAsphalt, true, "Track", Layers.Track);
+			this.GenerateStrip(0, 1, i, divisions, materialDirt, false, "DirtL", Layers.TrackDirt);
+			this.GenerateStrip(2, 3, i, divisions, materialDirt, false, "DirtR", Layers.TrackDirt);
 		}
 		
 		this.GenerateObjects();
@@ -466,8 +466,7 @@ public class GeneratePath : MonoBehaviour
 		int offset = x * divisions;
 		
 		Vector3[] verts = new Vector3[2 * (divisions + 1)];
-		Vector3[] normals2 = new Vector3[verts.Length];
-		Color[] colors2 = new Color[verts.Length];
+		Color[] colors = new Color[verts.Length];
 		Vector2[] uvs = new Vector2[verts.Length];
 		
 		Vector3 center = this.GetPoint(offset + (divisions  / 2)).center;
@@ -500,8 +499,8 @@ public class GeneratePath : MonoBehaviour
 			c.b = point.speed;
 			c.a = Helpers.PercentInRange(Mathf.Abs(point.angle), 0, 5.0f);
 			
-			colors2[i] = c;
-			colors2[i + 1] = c;
+			colors[i] = c;
+			colors[i + 1] = c;
 		}
 		
 		int[] tri = new int[divisions * 2 * 3];
@@ -530,7 +529,7 @@ public class GeneratePath : MonoBehaviour
 		mesh.vertices = verts;
         mesh.triangles = tri;
         mesh.uv = uvs;
-        mesh.colors = colors2;
+        mesh.colors = colors;
         mesh.RecalculateNormals();
 		mesh.RecalculateBounds();
 		
@@ -562,8 +561,6 @@ public class GeneratePath : MonoBehaviour
 		int count = 0;
 		
 		GameObject staticBarriers = null;
-		
-		int skipped = 8;
 		
 		staticBarriers = new GameObject("Static Barriers");
 		staticBarriers.transform.parent = transform;
@@ -720,12 +717,12 @@ public class GeneratePath : MonoBehaviour
 		Gizmos.DrawRay(points[0].left, Vector3.up * 20);
 		Gizmos.DrawRay(points[0].right, Vector3.up * 20);
 		
-		foreach(TrackPoint c2 in checkpoints)
+		foreach(TrackPoint checkpoint in checkpoints)
 		{
 			Gizmos.color = Color.yellow;
-			Gizmos.DrawRay(c2.center, Vector3.up * 20);
-			Gizmos.DrawRay(c2.left, Vector3.up * 20);
-			Gizmos.DrawRay(c2.right, Vector3.up * 20);
+			Gizmos.DrawRay(checkpoint.center, Vector3.up * 20);
+			Gizmos.DrawRay(checkpoint.left, Vector3.up * 20);
+			Gizmos.DrawRay(checkpoint.right, Vector3.up * 20);
 		}
 		
 		for (int j = 0; j < nodes.Length; j++)

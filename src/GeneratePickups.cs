@@ -71,7 +71,7 @@ public class GeneratePickups : MonoBehaviour
 				
 				direction = Mathf.Clamp(direction, clampSlide, 1 - clampSlide);
 				
-				TrackPoint bit = (TrackPoint)path.GetPoint(i + 15);
+				TrackPoint bit = path.GetPoint(i + 15);
 				
 				float dist = Helpers.RemapRange(Mathf.Sign(bit.angle) * bit.avgAngle, -4, 4, -0.2f, 0.2f);
 				

@@ -96,7 +96,7 @@ public class ImageButton : MonoBehaviour
 
 	public void OnGUI()
 	{
-		if (GUI.RepeatButton(new Rect(screenPosMax.x, (float)Screen.height - screenPosMax.y, screenPosMin.x - screenPosMax.x, screenPosMax.y - screenPosMin.y), string.Empty, customButton))
+		if (GUI.RepeatButton(new Rect(screenPosMax.x, Screen.height - screenPosMax.y, screenPosMin.x - screenPosMax.x, screenPosMax.y - screenPosMin.y), string.Empty, customButton))
 		{
 			if (!ButtonActive)
 			{
@@ -182,7 +182,7 @@ public class ImageButton : MonoBehaviour
 	{
 		audio.Play();
 		CurrentThumbstickMovement = PlayerPrefs.GetFloat("ThumbstickMovement");
-		CurrentThumbstickMovement += 0.1f * (float)VolumeAdjustSide;
+		CurrentThumbstickMovement += 0.1f * VolumeAdjustSide;
 		if (CurrentThumbstickMovement <= 0.1f)
 		{
 			CurrentThumbstickMovement = 0.1f;
@@ -220,7 +220,7 @@ public class ImageButton : MonoBehaviour
 	public IEnumerator SetMusicVolume()
 	{
 		CurrentMusicVolume = PlayerPrefs.GetFloat("MusicVolume");
-		CurrentMusicVolume += 0.2f * (float)VolumeAdjustSide;
+		CurrentMusicVolume += 0.2f * VolumeAdjustSide;
 		if (CurrentMusicVolume <= 0f)
 		{
 			CurrentMusicVolume = 0f;
@@ -293,7 +293,7 @@ public class ImageButton : MonoBehaviour
 	{
 		audio.Play();
 		CurrentThumbstickMovement = PlayerPrefs.GetFloat("CameraDistance");
-		CurrentThumbstickMovement += 0.05f * (float)VolumeAdjustSide;
+		CurrentThumbstickMovement += 0.05f * VolumeAdjustSide;
 		if (CurrentThumbstickMovement <= 0.9f)
 		{
 			CurrentThumbstickMovement = 0.9f;
@@ -319,11 +319,11 @@ public class ImageButton : MonoBehaviour
 	public void PostHighScore()
 	{
 		audio.Play();
-		GameObject gameObject = GameObject.Find("Text_SUBMIT");
-		TextMesh obj = (TextMesh)gameObject.GetComponent(typeof(TextMesh));
-		obj.text = "DONE";
-		gameObject.animation.Stop();
-		gameObject.transform.localScale = new Vector3(8f, 8f, 1f);
+		GameObject submitText = GameObject.Find("Text_SUBMIT");
+		TextMesh textMesh = (TextMesh)submitText.GetComponent(typeof(TextMesh));
+		textMesh.text = "DONE";
+		submitText.animation.Stop();
+		submitText.transform.localScale = new Vector3(8f, 8f, 1f);
 	}
 
 	public IEnumerator GoToLink()

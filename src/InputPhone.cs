@@ -18,14 +18,12 @@ public class InputPhone : PlayerInput {
         GameDirector.use.playerInput = this;
         
         Color buttonColor;
-        float byNumber = 0;
         buttonColor = BreakPedal.Color;
-        buttonColor.a = byNumber;
+        buttonColor.a = 0;
         BreakPedal.Color = buttonColor;
 
-        float byNumberr = 0;
         buttonColor = GasPedal.Color;
-        buttonColor.a = byNumberr;
+        buttonColor.a = 0;
         GasPedal.Color = buttonColor; 
         
        	TiltMod = PlayerPrefs.GetFloat("Tilt");
@@ -39,14 +37,12 @@ public class InputPhone : PlayerInput {
             tilt = Vector3.Lerp(tilt, Input.acceleration, tiltSpeed * Global.realDeltaTime);
            	//reset buttons
             Color buttonColor;
-            float byNumber = 0;
             buttonColor = BreakPedal.Color;
-            buttonColor.a = byNumber;
+            buttonColor.a = 0;
             BreakPedal.Color = buttonColor;
 
-            float byNumberr = 0;
             buttonColor = GasPedal.Color;
-            buttonColor.a = byNumberr;
+            buttonColor.a = 0;
             GasPedal.Color = buttonColor;
         }
         else
@@ -57,14 +53,12 @@ public class InputPhone : PlayerInput {
             {
                	//reset buttons
                 Color buttonColor;
-                float byNumber = 0;
                 buttonColor = BreakPedal.Color;
-                buttonColor.a = byNumber;
+                buttonColor.a = 0;
                 BreakPedal.Color = buttonColor;
 
-                float byNumberr = 0;
                 buttonColor = GasPedal.Color;
-                buttonColor.a = byNumberr;
+                buttonColor.a = 0;
                 GasPedal.Color = buttonColor;
             }
             else
@@ -77,14 +71,12 @@ public class InputPhone : PlayerInput {
 
                 //fade buttons
                 Color buttonColor;
-                float byNumber = BreakPedal.Color.a - .05f;
                 buttonColor = BreakPedal.Color;
-                buttonColor.a = byNumber;
+                buttonColor.a = BreakPedal.Color.a - .05f;
                 BreakPedal.Color = buttonColor;
 
-                float byNumberr = GasPedal.Color.a - .05f;
                 buttonColor = GasPedal.Color;
-                buttonColor.a = byNumberr;
+                buttonColor.a = GasPedal.Color.a - .05f;
                 GasPedal.Color = buttonColor;
 
                 float x = 0;
@@ -100,9 +92,8 @@ public class InputPhone : PlayerInput {
                     if (x > .5f && y < .9f)
                     {
                         GasAmount = 1;
-                        byNumber = 1;
                         buttonColor = GasPedal.Color;
-                        buttonColor.a = byNumber;
+                        buttonColor.a = 1;
                         GasPedal.Color = buttonColor;
 
 
@@ -111,9 +102,8 @@ public class InputPhone : PlayerInput {
                     if (x < .5f && y < .9f)
                     {
                         BreakAmount = 1;
-                        byNumberr = 1;
                         buttonColor = BreakPedal.Color;
-                        buttonColor.a = byNumberr;
+                        buttonColor.a = 1;
                         BreakPedal.Color = buttonColor;
 
                     }
@@ -121,9 +111,8 @@ public class InputPhone : PlayerInput {
                 if (Input.GetMouseButton(1))
                 {
                     BreakAmount = 1;
-                    byNumberr = 1;
                     buttonColor = BreakPedal.Color;
-                    buttonColor.a = byNumberr;
+                    buttonColor.a = 1;
                     BreakPedal.Color = buttonColor;
                     GasAmount = 0;
 

@@ -553,22 +553,22 @@ public class MainMenu : MonoBehaviour
 				break;
 				
 			case 6:
-				PrizeString = "1500 "+ Language.Get("POINTS");;
+				PrizeString = "1500 "+ Language.Get("POINTS");
 				AddPlayerPoints(1500);
 				break;
 				
 			case 7:
-				PrizeString = "2500 "+ Language.Get("POINTS");;
+				PrizeString = "2500 "+ Language.Get("POINTS");
 				AddPlayerPoints(2500);
 				break;
 				
 			case 8:
-				PrizeString = "5000 "+ Language.Get("POINTS");;
+				PrizeString = "5000 "+ Language.Get("POINTS");
 				AddPlayerPoints(5000);
 				break;
 				
 			case 9:
-				PrizeString = "10,000 "+ Language.Get("POINTS");;
+				PrizeString = "10,000 "+ Language.Get("POINTS");
 				AddPlayerPoints(10000);		
 				break;
 				
@@ -875,10 +875,7 @@ public class MainMenu : MonoBehaviour
 		}
 		
 		if(PlayerPrefs.HasKey("User_country")){
-			string ChangeLocaleName = string.Empty;
-			string ChangeLocaleName1 = ChangeLocaleName + Language.Get(PlayerPrefs.GetString("User_country")) +"";
-			
-			Text_Locale.Text = string.Empty + ChangeLocaleName1;
+			Text_Locale.Text = string.Empty + Language.Get(PlayerPrefs.GetString("User_country"));
 		} else {
 			Text_Locale.Text = string.Empty + PlayerPrefs.GetString("Device_country");
 		}

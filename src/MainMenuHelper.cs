@@ -120,7 +120,7 @@ public class MainMenuHelper : MonoBehaviour {
             File.Delete(Application.persistentDataPath + "/" + trackName + ".png");
             return true;
         }
-        catch (IOException e)
+        catch (IOException)
         {
             Debug.Log("Couldn't Delete: " + trackName);
             return false;

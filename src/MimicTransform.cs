@@ -43,7 +43,7 @@ public class MimicTransform : MonoBehaviour
         }
         else
         {
-            transform.eulerAngles = new Vector3((((bool) mimicRotationX) ? mimicTransform.eulerAngles.x : 0), (((bool) mimicRotationY) ? mimicTransform.eulerAngles.y : 0), (((bool) mimicRotationZ) ? mimicTransform.eulerAngles.z : 0)) + rotationOffset;
+            transform.eulerAngles = new Vector3((mimicRotationX ? mimicTransform.eulerAngles.x : 0), (mimicRotationY ? mimicTransform.eulerAngles.y : 0), (mimicRotationZ ? mimicTransform.eulerAngles.z : 0)) + rotationOffset;
         }
         Vector3 target = mimicTransform.position + mimicTransform.rotation * localPositionOffset + worldPositionOffset;
         if (mimicPosition)
@@ -54,23 +54,20 @@ public class MimicTransform : MonoBehaviour
         {
             if (mimicPositionX)
             {
-                float targetX = target.x;
                 Vector3 positionX = transform.position;
-                positionX.x = targetX;
+                positionX.x = target.x;
                 transform.position = positionX;
             }
             if (mimicPositionY)
             {
-                float targetY = target.y;
                 Vector3 positionY = transform.position;
-                positionY.y = targetY;
+                positionY.y = target.y;
                 transform.position = positionY;
             }
             if (mimicPositionZ)
             {
-                float targetZ = target.z;
                 Vector3 positionZ = transform.position;
-                positionZ.z = targetZ;
+                positionZ.z = target.z;
                 transform.position = positionZ;
             }
         }

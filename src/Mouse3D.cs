@@ -7,10 +7,6 @@ public class Mouse3D : MonoBehaviour
     [System.NonSerialized]
     public static Transform mouse;
 
-    public Mouse3D()
-    {
-    }
-
     public virtual void Awake()
     {
         mouse = transform;

@@ -6,10 +6,6 @@ public class MoveTo : MonoBehaviour
     public float speed;
     public Vector3 dest;
 
-    public MoveTo()
-    {
-    }
-
     public virtual void LateUpdate()
     {
         if (Vector3.Distance(transform.position, dest) < speed * Time.deltaTime)

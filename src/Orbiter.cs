@@ -24,28 +24,25 @@ public class Orbiter : MonoBehaviour
 
     public virtual void Update()
     {
-        Orbiter orbiter = this;
         if (update == EnumOrbiterUpdate.Update)
         {
-            orbiter.DoOrbit();
+            this.DoOrbit();
         }
     }
 
     public virtual void LateUpdate()
     {
-        Orbiter orbiter = this;
         if (update == EnumOrbiterUpdate.LateUpdate)
         {
-            orbiter.DoOrbit();
+            this.DoOrbit();
         }
     }
 
     public virtual void FixedUpdate()
     {
-        Orbiter orbiter = this;
         if (update == EnumOrbiterUpdate.FixedUpdate)
         {
-            orbiter.DoOrbit();
+            this.DoOrbit();
         }
     }
 

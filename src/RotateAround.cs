@@ -8,10 +8,6 @@ public class RotateAround : MonoBehaviour
     public float speed;
     public float height;
 
-    public RotateAround()
-    {
-    }
-
     public virtual void OnEnable()
     {
         transform.parent = target;

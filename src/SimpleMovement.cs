@@ -6,10 +6,6 @@ public class SimpleMovement : MonoBehaviour
 {
     public float speed;
 
-    public SimpleMovement()
-    {
-    }
-
     public virtual void Update()
     {
         transform.Translate(Input.GetAxis("Horizontal") * Time.deltaTime * speed, 0, Input.GetAxis("Vertical") * Time.deltaTime * speed);

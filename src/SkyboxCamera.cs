@@ -7,10 +7,6 @@ public class SkyboxCamera : MonoBehaviour
     public Transform mimicCamera;
     private Transform transformC;
 
-    public SkyboxCamera()
-    {
-    }
-
     public virtual void Awake()
     {
         transformC = transform;

@@ -477,11 +477,11 @@ public class TrackEditorManager : MonoBehaviour
         {
             float Temp = Vector3.Dot(Point - Point2, Point2 - Point1);
             if (Temp > 0)
-                return (float)Mathf.Sqrt(Vector3.Dot(Point2 - Point, Point2 - Point));
+                return Mathf.Sqrt(Vector3.Dot(Point2 - Point, Point2 - Point));
 
             Temp = Vector3.Dot(Point - Point1, Point1 - Point2);
             if (Temp > 0)
-                return (float)Mathf.Sqrt(Vector3.Dot(Point1 - Point, Point1 - Point));
+                return Mathf.Sqrt(Vector3.Dot(Point1 - Point, Point1 - Point));
 
             return PerpendicularDistance(Point1, Point2, Point);
         }
@@ -767,8 +767,8 @@ public class TrackEditorManager : MonoBehaviour
         int height = Screen.height;	
 		screenData = new Texture2D((int)(width*0.7f), (int)(height*0.8f), TextureFormat.RGB24, false); 
 		// Read screen contents into the texture
-		Rect screenData2 = new Rect(0,height*0.05f,width*0.7f,height*0.8f);
-		screenData.ReadPixels(screenData2, 0, 0);
+		Rect captureRect = new Rect(0,height*0.05f,width*0.7f,height*0.8f);
+		screenData.ReadPixels(captureRect, 0, 0);
 		screenData.Apply();
 
 		Debug.Log("Screen Shot Taken!"); 
