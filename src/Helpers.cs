@@ -1,4 +1,4 @@
-// The static utilities the first commit calls, written from their call sites.
+// The static utilities that the game's scripts call.
 using System;
 using System.Collections;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript/Boo runtime helpers that the game's decompiled UnityScript files call: written from the game's calls, not Boo's code.
+// Stand-in for the UnityScript/Boo runtime helpers that the game's scripts compiled from UnityScript call: written from the game's calls, not Boo's code.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -32,9 +32,6 @@ namespace Boo.Lang.Runtime
 			if (IsNumber(a) && IsNumber(b)) return Convert.ToDecimal(a, CultureInfo.InvariantCulture) == Convert.ToDecimal(b, CultureInfo.InvariantCulture);
 			return a.Equals(b);
 		}
-		public static string op_Addition(string a, string b) { return a + b; }
-		public static string op_Addition(string a, object b) { return a + b; }
-		public static string op_Addition(object a, string b) { return a + b; }
 	}
 }
 
@@ -55,11 +52,6 @@ namespace UnityScript.Lang
 		public int length { get { return InnerList.Count; } }
 		public void Add(object o) { InnerList.Add(o); }
 		public System.Array ToBuiltin(Type type) { return InnerList.ToArray(type); }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) { return a.Length; }
 	}
 
 	public static class UnityRuntimeServices
