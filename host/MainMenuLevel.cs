@@ -180,7 +180,7 @@ public static class MainMenuLevel
 		menu.LeaderboardList = menu.LeaderScrollList = helper.LeaderScrollList = Build.Add<UIScrollList>("LeaderboardList", leaderboards);
 		GameObject trackItem = Build.Obj("LeaderboardItem", prefabs, typeof(UIListItemContainer), typeof(UIButton));
 		Build.Obj("LeaderboardHelper", trackItem.transform, typeof(LeaderboardHelper));
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < trackNames.Length; i++)
 		{
 			Component item = (Component)menu.LeaderboardList.CreateItem(trackItem, trackNames[i]);
 			LeaderboardHelper lh = (LeaderboardHelper)item.GetComponentsInChildren(typeof(LeaderboardHelper), true)[0];
@@ -224,9 +224,6 @@ public static class MainMenuLevel
 		menu.ScoreListItem = Build.Obj("ScoreListItem", prefabs, typeof(UIListItemContainer));
 		Build.Fill(menu, prefabs);
 	}
-
-	// The built-in tracks' names, as MainMenu's Select methods set them.
-	static string MainMenuTrackName(int i) { return new[] { "Monaco", "Italy", "Germany", "Valero Corner Store", "Circuit of The Americas" }[i]; }
 
 	static GameObject Sound(string name, float length)
 	{

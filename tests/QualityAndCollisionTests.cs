@@ -75,7 +75,7 @@ public class QualityAndCollisionTests
 		sm2.isSupported = SystemInfo.supportsImageEffects = true;
 		SystemInfo.graphicsMemorySize = 256;
 		SystemInfo.renderTextureFormats = new[] { RenderTextureFormat.ARGB32, RenderTextureFormat.Depth };
-		Assert.Equal((GraphicsTestResults)31, q.qualitySettings[2].testResults);
+		Assert.Equal(GraphicsTestResults.FailedShaderModel | GraphicsTestResults.FailedVideoMemory | GraphicsTestResults.FailedPostProcessing | GraphicsTestResults.FailedDepthRenderTextures | GraphicsTestResults.FailedShadows, q.qualitySettings[2].testResults);
 	}
 
 	[Fact]
@@ -202,7 +202,7 @@ public class QualityAndCollisionTests
 		PlayerLoop.Frame();	// stays only; the component sensor has no ignore list
 		Assert.Equal(new[] { "SensorAll Plain", "SensorComponent Ignored", "SensorAll Trigger" }, hits.got);
 		Assert.Equal(plain, Assert.Single(zone.GetComponent<TriggerTrackByLayer>().GetObjects(8)));
-		Assert.Equal(raycast, Assert.Single(zone.GetComponent<TriggerTrackByLayer>().GetObjects(2)));
+		Assert.Equal(raycast, Assert.Single(zone.GetComponent<TriggerTrackByLayer>().GetObjects(Layers.IgnoreRaycast)));
 		Assert.Equal(plain, Assert.Single(zone.GetComponent<TriggerTrackMask>().GetObjects()));
 	}
 }
