@@ -6,20 +6,17 @@ public interface IUIObject { GameObject gameObject { get; } Transform transform 
 public interface IUIListObject : IUIObject { }
 public interface IEZDragDrop { }
 public interface IKeyFocusable { }
-public struct POINTER_INFO { public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, DRAG, RELEASE_OFF } public INPUT_EVENT evt; }
-public struct EZDragDropParams { public EZDragDropEvent evt; public IUIObject dragObj; public POINTER_INFO ptr; }
-public class CSpriteFrame { public Rect uvs; }
-public class TextureAnim { public string name; public CSpriteFrame[] spriteFrames; }
+public struct POINTER_INFO { }
+public struct EZDragDropParams { }
+public class CSpriteFrame { }
+public class TextureAnim { }
 
 public class SpriteRoot : MonoBehaviour
 {
 	public enum ANCHOR_METHOD { UPPER_LEFT, UPPER_CENTER, UPPER_RIGHT, MIDDLE_LEFT, MIDDLE_CENTER, MIDDLE_RIGHT, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT, TEXTURE_OFFSET }
 	public Color color = Color.white;
-	protected bool hidden;
 	public Color Color { get { return color; } set { SetColor(value); } }
 	public virtual void SetColor(Color c) { color = c; }
-	public virtual void Hide(bool tf) { hidden = tf; if (renderer) renderer.enabled = !tf; }
-	public bool IsHidden() { return hidden; }
 	// Sets the text of the first SpriteText on the object or under it (a control's label), shown or not.
 	internal static void SetLabel(Component c, string s) { Component[] st = c.GetComponentsInChildren(typeof(SpriteText), true); if (st.Length > 0) ((SpriteText)st[0]).Text = s; }
 }
@@ -31,7 +28,6 @@ public class SpriteText : MonoBehaviour
 	public string Text { get { return text; } set { text = value ?? ""; } }
 	public Color Color { get { return color; } set { SetColor(value); } }
 	public void SetColor(Color c) { color = c; }
-	public void Hide(bool tf) { if (renderer) renderer.enabled = !tf; }
 }
 
 // A control that invokes a method on a script when the player uses it.
@@ -46,7 +42,6 @@ public class UIButton : AutoSpriteControlBase
 {
 	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
 	public CONTROL_STATE controlState;
-	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public float delay;
 	public string text = "";
 	public string Text { get { return text; } set { text = value ?? ""; SetLabel(this, text); } }

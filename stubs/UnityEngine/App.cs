@@ -121,7 +121,6 @@ namespace UnityEngine
 		internal static void Reset() { EndFrame(); held.Clear(); axes.Clear(); mousePosition = acceleration = Vector3.zero; touchCount = 0; }
 		public static bool GetMouseButton(int button) { return held.Contains("mouse:" + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse:" + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse:" + button); }
 		public static bool GetKey(KeyCode key) { return held.Contains("key:" + key); }
 		public static bool GetKey(string name) { return held.Contains(Key(name)); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains("key:" + key); }
@@ -141,10 +140,7 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { LogError(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -156,8 +152,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }

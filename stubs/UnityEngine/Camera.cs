@@ -6,13 +6,12 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public bool orthographic;
 		public int cullingMask = -1;
 		public float[] layerCullDistances = new float[32];
-		float aspectSet;
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
-		public float aspect { get { return aspectSet > 0 ? aspectSet : (float)pixelWidth / Math.Max(1, pixelHeight); } set { aspectSet = value; } }
+		public float aspect { get { return (float)pixelWidth / Math.Max(1, pixelHeight); } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		// The first enabled, active camera tagged MainCamera.

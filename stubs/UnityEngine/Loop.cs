@@ -23,7 +23,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone = true;
-		public float progress = 1;
 	}
 	public sealed class Coroutine : YieldInstruction
 	{

@@ -18,16 +18,10 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
 	}
 
-	public struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
-
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
-		public ContactPoint[] contacts = new ContactPoint[0];
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Joint : Component { }
@@ -45,7 +39,6 @@ namespace UnityEngine
 		public bool enabled = true, isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Rigidbody attachedRigidbody { get { for (Transform t = transform; t; t = t.parent) { var r = t.GetComponent(typeof(Rigidbody)) as Rigidbody; if (r) return r; } return null; } }
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.Cast(this, ray, 0, out hitInfo, distance); }
 		internal bool Live { get { return this && enabled && gameObject.activeInHierarchy; } }
 		// World AABB of the local box (centre c, half size e) under this transform.
 		internal Bounds World(Vector3 c, Vector3 e)
@@ -110,12 +103,9 @@ namespace UnityEngine
 		Vector3 acc, dv, tacc, tdv;
 		bool sleeping;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { Add(ref acc, ref dv, force, mode); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * force, mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { Add(ref tacc, ref tdv, torque, mode); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode); }
 		// Force and Impulse divide by the mass (torques too: a unit inertia per mass); Force and Acceleration act over the step.
 		void Add(ref Vector3 a, ref Vector3 d, Vector3 f, ForceMode m)
@@ -124,7 +114,6 @@ namespace UnityEngine
 			if (m == ForceMode.Force || m == ForceMode.Impulse) f = f / mass;
 			if (m == ForceMode.Force || m == ForceMode.Acceleration) a = a + f; else d = d + f;
 		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
 		public void WakeUp() { sleeping = false; }
@@ -254,7 +243,7 @@ namespace UnityEngine
 		static void Raise(Contact c, string phase)
 		{
 			if (c.trigger) { Send(c.a, "OnTrigger" + phase, c.b); Send(c.b, "OnTrigger" + phase, c.a); }
-			else { Send(c.a, "OnCollision" + phase, Hit(c.a, c.b, phase)); Send(c.b, "OnCollision" + phase, Hit(c.b, c.a, phase)); }
+			else { Send(c.a, "OnCollision" + phase, new Collision { collider = c.b }); Send(c.b, "OnCollision" + phase, new Collision { collider = c.a }); }
 		}
 		// To the collider's object and to its rigidbody's object, if that is another.
 		static void Send(Collider c, string msg, object arg)
@@ -263,21 +252,6 @@ namespace UnityEngine
 			c.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
 			Rigidbody r = c.attachedRigidbody;
 			if (r && r.gameObject != c.gameObject) r.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
-		}
-		// What `self` sees: the other collider; one contact at the middle of the overlap, its normal along the shallowest axis, towards self.
-		static Collision Hit(Collider self, Collider other, string phase)
-		{
-			Rigidbody ro = other.attachedRigidbody, rs = self ? self.attachedRigidbody : null;
-			var col = new Collision { collider = other, rigidbody = ro, relativeVelocity = (ro ? ro.velocity : Vector3.zero) - (rs ? rs.velocity : Vector3.zero) };
-			if (phase == "Exit" || !self || !other) return col;
-			Bounds a = self.bounds, b = other.bounds;
-			Vector3 lo = new Vector3(MathF.Max(a.min.x, b.min.x), MathF.Max(a.min.y, b.min.y), MathF.Max(a.min.z, b.min.z));
-			Vector3 hi = new Vector3(MathF.Min(a.max.x, b.max.x), MathF.Min(a.max.y, b.max.y), MathF.Min(a.max.z, b.max.z));
-			Vector3 pen = hi - lo, dc = a.center - b.center;
-			int ax = pen.x <= pen.y && pen.x <= pen.z ? 0 : pen.y <= pen.z ? 1 : 2;
-			float sg = C(dc, ax) >= 0 ? 1 : -1;
-			col.contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = new Vector3(ax == 0 ? sg : 0, ax == 1 ? sg : 0, ax == 2 ? sg : 0), thisCollider = self, otherCollider = other } };
-			return col;
 		}
 
 		// Once a frame before Update: a left click sends OnMouseDown to the nearest collider under the mouse.

@@ -149,7 +149,6 @@ namespace UnityEngine
 	public struct BoneWeight
 	{
 		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
 	}
 
 	// The arrays go in and out as copies, as in Unity.
@@ -205,11 +204,9 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		string t; byte[] b;
-		public TextAsset(string text) { t = text; b = Encoding.UTF8.GetBytes(text); }
-		internal TextAsset(string text, byte[] bytes) { t = text; b = bytes; }
+		string t;
+		public TextAsset(string text) { t = text; }
 		public string text { get { return t; } }
-		public byte[] bytes { get { return b; } }
 	}
 
 	public static class Resources
@@ -235,7 +232,7 @@ namespace UnityEngine
 		{
 			string file = root == null ? null : Path.Combine(root, "Resources", path + ".txt");
 			if (!assets.TryGetValue(path, out Object found) && file != null && File.Exists(file))
-				found = new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+				found = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 			return found && type.IsInstanceOfType(found) ? found : null;
 		}
 	}
